@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DockSpaceDetect : MonoBehaviour {
+
+	public DockControl RefDockControl;
+}
