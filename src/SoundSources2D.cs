@@ -17,7 +17,7 @@ public class SoundSources2D : MonoBehaviour
     /// Volume and pitch are set on the source, so they also change any one-shot still playing on
     /// it.
     /// </summary>
-    public void PlaySound(AudioClip clip, float volume, float pitch)
+    public void PlaySound(AudioClip clip, float volume = 1f, float pitch = 1f)
     {
         if (!Source1.isPlaying)
         {
@@ -42,7 +42,7 @@ public class SoundSources2D : MonoBehaviour
     /// <summary>
     /// Stopping first means a new bugle call always cuts off the one before it.
     /// </summary>
-    public void PlayBugleSound(AudioClip clip, float volume, float pitch)
+    public void PlayBugleSound(AudioClip clip, float volume, float pitch = 1f)
     {
         BugleCallSource.Stop();
         BugleCallSource.volume = volume;

@@ -1,0 +1,134 @@
+// The start's scenes: what the game's scenes and prefabs would hold, built through the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public const string Splash = "Splash";
+
+    /// <summary>The splash first; "StartMenu" and "TransferMenu", both the start menu; build indices 1 to 8, the sectors.</summary>
+    public static void Register()
+    {
+        Engine.RegisterScene(Splash, 0, BuildSplash);
+        Engine.RegisterScene("StartMenu", 9, BuildStartMenu);
+        Engine.RegisterScene("TransferMenu", 10, BuildStartMenu);
+        for (int i = 1; i <= 8; i++) { int index = i; Engine.RegisterScene("Sector" + i, i, () => BuildSector(index)); }
+    }
+
+    static void BuildSplash()
+    {
+        var gameManager = Make<GameManager>("GameManager");
+        gameManager.UnlockedSectors = Enumerable.Repeat(true, 3).Concat(Enumerable.Repeat(false, 10)).ToList();
+        gameManager.StartYear = 1863;
+        gameManager.StartSector = 1;
+        Make<LoadManager>("LoadManager");
+        Make<SaveManager>("SaveManager");
+        Make<MusicManager>("MusicManager");
+        Make<SplashScreenControl>("SplashScreen");
+        WireAll();
+    }
+
+    static void BuildStartMenu()
+    {
+        var menu = Make<StartMenuControl>("StartMenuControl");
+        for (int sector = 1; sector <= 12; sector++)
+        {
+            menu.SectorSelectTexCSA.Add(new GameObject("SectorTexCSA" + sector));
+            menu.SectorSelectTexUSA.Add(new GameObject("SectorTexUSA" + sector));
+        }
+        var academy = Make<AcademyUI>("Academy");
+        Make<LoadScreenTipsUI>("LoadScreenTips");
+        WireAll();
+        // The scene shows the main menu; the other screens open from it.
+        Nest(menu.NewGameMenu, menu.NewGameMenuMain, menu.LoyaltySelectMenu, menu.ArmyBranchMenu, menu.SelectStartSectorMenuCSA, menu.SelectStartSectorMenuUSA, menu.OverwriteWarning, menu.OverwriteWarningUnion);
+        Nest(academy.AcademyMenu, academy.AcademyMain, academy.UnitsMenu, academy.WeaponsMenu, academy.GuideUI, academy.MapUI, academy.HistoryUI, academy.WeaponsUI, academy.UnitsUI, academy.OrdersUI, academy.FortifyUI);
+        Nest(menu.SettingsMenu, menu.SettingsMainMenu, menu.GameSettingsMenu, menu.ControlsSettingsMenu, menu.PerformanceSettingsMenu);
+        foreach (GameObject screen in new[] { menu.NewGameMenu, menu.LoyaltySelectMenu, menu.ArmyBranchMenu, menu.SelectStartSectorMenuCSA, menu.SelectStartSectorMenuUSA,
+                     menu.OverwriteWarning, menu.OverwriteWarningUnion, menu.LoadGameMenu, menu.SettingsMenu, menu.GameSettingsMenu, menu.ControlsSettingsMenu,
+                     menu.PerformanceSettingsMenu, menu.HoFMenu, menu.LoadingScreenCSA, menu.LoadingScreenUSA, menu.LoadingIntroScreen, academy.AcademyMenu })
+            screen.SetActive(false);
+    }
+
+    /// <summary>Puts screens inside the one that holds them in the scene.</summary>
+    static void Nest(GameObject holder, params GameObject[] inner)
+    {
+        foreach (GameObject go in inner) go.transform.SetParent(holder.transform, false);
+    }
+
+    /// <summary>A sector's battlefield: every script that keeps a static Instance, once, and the player.</summary>
+    static void BuildSector(int buildIndex)
+    {
+        string[] menuScripts = { "GameManager", "LoadManager", "SaveManager", "MusicManager", "SplashScreenControl", "StartMenuControl", "AcademyUI", "LoadScreenTipsUI" };
+        var player = new GameObject("Player") { tag = "Player" };
+        player.AddComponent<Rigidbody>();
+        player.AddComponent<CapsuleCollider>();
+        foreach (Type t in new[] { typeof(PlayerMotor), typeof(PlayerStats), typeof(PlayerTools), typeof(PlayerDetect), typeof(PlayerDetectCommand) })
+            player.AddComponent(t);
+        foreach (Type t in new[] { typeof(MusketToolControl), typeof(SniperToolControl), typeof(RevolverToolControl), typeof(SaberToolControl), typeof(HandGrenadeToolControl) })
+            new GameObject(t.Name, t).transform.SetParent(player.transform);
+        foreach (Type t in typeof(GameMainUI).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && t.GetField("Instance", BindingFlags.Public | BindingFlags.Static) != null)
+                     .Where(t => !menuScripts.Contains(t.Name) && t.Assembly == typeof(GameMainUI).Assembly && player.GetComponentInChildren(t) == null).OrderBy(t => t.Name))
+            new GameObject(t.Name, t);
+        var start = new GameObject("StartManager").AddComponent<StartManager>();
+        start.Player = player;
+        for (int sector = 1; sector <= 12; sector++)
+        {
+            start.ConfederateSectorStartLocations.Add(new GameObject("CSAStart" + sector));
+            start.UnionSectorStartLocations.Add(new GameObject("USAStart" + sector));
+        }
+        WireAll();
+    }
+
+    static T Make<T>(string name) where T : Component => new GameObject(name, typeof(T)).GetComponent<T>();
+
+    /// <summary>Gives every script in the world what its empty public fields ask for, as the scene would.</summary>
+    public static void WireAll()
+    {
+        foreach (MonoBehaviour mb in Engine.Objects.SelectMany(o => o.GetComponents<Component>()).OfType<MonoBehaviour>().Where(m => m.GetType().Assembly == typeof(GameMainUI).Assembly).ToList())
+            Wire(mb, 0);
+    }
+
+    /// <summary>
+    /// An empty GameObject field gets a child object of that name, a component field a child carrying that
+    /// component (or the world's one, for a script the world already holds), an asset field a blank asset.
+    /// </summary>
+    public static void Wire(Component c, int depth)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.GetValue(c) is object existing && !(existing is UnityEngine.Object o && o == null)) continue;
+            Type t = f.FieldType;
+            object value = null;
+            if (t == typeof(GameObject)) value = Child(c, f.Name).gameObject;
+            else if (t == typeof(Transform)) value = Child(c, f.Name);
+            else if (t == typeof(AudioClip) || t == typeof(Material) || t == typeof(Texture2D)) value = Activator.CreateInstance(t);
+            else if (t.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(t.GetElementType())) value = Array.CreateInstance(t.GetElementType(), 0);
+            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+            {
+                if (t.Assembly == typeof(GameMainUI).Assembly)
+                {
+                    value = Engine.Objects.SelectMany(o => o.GetComponents<Component>()).FirstOrDefault(x => x.GetType() == t);
+                    if (value == null && depth < 2)
+                    {
+                        Component made = Child(c, f.Name).gameObject.AddComponent(t);
+                        Wire(made, depth + 1);
+                        value = made;
+                    }
+                }
+                else value = Child(c, f.Name).gameObject.AddComponent(t);
+            }
+            if (value != null) f.SetValue(c, value);
+        }
+    }
+
+    static Transform Child(Component parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.transform;
+    }
+}

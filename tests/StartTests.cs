@@ -1,0 +1,29 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : World
+{
+    [Fact]
+    public void SplashLoadsTheStartMenuWithTheSavedSettings()
+    {
+        PlayerPrefs.SetInt("InvertedControls", 1);
+        PlayerPrefs.SetInt("QualityLevel", 4);
+        PlayerPrefs.SetInt("TotalKills", 7);
+        PlayerPrefs.Save();
+        PlayerPrefs.Path = PrefsFile;
+
+        StartGame();
+
+        Assert.Equal("StartMenu", Engine.ActiveScene);
+        Assert.Null(Engine.Find<SplashScreenControl>());
+        Assert.True(GameManager.Instance && LoadManager.Instance && SaveManager.Instance && MusicManager.Instance);
+        Assert.True(GameManager.Instance.InvertedControls);
+        Assert.Equal(10, GameManager.Instance.SensitivityAim);
+        Assert.Equal(4, QualitySettings.GetQualityLevel());
+        Assert.Equal(7, GameManager.Instance.TotalKills);
+        Assert.Equal("V" + Application.version, StartMenuControl.Instance.VersionText.text);
+        Assert.True(StartMenuControl.Instance.MainMenu.activeInHierarchy);
+        Assert.False(StartMenuControl.Instance.NewGameMenu.activeInHierarchy);
+        Assert.Empty(Engine.Errors);
+    }
+}
