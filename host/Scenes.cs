@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const string Splash = "Splash";
 
@@ -80,8 +80,27 @@ public static class Scenes
             start.ConfederateSectorStartLocations.Add(new GameObject("CSAStart" + sector));
             start.UnionSectorStartLocations.Add(new GameObject("USAStart" + sector));
         }
+        BuildMenuParts(buildIndex);
+        BuildPlayerParts(player, buildIndex);
+        BuildArtilleryParts(buildIndex);
+        BuildTroopParts(buildIndex);
+        BuildWarParts(buildIndex);
+        BuildEconomyParts(buildIndex);
+        BuildNavyParts(buildIndex);
+        BuildTrainParts(buildIndex);
         WireAll();
     }
+
+    // What each part of the game adds to a sector's battlefield: host/Scenes.<Part>.cs.
+    static partial void BuildMenuParts(int buildIndex);
+    static partial void BuildPlayerParts(GameObject player, int buildIndex);
+    static partial void BuildArtilleryParts(int buildIndex);
+    static partial void BuildTroopParts(int buildIndex);
+    static partial void BuildWarParts(int buildIndex);
+    static partial void BuildEconomyParts(int buildIndex);
+    static partial void BuildNavyParts(int buildIndex);
+    static partial void BuildTrainParts(int buildIndex);
+
 
     static T Make<T>(string name) where T : Component => new GameObject(name, typeof(T)).GetComponent<T>();
 

@@ -23,4 +23,15 @@ public abstract class World
         Engine.LoadScene(Scenes.Splash);
         Engine.Run(0.2f);
     }
+
+    /// <summary>A new campaign from the start menu's Play button: the sector's battlefield, loaded and started.</summary>
+    protected void NewCampaign(int sector = 1, bool union = false, int branch = 1)
+    {
+        StartGame();
+        GameManager.Instance.UnionFaction = union;
+        GameManager.Instance.ArmyBranchType = branch;
+        GameManager.Instance.StartSector = sector;
+        Engine.Call("StartMenuControl", "PlayButtonClick");
+        Engine.Run(0.5f);
+    }
 }
