@@ -290,7 +290,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.isPrefab ? src.name + "(Clone)" : src.name) { tag = src.tag, layer = src.layer, activeSelfValue = src.activeSelfValue };
+            var go = new GameObject(parent == null ? src.name + "(Clone)" : src.name) { tag = src.tag, layer = src.layer, activeSelfValue = src.activeSelfValue };
             map[src] = go;
             map[src.transform] = go.transform;
             if (src.transform is RectTransform) go.transform.BecomeRect();
