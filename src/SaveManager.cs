@@ -34,7 +34,7 @@ public class SaveManager : MonoBehaviour
             PlayerPrefs.SetFloat("CPlayerPosX", PlayerMotor.Instance.transform.position.x);
             PlayerPrefs.SetFloat("CPlayerPosY", PlayerMotor.Instance.transform.position.y);
             PlayerPrefs.SetFloat("CPlayerPosZ", PlayerMotor.Instance.transform.position.z);
-            PlayerPrefs.SetFloat("CPlayerRotY", PlayerMotor.Instance.transform.rotation.y);
+            PlayerPrefs.SetFloat("CPlayerRotY", PlayerMotor.Instance.transform.eulerAngles.y);
 
             //Player Status
             PlayerPrefs.SetInt("CHealth", PlayerStats.Instance.Health);
@@ -111,7 +111,7 @@ public class SaveManager : MonoBehaviour
             PlayerPrefs.SetFloat("UPlayerPosX", PlayerMotor.Instance.transform.position.x);
             PlayerPrefs.SetFloat("UPlayerPosY", PlayerMotor.Instance.transform.position.y);
             PlayerPrefs.SetFloat("UPlayerPosZ", PlayerMotor.Instance.transform.position.z);
-            PlayerPrefs.SetFloat("UPlayerRotY", PlayerMotor.Instance.transform.rotation.y);
+            PlayerPrefs.SetFloat("UPlayerRotY", PlayerMotor.Instance.transform.eulerAngles.y);
 
             //Player Status
             PlayerPrefs.SetInt("UHealth", PlayerStats.Instance.Health);
