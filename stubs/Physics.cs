@@ -237,10 +237,11 @@ namespace UnityEngine
                     if (!touching.Contains(key)) Enter(c1, c2);
                 }
             foreach (Terrain terrain in Live<Terrain>().ToList())
-                foreach (var (c, s) in colliders)
+                foreach (Collider c in colliders.Select(x => x.c))
                 {
                     Rigidbody rb = c.attachedRigidbody;
                     if (c.isTrigger || rb == null || rb.isKinematic || c.destroyed) continue;
+                    Shape s = c.WorldShape(); // where the lifts before left the body: it is lifted once, not once per terrain and collider
                     float ground = terrain.SampleHeight(s.a);
                     if (float.IsNaN(ground) || s.Bottom() > ground + 0.01f) continue;
                     var key = Key(c, terrain);
