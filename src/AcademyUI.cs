@@ -59,8 +59,7 @@ public class AcademyUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns to the academy main page but only hides the guide, weapons and units pages, so the
-    /// map, history, orders and fortify pages stay visible if one of them was open.
+    /// Returns to the academy main page and hides whichever page was open.
     /// </summary>
     public void AcademyBackButtonClick()
     {
@@ -68,6 +67,10 @@ public class AcademyUI : MonoBehaviour
         GuideUI.SetActive(false);
         WeaponsUI.SetActive(false);
         UnitsUI.SetActive(false);
+        MapUI.SetActive(false);
+        HistoryUI.SetActive(false);
+        OrdersUI.SetActive(false);
+        FortifyUI.SetActive(false);
     }
 
     /// <summary>
