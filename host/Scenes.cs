@@ -41,16 +41,46 @@ public static partial class Scenes
             menu.SectorSelectTexUSA.Add(new GameObject("SectorTexUSA" + sector));
         }
         var academy = Make<AcademyUI>("Academy");
-        Make<LoadScreenTipsUI>("LoadScreenTips");
+        Make<LoadScreenTipsUI>("LoadScreenTips").Tips.AddRange(new[] { "Reload behind cover.", "Officers' quarters lead to other sectors.", "Quit to the menu to save." });
+        // Each branch button pulses through its own image.
+        foreach (string branch in new[] { "Inf", "Cav", "Art", "Navy", "Sharpshooter" })
+        {
+            var flipFlop = Make<ButtonSizeFlipFlop>(branch + "Button");
+            flipFlop.OrderIcon = flipFlop.gameObject.AddComponent<Button>();
+            flipFlop.gameObject.AddComponent<Image>();
+            flipFlop.Frequency = 1;
+            flipFlop.SizeFactorIncrease = 0.2f;
+            typeof(StartMenuControl).GetField(branch + "ButtonSizeFlipFlop").SetValue(menu, flipFlop);
+        }
         WireAll();
-        // The scene shows the main menu; the other screens open from it.
-        Nest(menu.NewGameMenu, menu.NewGameMenuMain, menu.LoyaltySelectMenu, menu.ArmyBranchMenu, menu.SelectStartSectorMenuCSA, menu.SelectStartSectorMenuUSA, menu.OverwriteWarning, menu.OverwriteWarningUnion);
-        Nest(academy.AcademyMenu, academy.AcademyMain, academy.UnitsMenu, academy.WeaponsMenu, academy.GuideUI, academy.MapUI, academy.HistoryUI, academy.WeaponsUI, academy.UnitsUI, academy.OrdersUI, academy.FortifyUI);
+        // The scene shows the main menu; the other screens open from it, each holding its own texts.
+        Nest(menu.NewGameMenu, menu.NewGameMenuMain, menu.SelectStartSectorMenuCSA, menu.SelectStartSectorMenuUSA);
+        Nest(menu.NewGameMenuMain, menu.StartYearDisplay.gameObject, menu.ModeDisplay.gameObject, menu.RankDebugDisplay.gameObject, menu.InvertedControlsDisplay.gameObject, menu.QualityLevelDisplayNewGame.gameObject);
+        Nest(menu.SelectStartSectorMenuCSA, menu.StartSectorCSADisplay.gameObject, menu.StartRegionNameCSADisplay.gameObject, menu.LockedIconCSA, menu.GoToFrontCSAButton.gameObject);
+        Nest(menu.SelectStartSectorMenuUSA, menu.StartSectorUSADisplay.gameObject, menu.StartRegionNameUSADisplay.gameObject, menu.LockedIconUSA, menu.GoToFrontUnionButton.gameObject);
+        Nest(menu.LoadGameMenu, menu.NoSavedCSAGamesText, menu.NoSavedUnionGamesText, menu.SavedCSAGameName, menu.SavedUnionGameName, menu.SavedGameCSAInfo.gameObject, menu.SavedGameUnionInfo.gameObject);
+        Nest(menu.HoFMenu, menu.HoFHighestRank.gameObject, menu.HoFKills.gameObject, menu.HoFKillStreak.gameObject, menu.HoFKillsFriendly.gameObject, menu.HoFHospitalAdmissions.gameObject, menu.HoFTimePlayed.gameObject);
+        Nest(menu.LoadingIntroScreen, menu.LoadingIntroText.gameObject, menu.LoadScreenTipText.gameObject);
+        Nest(academy.AcademyMenu, academy.AcademyMain, academy.GuideUI, academy.MapUI, academy.HistoryUI, academy.WeaponsUI, academy.UnitsUI, academy.OrdersUI, academy.FortifyUI);
+        Nest(academy.WeaponsUI, academy.WeaponsMenu, academy.WeaponsMenu1, academy.WeaponsMenu2, academy.WeaponsMenu3, academy.WeaponsMenu4, academy.WeaponsMenu5, academy.WeaponsMenu6, academy.WeaponsMenu7, academy.WeaponsMenu8);
+        Nest(academy.UnitsUI, academy.UnitsMenu, academy.UnitsMenu1, academy.UnitsMenu2, academy.UnitsMenu3, academy.UnitsMenu4, academy.UnitsMenu5, academy.UnitsMenu6, academy.UnitsMenu7, academy.UnitsMenu8);
         Nest(menu.SettingsMenu, menu.SettingsMainMenu, menu.GameSettingsMenu, menu.ControlsSettingsMenu, menu.PerformanceSettingsMenu);
+        Nest(menu.ControlsSettingsMenu, menu.InvertedControlsInSettingsDisplay.gameObject, menu.SensitivityAimDisplay.gameObject);
+        Nest(menu.PerformanceSettingsMenu, menu.QualityLevelDisplay.gameObject);
         foreach (GameObject screen in new[] { menu.NewGameMenu, menu.LoyaltySelectMenu, menu.ArmyBranchMenu, menu.SelectStartSectorMenuCSA, menu.SelectStartSectorMenuUSA,
                      menu.OverwriteWarning, menu.OverwriteWarningUnion, menu.LoadGameMenu, menu.SettingsMenu, menu.GameSettingsMenu, menu.ControlsSettingsMenu,
-                     menu.PerformanceSettingsMenu, menu.HoFMenu, menu.LoadingScreenCSA, menu.LoadingScreenUSA, menu.LoadingIntroScreen, academy.AcademyMenu })
+                     menu.PerformanceSettingsMenu, menu.HoFMenu, menu.LoadingScreenCSA, menu.LoadingScreenUSA, menu.LoadingIntroScreen, academy.AcademyMenu,
+                     academy.GuideUI, academy.MapUI, academy.HistoryUI, academy.WeaponsUI, academy.UnitsUI, academy.OrdersUI, academy.FortifyUI,
+                     academy.WeaponsMenu1, academy.WeaponsMenu2, academy.WeaponsMenu3, academy.WeaponsMenu4, academy.WeaponsMenu5, academy.WeaponsMenu6, academy.WeaponsMenu7, academy.WeaponsMenu8,
+                     academy.UnitsMenu1, academy.UnitsMenu2, academy.UnitsMenu3, academy.UnitsMenu4, academy.UnitsMenu5, academy.UnitsMenu6, academy.UnitsMenu7, academy.UnitsMenu8 })
             screen.SetActive(false);
+        // "TransferMenu" opens within the new-game screen, on the sector menu that StartMenuControl.Start shows.
+        if (Engine.ActiveScene == "TransferMenu")
+        {
+            menu.MainMenu.SetActive(false);
+            menu.NewGameMenu.SetActive(true);
+            menu.NewGameMenuMain.SetActive(false);
+        }
     }
 
     /// <summary>Puts screens inside the one that holds them in the scene.</summary>
