@@ -12,6 +12,14 @@ public abstract class MenuWorld : World
         Engine.Frame();
     }
 
+    /// <summary>A new infantry campaign in sector 1 through the start menu's buttons, to the battlefield.</summary>
+    protected static void JoinInfantry(bool union)
+    {
+        foreach (string button in new[] { "StartGameButtonClick", union ? "UnionButtonClick" : "ConfederacyButtonClick", "Infantry", "ConfirmBranch", "JoinArmyButtonClick", "PlayButtonClick" })
+            Press(button);
+        WaitForScene("Sector7");
+    }
+
     /// <summary>Ends the program and starts it again on the same preferences file.</summary>
     protected void Restart()
     {
@@ -259,7 +267,8 @@ public class MenuTests : MenuWorld
     [Fact]
     public void TheOfficersQuartersTransferToAnotherSectorWithTheStockReloaded()
     {
-        NewCampaign(1, false, 1);
+        StartGame();
+        JoinInfantry(false);
         Engine.Run(1.1f);
         Assert.True(OfficersQuarterUI.Instance.OfficersQuarterMainUI.activeInHierarchy);
         ResManager.Instance.Wood = 77;

@@ -1,0 +1,72 @@
+using UnityEngine;
+using Xunit;
+
+public class SaveLoadTests : MenuWorld
+{
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void QuitToMenuSavesAndTheNextStartLoadsItBack(bool union)
+    {
+        string side = union ? "U" : "C";
+        StartGame();
+        JoinInfantry(union);
+        Transform player = PlayerMotor.Instance.transform;
+        player.position = new Vector3(33, 1, 44);
+        player.rotation = Quaternion.Euler(0, 123, 0);
+        PlayerStats.Instance.Health = 77;
+        PlayerStats.Instance.Kills = 9;
+        SkillManager.Instance.Xp = 700;
+        SkillManager.Instance.Rank = 4;
+        SkillManager.Instance.Musket = 12.5f;
+        ResManager.Instance.Wood = 61;
+        ResManager.Instance.Coal = 4;
+        int hours = TimeManager.Instance.GameHours, days = TimeManager.Instance.GameDays;
+
+        Engine.Call("GameMainUI", "QuitToMenuButtonClick");
+        Assert.Equal(1, PlayerPrefs.GetInt(union ? "GameSavedUSA" : "GameSavedCSA"));
+        Assert.Equal(0, PlayerPrefs.GetInt(union ? "GameSavedCSA" : "GameSavedUSA"));
+        Assert.Equal(hours, PlayerPrefs.GetInt(side + "GameHours"));
+        Assert.Equal(days, PlayerPrefs.GetInt(side + "GameDays"));
+        string saveTime = PlayerPrefs.GetString(side + "SaveTime");
+        Assert.NotEqual("", saveTime);
+        WaitForScene("StartMenu");
+
+        Restart();
+        Press("LoadGameButtonClick");
+        Assert.Equal("Rank: 4 Xp: 700 Time: " + saveTime, (union ? Menu.SavedGameUnionInfo : Menu.SavedGameCSAInfo).text);
+        Assert.True((union ? Menu.SavedUnionGameName : Menu.SavedCSAGameName).activeInHierarchy);
+        Assert.True((union ? Menu.NoSavedCSAGamesText : Menu.NoSavedUnionGamesText).activeInHierarchy);
+        Assert.False((union ? Menu.NoSavedUnionGamesText : Menu.NoSavedCSAGamesText).activeInHierarchy);
+        Press(union ? "LoadSavedGameUSAButtonClick" : "LoadSavedGameCSAButtonClick");
+        WaitForScene("Sector7");
+
+        void AllBack()
+        {
+            Transform loaded = PlayerMotor.Instance.transform;
+            Assert.Equal(union, GameManager.Instance.UnionFaction);
+            Assert.Equal(1, GameManager.Instance.ArmyBranchType);
+            Assert.Equal(33, loaded.position.x, 2);
+            Assert.Equal(1, loaded.position.y, 2);
+            Assert.Equal(44, loaded.position.z, 2);
+            Assert.Equal(123, loaded.eulerAngles.y, 2);
+            Assert.Equal(77, PlayerStats.Instance.Health);
+            Assert.Equal(9, PlayerStats.Instance.Kills);
+            Assert.Equal(700, SkillManager.Instance.Xp);
+            Assert.Equal(4, SkillManager.Instance.Rank);
+            Assert.Equal(12.5f, SkillManager.Instance.Musket);
+            Assert.Equal(61, ResManager.Instance.Wood);
+            Assert.Equal(25, ResManager.Instance.Iron);
+            Assert.Equal(4, ResManager.Instance.Coal);
+            Assert.Empty(StartPathErrors());
+        }
+        AllBack();
+
+        // A lost sector's retry loads the same scene and the saved game again.
+        PlayerStats.Instance.Health = 10;
+        ResManager.Instance.Wood = 1;
+        Press("RetryButtonCLick", "WinUI");
+        WaitForScene("Sector7");
+        AllBack();
+    }
+}
