@@ -53,6 +53,8 @@ public static partial class Scenes
             typeof(StartMenuControl).GetField(branch + "ButtonSizeFlipFlop").SetValue(menu, flipFlop);
         }
         WireAll();
+        menu.NoSavedCSAGamesText.AddComponent<Text>().text = "No saved Confederate games";
+        menu.NoSavedUnionGamesText.AddComponent<Text>().text = "No saved Union games";
         // The scene shows the main menu; the other screens open from it, each holding its own texts.
         Nest(menu.NewGameMenu, menu.NewGameMenuMain, menu.SelectStartSectorMenuCSA, menu.SelectStartSectorMenuUSA);
         Nest(menu.NewGameMenuMain, menu.StartYearDisplay.gameObject, menu.ModeDisplay.gameObject, menu.RankDebugDisplay.gameObject, menu.InvertedControlsDisplay.gameObject, menu.QualityLevelDisplayNewGame.gameObject);
