@@ -12,11 +12,11 @@ public abstract class MenuWorld : World
         Engine.Frame();
     }
 
-    /// <summary>A new infantry campaign in sector 1 through the start menu's buttons, to the battlefield.</summary>
+    /// <summary>A new infantry campaign in sector 1, typed as the program's commands, to the battlefield.</summary>
     protected static void JoinInfantry(bool union)
     {
         foreach (string button in new[] { "StartGameButtonClick", union ? "UnionButtonClick" : "ConfederacyButtonClick", "Infantry", "ConfirmBranch", "JoinArmyButtonClick", "PlayButtonClick" })
-            Press(button);
+            Program.Command("StartMenuControl." + button);
         WaitForScene("Sector7");
     }
 
@@ -101,6 +101,8 @@ public class MenuTests : MenuWorld
         Assert.True(sniper.WhitworthRifleScoped.gameObject.activeSelf && !sniper.MorganJamesRifleScoped.gameObject.activeSelf);
         Assert.True(RepeaterUI.Instance.SpencerRepeatingRifle.gameObject.activeSelf && !RepeaterUI.Instance.HenryRepeatingRifle.gameObject.activeSelf);
         Assert.Equal("7 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
+        Engine.Run(1);
+        Assert.True(MusicManager.Instance.MusicAudioSource.volume < 0.9f);
         Assert.Empty(StartPathErrors());
     }
 
@@ -273,7 +275,7 @@ public class MenuTests : MenuWorld
         Assert.True(OfficersQuarterUI.Instance.OfficersQuarterMainUI.activeInHierarchy);
         ResManager.Instance.Wood = 77;
 
-        Press("TransferButtonClick", "OfficersQuarterUI");
+        Program.Command("OfficersQuarterUI.TransferButtonClick");
         WaitForScene("TransferMenu");
 
         Assert.Equal(1, PlayerPrefs.GetInt("GameSavedCSA"));

@@ -23,7 +23,7 @@ public class SaveLoadTests : MenuWorld
         ResManager.Instance.Coal = 4;
         int hours = TimeManager.Instance.GameHours, days = TimeManager.Instance.GameDays;
 
-        Engine.Call("GameMainUI", "QuitToMenuButtonClick");
+        Program.Command("GameMainUI.QuitToMenuButtonClick");
         Assert.Equal(1, PlayerPrefs.GetInt(union ? "GameSavedUSA" : "GameSavedCSA"));
         Assert.Equal(0, PlayerPrefs.GetInt(union ? "GameSavedCSA" : "GameSavedUSA"));
         Assert.Equal(hours, PlayerPrefs.GetInt(side + "GameHours"));
