@@ -102,8 +102,9 @@ public static partial class Scenes
             player.AddComponent(t);
         foreach (Type t in new[] { typeof(MusketToolControl), typeof(SniperToolControl), typeof(RevolverToolControl), typeof(SaberToolControl), typeof(HandGrenadeToolControl) })
             new GameObject(t.Name, t).transform.SetParent(player.transform);
+        // SkillManager starts first: its defaults come before ResManager.Start loads a saved game over them.
         foreach (Type t in typeof(GameMainUI).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && t.GetField("Instance", BindingFlags.Public | BindingFlags.Static) != null)
-                     .Where(t => !menuScripts.Contains(t.Name) && t.Assembly == typeof(GameMainUI).Assembly && player.GetComponentInChildren(t) == null).OrderBy(t => t.Name))
+                     .Where(t => !menuScripts.Contains(t.Name) && t.Assembly == typeof(GameMainUI).Assembly && player.GetComponentInChildren(t) == null).OrderBy(t => t != typeof(SkillManager)).ThenBy(t => t.Name))
             new GameObject(t.Name, t);
         var start = new GameObject("StartManager").AddComponent<StartManager>();
         start.Player = player;

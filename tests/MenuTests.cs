@@ -274,6 +274,7 @@ public class MenuTests : MenuWorld
         Engine.Run(1.1f);
         Assert.True(OfficersQuarterUI.Instance.OfficersQuarterMainUI.activeInHierarchy);
         ResManager.Instance.Wood = 77;
+        SkillManager.Instance.Rank = 3;
 
         Program.Command("OfficersQuarterUI.TransferButtonClick");
         WaitForScene("TransferMenu");
@@ -289,6 +290,7 @@ public class MenuTests : MenuWorld
         Assert.Equal(2, PlayerPrefs.GetInt("CStartSector"));
         Assert.Equal(77, ResManager.Instance.Wood);
         Assert.Equal(25, ResManager.Instance.Iron);
+        Assert.Equal(3, SkillManager.Instance.Rank);
         Assert.False(GameManager.Instance.TransferMenuActivate);
         Assert.Equal(Scenes.StartMarkerPos(false, 2).x, PlayerMotor.Instance.transform.position.x, 2);
 
