@@ -39,5 +39,6 @@ public class HumanStats : MonoBehaviour {
 
 	void Start () {
 		SetStartValues ();
+		StartCoroutine ("MainTimer");
 	}
 }

@@ -55,8 +55,7 @@ public class TerrainHeightMod : MonoBehaviour
     public float TerrainHeight(float posx, float posz)
     {
         ConvertVectorToTerrainInts(new Vector3(posx, 0, posz), FromTerrainModManager.TerrainMain);
-        // Passes the swapped indices into GetHeight, whose arguments are x then y.
-        return FromTerrainModManager.TerrainMain.terrainData.GetHeight(DigPosX, DigPosY);
+        return FromTerrainModManager.TerrainMain.terrainData.GetHeight(DigPosY, DigPosX);
     }
 
     /// <summary>
