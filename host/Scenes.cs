@@ -120,6 +120,7 @@ public static partial class Scenes
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             if (f.GetValue(c) is object existing && !(existing is UnityEngine.Object o && o == null)) continue;
+            if (f.Name.StartsWith("Active")) continue; // what the player has selected or met: empty in a scene
             Type t = f.FieldType;
             object value = null;
             if (t == typeof(GameObject)) value = Child(c, f.Name).gameObject;
