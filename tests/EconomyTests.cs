@@ -67,6 +67,22 @@ public class EconomyTests : World
         Assert.InRange(ground[65, 64, 1], 0.6f, 0.75f);
         Assert.Equal(20f, ResManager.Instance.Wood);
         Assert.Equal(5f, ResManager.Instance.Iron);
+
+        // Every other button picks its work (the Confederate one where the sides differ).
+        BuildManager b = BuildManager.Instance;
+        NavyManager navy = NavyManager.Instance;
+        var picks = new Dictionary<int, GameObject> { [1] = b.Barricade, [2] = b.Cottonbale, [3] = b.Gabion, [4] = b.FenceRailLink, [10] = b.ThreeInch, [11] = b.Parrott,
+            [12] = b.Howitzer, [13] = b.Pounder42Gun, [14] = b.DahlgrenCSA, [15] = b.Mortar, [16] = b.Gatling, [17] = navy.Flatboat, [18] = navy.GunboatCSNPrefab,
+            [19] = navy.TorpedoBoatCSNPrefab, [20] = navy.SteamerCSNPrefab, [21] = navy.IroncladCSNPrefab, [25] = b.Camp, [26] = b.OfficersTent, [27] = b.CampFire,
+            [28] = b.FieldHospital, [29] = b.Base, [30] = b.LandMineCrate, [31] = b.RocketCSA, [32] = b.Balloon };
+        foreach (var (button, work) in picks)
+        {
+            Engine.Call("BuildUI", "BuildTypeButtonClick");
+            Engine.Call("BuildUI", "BuildButton" + button + "Click");
+            Assert.Equal((button, work, false), (b.ActivePrefabNumber, b.ActivePrefab, b.Dig));
+            Assert.NotNull(work);
+            Assert.True(GameMainUI.Instance.ToolMenuUI.activeSelf && !GameMainUI.Instance.BuildUI.activeSelf);
+        }
         Assert.Empty(EconomyErrors());
     }
 
@@ -171,6 +187,7 @@ public class EconomyTests : World
         Assert.Equal("Field Harvested", QuickTextUI.Instance.QuickTextDisplay.text);
         Assert.Equal(0f, cotton.Yield);
         Assert.True(cotton.Maturity < 15f);
+        Assert.True(land.GetDetailLayer(0, 0, 128, 128, 0)[88, 88] < 16); // thinned by the harvest
         Assert.Equal(0f, yams.Maturity);
         Assert.Equal(0, yams.FieldState);
         Assert.Equal(0f, ResManager.Instance.Yams);
