@@ -119,6 +119,7 @@ public static partial class Scenes
     {
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
+            if (f.Name.StartsWith("Active")) continue; // what the player is using (ActiveTrain, ActiveCannon): empty in the scene, set as the game runs
             if (f.GetValue(c) is object existing && !(existing is UnityEngine.Object o && o == null)) continue;
             Type t = f.FieldType;
             object value = null;
