@@ -199,9 +199,7 @@ public class DayNightCycle : MonoBehaviour
         }
         else if (CycleNr == 2)
         {
-            // Night also calls DayUpdate, so NightUpdate's exposure changes are never applied from
-            // here.
-            DayUpdate();
+            NightUpdate();
         }
     }
 }
