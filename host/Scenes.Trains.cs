@@ -12,10 +12,10 @@ public static partial class Scenes
 
     static partial void BuildTrainParts(int buildIndex)
     {
-        // The flat ground under the start and the railroads; the player stands on it, also on a train's deck.
+        // The flat ground along the railroads; the player stands on it, also on a train's deck.
         var ground = new GameObject("RailroadGround").AddComponent<Terrain>();
-        ground.terrainData.size = new Vector3(1500, 100, 200);
-        ground.transform.position = new Vector3(-1100, 0, -60);
+        ground.terrainData.size = new Vector3(1400, 100, 60);
+        ground.transform.position = new Vector3(-1050, 0, 10);
 
         // Both trains stand ahead of the start: the Confederate one on the open line, the Union one at the east end of its line.
         BuildRailroad("RailroadCSA", RailroadZ, 1, -1000, 300, 5);
@@ -75,7 +75,7 @@ public static partial class Scenes
         return BuildTrain(faction == 1 ? "TrainCSA" : "TrainUSA", faction, new Vector3(engineX, 0, z), line[ahead - 1], line[ahead]);
     }
 
-    static GameObject Node(GameObject parent, string name, Vector3 localPosition)
+    static GameObject RailNode(GameObject parent, string name, Vector3 localPosition)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -83,7 +83,7 @@ public static partial class Scenes
         return go;
     }
 
-    static T Part<T>(GameObject parent, string name, Vector3 localPosition) where T : Component => Node(parent, name, localPosition).AddComponent<T>();
+    static T RailPart<T>(GameObject parent, string name, Vector3 localPosition) where T : Component => RailNode(parent, name, localPosition).AddComponent<T>();
 
     static GameObject BuildTrain(string name, int faction, Vector3 position, GameObject behind, GameObject ahead)
     {
@@ -98,19 +98,19 @@ public static partial class Scenes
         engine.ReverseNavCol = behind;
         engine.TrainAnimator = train.AddComponent<Animator>();
         engine.SteamPuffAudioSource = train.AddComponent<AudioSource>();
-        engine.SteamSmokeParticles = Part<ParticleSystem>(train, "SteamSmokeParticles", new Vector3(0, 4, 4));
-        engine.DestroyedBlastParticles = Part<ParticleSystem>(train, "DestroyedBlastParticles", Vector3.zero).gameObject;
-        engine.DestroyedParticles = Part<ParticleSystem>(train, "DestroyedParticles", Vector3.zero).gameObject;
+        engine.SteamSmokeParticles = RailPart<ParticleSystem>(train, "SteamSmokeParticles", new Vector3(0, 4, 4));
+        engine.DestroyedBlastParticles = RailPart<ParticleSystem>(train, "DestroyedBlastParticles", Vector3.zero).gameObject;
+        engine.DestroyedParticles = RailPart<ParticleSystem>(train, "DestroyedParticles", Vector3.zero).gameObject;
         engine.DestroyedBlastParticles.SetActive(false);
         engine.DestroyedParticles.SetActive(false);
-        engine.BoardPos = Node(train, "BoardPos", new Vector3(0, 1, -4));
-        engine.FrontCamera = Part<Camera>(train, "FrontCamera", new Vector3(0, 3, 7));
-        engine.FrontCannonCamera = Part<Camera>(train, "FrontCannonCamera", new Vector3(0, 3, 4));
+        engine.BoardPos = RailNode(train, "BoardPos", new Vector3(0, 1, -4));
+        engine.FrontCamera = RailPart<Camera>(train, "FrontCamera", new Vector3(0, 3, 7));
+        engine.FrontCannonCamera = RailPart<Camera>(train, "FrontCannonCamera", new Vector3(0, 3, 4));
         engine.FrontCamera.gameObject.SetActive(false);
         engine.FrontCannonCamera.gameObject.SetActive(false);
 
         // The gun on the engine's front, worked by the player only: its crew-less AI stays off.
-        var gun = Part<Gun42PounderControl>(train, "FrontCannon", new Vector3(0, 1.5f, 5));
+        var gun = RailPart<Gun42PounderControl>(train, "FrontCannon", new Vector3(0, 1.5f, 5));
         gun.TrainGun = true;
         gun.Faction = faction;
         gun.FromRotatorGeneric = gun.gameObject.AddComponent<RotatorGeneric>();
@@ -120,12 +120,12 @@ public static partial class Scenes
         engine.FrontCannonScript = gun;
 
         // The engine's body: near it the player may board (tag "TrainEngine"), and it strikes bumpers.
-        var body = Part<BoxCollider>(train, "EngineCol", new Vector3(0, 2, 0));
+        var body = RailPart<BoxCollider>(train, "EngineCol", new Vector3(0, 2, 0));
         body.isTrigger = true;
         body.size = new Vector3(6, 4, 16);
         body.gameObject.tag = "TrainEngine";
         body.gameObject.AddComponent<TrainEngineCol>().RefTrainEngine = engine;
-        var detect = Part<SphereCollider>(train, "NavColDetect", new Vector3(0, 0.5f, 0));
+        var detect = RailPart<SphereCollider>(train, "NavColDetect", new Vector3(0, 0.5f, 0));
         detect.isTrigger = true;
         var engineDetect = detect.gameObject.AddComponent<TrainNavColDetect>();
         engineDetect.TrainEngine = true;
@@ -139,11 +139,11 @@ public static partial class Scenes
         car.ReverseNavCol = behind;
         foreach (float zWheel in new[] { -3f, 3f })
         {
-            var wheel = Part<RotatorGeneric>(car.gameObject, "Wheels", new Vector3(0, 0.5f, zWheel));
+            var wheel = RailPart<RotatorGeneric>(car.gameObject, "Wheels", new Vector3(0, 0.5f, zWheel));
             wheel.AxisX = true;
             car.WheelRefRotatorGeneric.Add(wheel);
         }
-        var carDetect = Part<SphereCollider>(car.gameObject, "NavColDetect", new Vector3(0, 0.5f, 0));
+        var carDetect = RailPart<SphereCollider>(car.gameObject, "NavColDetect", new Vector3(0, 0.5f, 0));
         carDetect.isTrigger = true;
         carDetect.gameObject.AddComponent<TrainNavColDetect>().RefTrainCar = car;
         engine.TrainCars.Add(car);
@@ -155,7 +155,7 @@ public static partial class Scenes
     /// <summary>The train panels, hidden until the player comes near an engine; the steam slider runs 0 to 1.</summary>
     static void BuildTrainControls()
     {
-        var ui = The<TrainUI>();
+        var ui = TrainsFind<TrainUI>();
         GameObject Panel(string panelName)
         {
             var panel = new GameObject(panelName);
@@ -166,23 +166,23 @@ public static partial class Scenes
         ui.NearTrainUI = Panel("NearTrainPanel");
         ui.OnTrainUI = Panel("OnTrainPanel");
         ui.OperateTrainUI = Panel("OperateTrainPanel");
-        ui.SteamSlider = Part<Slider>(ui.OperateTrainUI, "SteamSlider", Vector3.zero);
-        ui.SteamGaugeArrow = Part<RawImage>(ui.OperateTrainUI, "SteamGaugeArrow", Vector3.zero);
+        ui.SteamSlider = RailPart<Slider>(ui.OperateTrainUI, "SteamSlider", Vector3.zero);
+        ui.SteamGaugeArrow = RailPart<RawImage>(ui.OperateTrainUI, "SteamGaugeArrow", Vector3.zero);
     }
 
     /// <summary>The clock starts at eight in the morning and runs a game minute a second; the sun, the sky and the ambient light.</summary>
     static void BuildSky()
     {
-        var time = The<TimeManager>();
+        var time = TrainsFind<TimeManager>();
         time.StartHour = 8;
         time.TimeFactor = 60;
 
-        var cycle = The<DayNightCycle>();
+        var cycle = TrainsFind<DayNightCycle>();
         cycle.SunParent = new GameObject("SunParent");
         cycle.SunParent.transform.SetParent(cycle.transform, false);
-        cycle.SunRotator = Node(cycle.SunParent, "SunRotator", Vector3.zero);
-        cycle.SunLightDirectional = Part<Light>(cycle.SunRotator, "Sun", new Vector3(1000, 0, 0));
-        cycle.FlareRotator = Node(cycle.SunParent, "FlareRotator", Vector3.zero);
+        cycle.SunRotator = RailNode(cycle.SunParent, "SunRotator", Vector3.zero);
+        cycle.SunLightDirectional = RailPart<Light>(cycle.SunRotator, "Sun", new Vector3(1000, 0, 0));
+        cycle.FlareRotator = RailNode(cycle.SunParent, "FlareRotator", Vector3.zero);
         cycle.ProceduralSky = new Material();
         cycle.ProceduralNightSky = new Material();
         cycle.MaxAtmosphereThickness = 1f;
@@ -194,5 +194,5 @@ public static partial class Scenes
         RenderSettings.skybox = cycle.ProceduralSky;
     }
 
-    static T The<T>() where T : Component => Engine.Objects.Select(o => o.GetComponent<T>()).First(c => c != null);
+    static T TrainsFind<T>() where T : Component => Engine.Objects.Select(o => o.GetComponent<T>()).First(c => c != null);
 }
