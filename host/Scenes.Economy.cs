@@ -66,6 +66,8 @@ public static partial class Scenes
         var checker = InScene<FieldLocationChecker>();
         GameObject player = Engine.Objects.FirstOrDefault(o => o.name == "Player");
         if (player != null) checker.transform.SetParent(player.transform, false);
+        // A body of its own, so the probes' triggers reach the checker and not the player's scripts.
+        checker.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         for (int corner = 1; corner <= 4; corner++)
         {
             var probe = new GameObject("FieldCorner" + corner);

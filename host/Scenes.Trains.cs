@@ -8,14 +8,14 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>Where the railroads run: along x, north of the start, a Confederate line and a Union line.</summary>
-    public const float RailroadZ = 20f, RailroadUnionZ = 60f, RailSpacing = 50f;
+    public const float RailroadZ = 35f, RailroadUnionZ = 95f, RailSpacing = 50f;
 
     static partial void BuildTrainParts(int buildIndex)
     {
         // The flat ground along the railroads; the player stands on it, also on a train's deck.
         var ground = new GameObject("RailroadGround").AddComponent<Terrain>();
-        ground.terrainData.size = new Vector3(1400, 100, 60);
-        ground.transform.position = new Vector3(-1050, 0, 10);
+        ground.terrainData.size = new Vector3(1400, 100, RailroadUnionZ - RailroadZ + 20);
+        ground.transform.position = new Vector3(-1050, 0, RailroadZ - 10);
 
         // Both trains stand ahead of the start: the Confederate one on the open line, the Union one at the east end of its line.
         BuildRailroad("RailroadCSA", RailroadZ, 1, -1000, 300, 5);

@@ -154,7 +154,6 @@ public static partial class Scenes
         {
             if (f.Name.StartsWith("Active")) continue; // what the player is using (ActiveTrain, ActiveCannon): empty in the scene, set as the game runs
             if (f.GetValue(c) is object existing && !(existing is UnityEngine.Object o && o == null)) continue;
-            if (f.Name.StartsWith("Active")) continue; // what the player has selected or met: empty in a scene
             Type t = f.FieldType;
             object value = null;
             if (t == typeof(GameObject)) value = Child(c, f.Name).gameObject;

@@ -27,6 +27,8 @@ public class EconomyTests : World
     {
         NewCampaign(); // infantry: wood 40, iron 25, cotton 25
         Random.InitState(3);
+        Player.rotation = Quaternion.identity;
+        MoveTo(0, 0);
         Vector3 at = Player.position;
 
         Engine.Call("GameMainUI", "HammerButtonClick");
