@@ -59,7 +59,14 @@ public static partial class Scenes
             }
         }
 
+        // The fort's reinforcements come from SoldierManager's prefabs: a plain foot soldier where the troops' part left none.
+        var soldiers = Engine.Objects.Select(o => o.GetComponent<SoldierManager>()).First(s => s != null);
+        foreach (var field in typeof(SoldierManager).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.Name.EndsWith("Prefab") && !f.Name.StartsWith("Cavalry") && f.Name != "SoldierPrefab"))
+            if (field.GetValue(soldiers) == null)
+                field.SetValue(soldiers, Engine.Prefab(Soldier(field.Name.Replace("Prefab", ""), field.Name.Contains("Union") || field.Name.Contains("North") ? 2 : 1)));
+
         new GameObject("WinManager", typeof(WinManager));
+        new GameObject("WarSlots", typeof(WarSlots));
         var winUI = Engine.Objects.Select(o => o.GetComponent<WinUI>()).First(w => w != null);
         Wire(winUI, 0);
         foreach (GameObject screen in new[] { winUI.VictoryScreenCSA, winUI.VictoryScreenUnion, winUI.LossScreenCSA, winUI.LossScreenUnion, winUI.WinLossScreenCSA, winUI.WinLossScreenUnion })
@@ -159,7 +166,62 @@ public static partial class Scenes
         return fort;
     }
 
+    /// <summary>A foot soldier of a faction (1 CSA, 2 USA), as the soldier prefabs hold him.</summary>
+    public static GameObject Soldier(string name, int faction)
+    {
+        var go = new GameObject(name) { tag = faction == 1 ? "SoldierS" : "SoldierN" };
+        var body = go.AddComponent<Rigidbody>();
+        go.AddComponent<CapsuleCollider>();
+        var motor = go.AddComponent<SoldierMotor>();
+        var ai = go.AddComponent<SoldierAI>();
+        var ctrl = go.AddComponent<SoldierCTRL>();
+        go.AddComponent<HumanStats>();
+        motor.HumanRigidBody = body;
+        motor.FromSoldierAI = ai;
+        ai.FromSoldierMotor = ctrl.FromSoldierMotor = motor;
+        ai.FromSoldierCTRL = ctrl;
+        ctrl.FromSoldierAI = ai;
+        ai.Faction = faction;
+        ai.Union = faction == 2;
+        motor.Sector = 1;
+        // His parts and engine components; the scripts he answers to (formation, officer) are his own or none.
+        foreach (Component c in go.GetComponents<MonoBehaviour>())
+            foreach (var f in c.GetType().GetFields().Where(f => (f.GetValue(c) == null || f.GetValue(c).Equals(null)) && !new[] { "TargetMain", "Stronghold", "CannonCrewPos", "FlagBearerNear" }.Contains(f.Name)))
+            {
+                System.Type t = f.FieldType;
+                if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
+                else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name));
+                else if (t == typeof(AudioClip)) f.SetValue(c, new AudioClip());
+                else if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, System.Array.CreateInstance(t.GetElementType(), 0));
+                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly != typeof(GameMainUI).Assembly) f.SetValue(c, Child(c, f.Name).gameObject.AddComponent(t));
+            }
+        return go;
+    }
+
     /// <summary>StrongholdManager's list for a faction (1 CSA, 2 USA) and a sector.</summary>
     public static List<GameObject> ListOf(StrongholdManager manager, int faction, int sector) =>
         (List<GameObject>)typeof(StrongholdManager).GetField((faction == 1 ? "Confederate" : "Union") + "StrongholdsSector" + sector).GetValue(manager);
+}
+
+/// <summary>
+/// The slots the war fills in play (objectives, the marked stronghold, the fort the player is in) are empty
+/// in the scene; the wiring that gives every empty field a child must not leave them filled.
+/// </summary>
+public class WarSlots : MonoBehaviour
+{
+    void Awake()
+    {
+        foreach (var (type, names) in new[] {
+            (typeof(ConfederacyStrategyManager), "ObjectivePrimary ObjectiveSecondary ObjectivePlanned TransferToNewSectorStronghold StrongholdLost NavyObjectivePrimary"),
+            (typeof(UnionStrategyManager), "ObjectivePrimary ObjectiveSecondary ObjectivePlanned TransferToNewSectorStronghold StrongholdLost NavyObjectivePrimary"),
+            (typeof(OrdersManager), "OrderMarkedStronghold OrderMarkedShip TransferStronghold"),
+            (typeof(StrongholdManager), "ActiveStronghold") })
+            foreach (Component c in Engine.Objects.SelectMany(o => o.GetComponents<Component>()).Where(c => c.GetType() == type).ToList())
+                foreach (string name in names.Split(' '))
+                {
+                    var slot = (GameObject)type.GetField(name).GetValue(c);
+                    if (slot != null && slot.transform.parent == c.transform) Object.Destroy(slot);
+                    type.GetField(name).SetValue(c, null);
+                }
+    }
 }

@@ -72,7 +72,7 @@ public class StrongpointControl : MonoBehaviour
         {
             // A destroyed soldier compares equal to null, so it is dropped here the same way as
             // one whose SoldierMotor reports Dead.
-            if (ConfederateSoldiersNear[i] == null || ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().Dead)
+            if (ConfederateSoldiersNear[i] == null || ConfederateSoldiersNear[i].tag != "Player" && ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().Dead)
             {
                 ConfederateSoldiersMissing.Add(ConfederateSoldiersNear[i]);
             }
@@ -80,7 +80,7 @@ public class StrongpointControl : MonoBehaviour
 
         for (int i = 0; i <= UnionSoldiersNear.Count - 1; i++)
         {
-            if (UnionSoldiersNear[i] == null || UnionSoldiersNear[i].GetComponent<SoldierMotor>().Dead)
+            if (UnionSoldiersNear[i] == null || UnionSoldiersNear[i].tag != "Player" && UnionSoldiersNear[i].GetComponent<SoldierMotor>().Dead)
             {
                 UnionSoldiersMissing.Add(UnionSoldiersNear[i]);
             }
@@ -251,12 +251,12 @@ public class StrongpointControl : MonoBehaviour
                 PlayerStats.Instance.StrongholdsConquered += 1;
                 if (ConfederacyStrategyManager.Instance.ObjectivePrimary == gameObject)
                 {
-                    ConfederacyStrategyManager.Instance.AttackSuccessful();
                     if (OrdersManager.Instance.OrderType == 1)
                     {
                         OrdersManager.Instance.AttackOrderComplete();
                         PlayerStats.Instance.OrdersCompleted += 1;
                     }
+                    ConfederacyStrategyManager.Instance.AttackSuccessful();
 
                 }
                 else {
@@ -367,12 +367,12 @@ public class StrongpointControl : MonoBehaviour
                 PlayerStats.Instance.StrongholdsConquered += 1;
                 if (UnionStrategyManager.Instance.ObjectivePrimary == gameObject)
                 {
-                    UnionStrategyManager.Instance.AttackSuccessful();
                     if (OrdersManager.Instance.OrderType == 1)
                     {
                         OrdersManager.Instance.AttackOrderComplete();
                         PlayerStats.Instance.OrdersCompleted += 1;
                     }
+                    UnionStrategyManager.Instance.AttackSuccessful();
                 }
                 else {
                     // A point that began as CSA (1) is "taken"; any other is "retaken".
@@ -607,7 +607,7 @@ public class StrongpointControl : MonoBehaviour
 
     /// <summary>
     /// Does nothing without at least one defense position. It only orders the player's side, and
-    /// every soldier in that list must have a SoldierMotor.
+    /// passes over the player, who is counted in that list without a SoldierMotor.
     /// </summary>
     public void ManDefenses()
     {
@@ -617,6 +617,7 @@ public class StrongpointControl : MonoBehaviour
             {
                 for (int i = 0; i <= ConfederateSoldiersNear.Count - 1; i++)
                 {
+                    if (ConfederateSoldiersNear[i].tag == "Player") continue;
                     ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().Defending = true;
                     // Opmode 1 is paired with a DefendPosition, while FortStandGround sets 0 and
                     // gives no position.
@@ -628,6 +629,7 @@ public class StrongpointControl : MonoBehaviour
             {
                 for (int i = 0; i <= UnionSoldiersNear.Count - 1; i++)
                 {
+                    if (UnionSoldiersNear[i].tag == "Player") continue;
                     UnionSoldiersNear[i].GetComponent<SoldierMotor>().Defending = true;
                     UnionSoldiersNear[i].GetComponent<SoldierMotor>().Opmode = 1;
                     UnionSoldiersNear[i].GetComponent<SoldierMotor>().DefendPosition = DefensePositions[Random.Range(0, DefensePositions.Count - 1)].transform.position;
@@ -645,6 +647,7 @@ public class StrongpointControl : MonoBehaviour
         {
             for (int i = 0; i <= ConfederateSoldiersNear.Count - 1; i++)
             {
+                if (ConfederateSoldiersNear[i].tag == "Player") continue;
                 ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().Defending = true;
                 ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().Opmode = 0;
             }
@@ -652,6 +655,7 @@ public class StrongpointControl : MonoBehaviour
         {
             for (int i = 0; i <= UnionSoldiersNear.Count - 1; i++)
             {
+                if (UnionSoldiersNear[i].tag == "Player") continue;
                 UnionSoldiersNear[i].GetComponent<SoldierMotor>().Defending = true;
                 UnionSoldiersNear[i].GetComponent<SoldierMotor>().Opmode = 0;
             }
