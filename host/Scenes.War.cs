@@ -55,6 +55,12 @@ public static partial class Scenes
             {
                 int faction = i < 2 ? 1 : 2;
                 var fort = Fort(FortNames[(sector + i) % FortNames.Length] + " " + sector, sector, faction, centre + new Vector3(faction == 1 ? -300 : 300, 0, i % 2 == 0 ? -150 : 150));
+                // Each side holds a plantation and a sawmill, one holds a supply base too.
+                var works = fort.GetComponent<StrongpointControl>();
+                works.PlantationStronghold = i % 2 == 0;
+                works.SawMillStronghold = i == 1;
+                works.SupplyBaseStronghold = i == 3;
+                works.ProductionFactor = 1 + i * 0.5f;
                 ListOf(strongholds, faction, sector).Add(fort);
             }
         }
@@ -64,6 +70,10 @@ public static partial class Scenes
         foreach (var field in typeof(SoldierManager).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.Name.EndsWith("Prefab") && !f.Name.StartsWith("Cavalry") && f.Name != "SoldierPrefab"))
             if (field.GetValue(soldiers) == null)
                 field.SetValue(soldiers, Engine.Prefab(Soldier(field.Name.Replace("Prefab", ""), field.Name.Contains("Union") || field.Name.Contains("North") ? 2 : 1)));
+
+        // The soldiers' folders SectorManager switches off where they stop appearing in a sector's battle.
+        var sectorManager = Engine.Objects.Select(o => o.GetComponent<SectorManager>()).First(m => m != null);
+        while (sectorManager.SectorSoldiers.Count < 6) sectorManager.SectorSoldiers.Add(new GameObject("SectorSoldiers" + sectorManager.SectorSoldiers.Count));
 
         new GameObject("WinManager", typeof(WinManager));
         new GameObject("WarSlots", typeof(WarSlots));

@@ -137,7 +137,7 @@ public class WinManager : MonoBehaviour
 
         // Ship losses are totals across all sectors, not per sector, each padded by 3. For
         // example, 2 Confederate and 0 Union ships lost give 5/8 = 0.625.
-        NavalWinValue = (3 + NavyManager.Instance.ShipsLostTotalCSN) / ((3 + 3) + (NavyManager.Instance.ShipsLostTotalCSN + NavyManager.Instance.ShipsLostTotalUnion));
+        NavalWinValue = (3f + NavyManager.Instance.ShipsLostTotalCSN) / ((3 + 3) + (NavyManager.Instance.ShipsLostTotalCSN + NavyManager.Instance.ShipsLostTotalUnion));
 
         // Naval weight counts only in sectors 1 and 11. Elsewhere the value is the plain mean of
         // troops and strongholds.

@@ -10,12 +10,12 @@ public class WarTests : World
     static readonly string[] WarClasses = { "Strongpoint", "Stronghold", "WarManager", "StrategyManager", "Orders", "WinManager", "WinUI", "SkillManager", "SectorManager", "MapManager", "CameraMapControl", "GameMainUI", "FadeBlack" };
 
     /// <summary>What the war's own scripts threw (other parts of the battlefield are not this issue's).</summary>
-    static List<Exception> WarErrors() => Engine.Errors.Where(e => WarClasses.Any(c => e.StackTrace?.Contains(c + ".") == true)).ToList();
+    internal static List<Exception> WarErrors() => Engine.Errors.Where(e => WarClasses.Any(c => e.StackTrace?.Contains(c + ".") == true)).ToList();
 
-    static List<GameObject> Send(GameObject prefab, GameObject fort, int count) =>
+    internal static List<GameObject> Send(GameObject prefab, GameObject fort, int count) =>
         Enumerable.Range(0, count).Select(i => (GameObject)UnityEngine.Object.Instantiate(prefab, fort.transform.position + new Vector3(i, 1, 0), Quaternion.identity)).ToList();
 
-    static void PlayerTo(GameObject place)
+    internal static void PlayerTo(GameObject place)
     {
         PlayerMotor.Instance.transform.position = place.transform.position;
         Engine.Run(0.1f);
@@ -118,5 +118,156 @@ public class WarTests : World
         Assert.False(GameMainUI.Instance.OrdersUI.activeSelf || control.OrderMarker.activeSelf);
         Assert.Empty(WarErrors());
         System.IO.File.WriteAllText("/tmp/war/t31.txt", Time.time.ToString());
+    }
+}
+
+public class WarTests2 : World
+{
+    [Fact]
+    public void TheDailyReportComesAtFiveWithTheProduction()
+    {
+        NewCampaign();
+        TimeManager.Instance.StartHour = 4;
+        TimeManager.Instance.TimeFactor = 60;
+        var war = WarManager.Instance;
+        (war.ConfederateSectorDeathsInf[0], war.ConfederateSectorDeathsCav[0], war.ConfederateSectorDeathsArt[0]) = (3, 1, 2);
+        (war.UnionSectorDeathsInf[0], war.UnionSectorDeathsCav[0], war.UnionSectorDeathsArt[0]) = (7, 0, 4);
+        float cotton = ResManager.Instance.Cotton, wood = ResManager.Instance.Wood;
+        for (int s = 0; s < 120 && !OrdersManager.Instance.CasualtyReportSet; s++) Engine.Run(1f);
+        Assert.Equal(5, TimeManager.Instance.GameHours);
+        Assert.True(GameMainUI.Instance.ReportsUI.activeSelf && GameMainUI.Instance.ReportButton.activeSelf);
+        Assert.Equal("Confederate losses: \n Inf.: 3, Cav.: 1, Art.: 2", OrdersManager.Instance.ConfederateReportText.text);
+        Assert.Equal("Union losses: \n Inf.: 7, Cav.: 0, Art.: 4", OrdersManager.Instance.UnionReportText.text);
+        Assert.Equal("Daily Resource Production: \n Cotton: 10  Wood: 15  Iron: 0", GameMainUI.Instance.DailyResourceProductionText.text);
+        Assert.Equal((cotton + 10, wood + 15), (ResManager.Instance.Cotton, ResManager.Instance.Wood));
+        Engine.Run(20f);
+        Assert.Equal(cotton + 10, ResManager.Instance.Cotton);
+
+        Engine.Call("GameMainUI", "ReportButtonClick");
+        Assert.True(GameMainUI.Instance.ReportsOpenUI.activeSelf && OrdersManager.Instance.ReportRead);
+        Engine.Call("GameMainUI", "ReportButtonClick");
+        Assert.False(GameMainUI.Instance.ReportsOpenUI.activeSelf || GameMainUI.Instance.ReportButton.activeSelf);
+        Assert.Empty(WarTests.WarErrors());
+    }
+
+    [Fact]
+    public void TheBalanceEndsTheSectorInDefeatAndThenInVictory()
+    {
+        NewCampaign();
+        var win = Engine.Find<WinManager>();
+        NavyManager.Instance.ShipsLostTotalCSN = 2;
+        Engine.Run(1.1f);
+        Assert.Equal(0.625f, win.NavalWinValue);
+        Assert.Equal((0.5f + 0.5f + 0.625f) / 3, win.WinLooseBar.value, 4);
+        Assert.Equal((0.25f, 0.75f), (win.WinLooseBar.minValue, win.WinLooseBar.maxValue));
+
+        // Heavy Confederate losses on land and river: defeat, and the player tries the sector again.
+        WarManager.Instance.ConfederateSectorDeaths[0] = 2000;
+        NavyManager.Instance.ShipsLostTotalCSN = 20;
+        Engine.Run(2.1f);
+        Assert.True(WinUI.Instance.LossScreenCSA.activeSelf && WinUI.Instance.WinLossScreenCSA.activeSelf);
+        Assert.False(GameMainUI.Instance.GameUI.activeSelf || win.SectorWon);
+        Engine.Call("WinUI", "RetryButtonCLick");
+        Engine.Run(0.5f);
+        Assert.Equal("Sector7", Engine.ActiveScene);
+        Assert.NotSame(win, Engine.Find<WinManager>());
+
+        // Heavy Union losses, a fort taken and Union ships sunk: victory, a medal and its rewards.
+        win = Engine.Find<WinManager>();
+        var war = WarManager.Instance;
+        (war.UnionSectorDeaths[0], war.UnionSectorDeathsInf[0], war.UnionSectorDeathsCav[0], war.UnionSectorDeathsArt[0]) = (1000, 900, 60, 40);
+        (war.ConfederateSectorDeaths[0], war.ConfederateSectorDeathsInf[0]) = (10, 10);
+        (NavyManager.Instance.ShipsLostTotalCSN, NavyManager.Instance.ShipsLostTotalUnion) = (2, 6);
+        var fort = StrongholdManager.Instance.UnionStrongholdsSector1[0];
+        WarTests.Send(SoldierManager.Instance.ConfederateSoldierPrefab, fort, 2);
+        float xp = SkillManager.Instance.Xp, wood = ResManager.Instance.Wood;
+        Engine.Run(2.1f);
+        Assert.True(win.SectorWon);
+        Assert.Equal(((50 + 10f) / (100 + 1010) + 0.25f + 5f / 14) / 3, win.WinValue, 4);
+        Assert.True(WinUI.Instance.VictoryScreenCSA.activeSelf && WinUI.Instance.WinLossScreenCSA.activeSelf);
+        Assert.Equal(("10", "900", "60", "40"), (WinUI.Instance.InfantryLossesCSA.text, WinUI.Instance.InfantryKillsCSA.text, WinUI.Instance.CavalryKillsCSA.text, WinUI.Instance.ArtilleryKillsCSA.text));
+        Assert.Equal(1, PlayerPrefs.GetInt("CSectorWon1"));
+        int medal = Assert.Single(SkillManager.Instance.Medals);
+        var shown = new[] { WinUI.Instance.MedalCSA_Gold, WinUI.Instance.MedalCSA_Silver, WinUI.Instance.MedalCSA_Bronze }.Where(m => m.activeSelf).ToList();
+        Assert.Same(medal == 1 ? WinUI.Instance.MedalCSA_Gold : medal <= 3 ? WinUI.Instance.MedalCSA_Silver : WinUI.Instance.MedalCSA_Bronze, Assert.Single(shown));
+        Assert.InRange(SkillManager.Instance.Xp - xp, medal == 1 ? 200 : medal <= 3 ? 150 : 100, medal == 1 ? 399 : medal <= 3 ? 199 : 149);
+        Assert.Equal(wood + (medal == 1 ? 30 : medal <= 3 ? 15 : 10), ResManager.Instance.Wood);
+        Engine.Call("WinUI", "KeepPlayingButtonCLick");
+        Assert.False(WinUI.Instance.VictoryScreenCSA.activeSelf || WinUI.Instance.WinLossScreenCSA.activeSelf);
+        Assert.True(GameMainUI.Instance.GameUI.activeSelf);
+        Assert.Empty(WarTests.WarErrors());
+    }
+
+    [Fact]
+    public void XpPromotesAndUnlocksAndLowPatriotismMakesATraitorForAMinute()
+    {
+        NewCampaign();
+        var skills = SkillManager.Instance;
+        Assert.False(GameMainUI.Instance.OfficerWeaponsButton.interactable);
+        skills.Xp = 110;
+        skills.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal((2, "2. Lieutenant", 12), (skills.Rank, skills.RankName, SoldierManager.Instance.MaxSoldierCommanded));
+        Assert.Equal("Congratulations! \n You've been promoted!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.True(GameMainUI.Instance.OfficerWeaponsButton.interactable);
+        Engine.Run(4.1f);
+        Assert.Equal("New rank: \n 2. Lieutenant", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("GameSavedCSA"));
+        Engine.Run(5f);
+        Assert.Equal("Revolver & Saber unlocked!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.False(GameManager.Instance.UnlockedSectors[3]);
+        Engine.Run(4f);
+        Assert.True(GameManager.Instance.UnlockedSectors[3]);
+        Assert.Equal("Sector 3 Unlocked!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+
+        skills.Xp = 1190;
+        skills.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal((5, "Major"), (skills.Rank, skills.RankName));
+        Assert.True(GameMainUI.Instance.RepeaterButton.interactable);
+        skills.Xp = 2390;
+        skills.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal((6, "Lieutenant Colonel"), (skills.Rank, skills.RankName));
+        Assert.True(GameMainUI.Instance.SniperButton.interactable);
+
+        skills.Patriotism = -3;
+        Engine.Run(10.1f);
+        Assert.True(GameManager.Instance.PlayerIsTraitor && GameManager.Instance.UnionFaction);
+        Assert.Equal(0, skills.Patriotism);
+        Engine.Run(60f);
+        Assert.False(GameManager.Instance.PlayerIsTraitor || GameManager.Instance.UnionFaction);
+        Assert.Empty(WarTests.WarErrors());
+    }
+
+    [Fact]
+    public void EnteringASectorMakesItActiveAndTheMapNamesIt()
+    {
+        NewCampaign();
+        Assert.Equal(1, WarManager.Instance.ActiveSector);
+        Assert.Equal(("2", "2"), (GameMainUI.Instance.StrongholdCountCSA.text, GameMainUI.Instance.StrongholdCountUSA.text));
+        Engine.Call("GameMainUI", "MapButtonClick");
+        Engine.Run(0.1f);
+        Assert.True(GameMainUI.Instance.Map.activeSelf && GameMainUI.Instance.MapUI.activeSelf && CameraManager.Instance.CameraMap.gameObject.activeSelf);
+        Assert.False(CameraManager.Instance.CameraMain.enabled);
+        Assert.Equal("Chickasaw Bayou", GameMainUI.Instance.MapText.text);
+        var player = PlayerMotor.Instance.transform.position;
+        Assert.Equal(new Vector3(player.x, 2000, player.z), CameraMapControl.Instance.transform.position);
+        float size = CameraManager.Instance.CameraMap.orthographicSize;
+        Engine.Call("GameMainUI", "MapZoomIn");
+        Assert.Equal(size - 100, CameraManager.Instance.CameraMap.orthographicSize);
+        while (GameMainUI.Instance.MapZoomInButton.activeSelf) Engine.Call("GameMainUI", "MapZoomIn");
+        Assert.Equal(300, CameraManager.Instance.CameraMap.orthographicSize);
+        Engine.Call("GameMainUI", "MapZoomOut");
+        Assert.True(GameMainUI.Instance.MapZoomInButton.activeSelf);
+        Engine.Call("GameMainUI", "MapButtonClick");
+        Assert.False(GameMainUI.Instance.Map.activeSelf || GameMainUI.Instance.MapUI.activeSelf);
+
+        // March into Grand Gulf, the scene's sector 6.
+        var volume = Engine.FindAll<SectorControl>().First(s => s.SectorNr == 6).gameObject;
+        StrongholdManager.Instance.ConfederateStrongholdsSector6.RemoveAt(0);
+        WarTests.PlayerTo(volume);
+        Assert.Equal(6, WarManager.Instance.ActiveSector);
+        Assert.Equal(("1", "2"), (GameMainUI.Instance.StrongholdCountCSA.text, GameMainUI.Instance.StrongholdCountUSA.text));
+        Engine.Call("GameMainUI", "MapButtonClick");
+        Assert.Equal("Grand Gulf", GameMainUI.Instance.MapText.text);
+        Assert.Empty(WarTests.WarErrors());
     }
 }
