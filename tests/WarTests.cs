@@ -117,11 +117,11 @@ public class WarTests : World
         Assert.Equal(1, PlayerStats.Instance.OrdersCompleted);
         Assert.False(GameMainUI.Instance.OrdersUI.activeSelf || control.OrderMarker.activeSelf);
         Assert.Empty(WarErrors());
-        System.IO.File.WriteAllText("/tmp/war/t31.txt", Time.time.ToString());
     }
 }
 
-public class WarTests2 : World
+/// <summary>Orders, reports, the end of a sector, rank, sectors and the map.</summary>
+public class WarCampaignTests : World
 {
     [Fact]
     public void TheDailyReportComesAtFiveWithTheProduction()
