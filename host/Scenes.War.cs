@@ -44,7 +44,7 @@ public static partial class Scenes
         foreach (int sector in sectors.OrderBy(s => s == first ? 0 : 1))
         {
             Vector3 centre = origin + new Vector3(SectorSpacing * n++, 0, 0);
-            var volume = new GameObject("Sector" + sector + "Volume") { tag = "Sector" };
+            var volume = new GameObject("Sector" + sector + "Volume") { tag = "Sector", layer = 2 };
             volume.transform.position = centre;
             var box = volume.AddComponent<BoxCollider>();
             box.isTrigger = true;
@@ -160,7 +160,7 @@ public static partial class Scenes
         control.ConfederateMapIconFlag.SetActive(faction == 1);
         control.UnionFlag.SetActive(faction == 2);
         control.UnionMapIconFlag.SetActive(faction == 2);
-        var detect = new GameObject("StrongpointDetect");
+        var detect = new GameObject("StrongpointDetect") { layer = 2 };
         detect.transform.SetParent(fort.transform, false);
         var box = detect.AddComponent<BoxCollider>();
         box.isTrigger = true;
