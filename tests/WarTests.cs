@@ -126,12 +126,12 @@ public class WarCampaignTests : World
     [Fact]
     public void TheDailyReportComesAtFiveWithTheProduction()
     {
-        NewCampaign();
+        NewCampaign(sector: 2);
         TimeManager.Instance.StartHour = 4;
         TimeManager.Instance.TimeFactor = 60;
         var war = WarManager.Instance;
-        (war.ConfederateSectorDeathsInf[0], war.ConfederateSectorDeathsCav[0], war.ConfederateSectorDeathsArt[0]) = (3, 1, 2);
-        (war.UnionSectorDeathsInf[0], war.UnionSectorDeathsCav[0], war.UnionSectorDeathsArt[0]) = (7, 0, 4);
+        (war.ConfederateSectorDeathsInf[1], war.ConfederateSectorDeathsCav[1], war.ConfederateSectorDeathsArt[1]) = (3, 1, 2);
+        (war.UnionSectorDeathsInf[1], war.UnionSectorDeathsCav[1], war.UnionSectorDeathsArt[1]) = (7, 0, 4);
         float cotton = ResManager.Instance.Cotton, wood = ResManager.Instance.Wood;
         for (int s = 0; s < 120 && !OrdersManager.Instance.CasualtyReportSet; s++) Engine.Run(1f);
         Assert.Equal(5, TimeManager.Instance.GameHours);
@@ -201,7 +201,7 @@ public class WarCampaignTests : World
     [Fact]
     public void XpPromotesAndUnlocksAndLowPatriotismMakesATraitorForAMinute()
     {
-        NewCampaign();
+        NewCampaign(sector: 2);
         var skills = SkillManager.Instance;
         Assert.False(GameMainUI.Instance.OfficerWeaponsButton.interactable);
         skills.Xp = 110;
