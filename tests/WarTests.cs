@@ -83,7 +83,7 @@ public class WarTests : World
     }
 
     [Fact]
-    public void TheArmyPlansAnAttackAMinuteAheadAndThePlayerCompletesTheOrderByTakingIt()
+    public void TheArmyPlansAnAttackAMinuteAheadThatEndsInSuccessOrRetreat()
     {
         UnityEngine.Random.InitState(3);
         NewCampaign(sector: 2, union: true);
@@ -116,6 +116,18 @@ public class WarTests : World
         Assert.Equal(xp + 200, SkillManager.Instance.Xp);
         Assert.Equal(1, PlayerStats.Instance.OrdersCompleted);
         Assert.False(GameMainUI.Instance.OrdersUI.activeSelf || control.OrderMarker.activeSelf);
+
+        // The next attack is left to itself and, three minutes or so after it began, ends in retreat.
+        for (int s = 0; s < 900 && !(usa.ObjectivePrimary != null && OrdersManager.Instance.OrderType == 1); s++) Engine.Run(1f);
+        Assert.NotNull(usa.ObjectivePrimary);
+        xp = SkillManager.Instance.Xp;
+        for (int s = 0; s < 240 && !usa.InRetreat; s++) Engine.Run(1f);
+        Assert.True(usa.InRetreat);
+        Assert.Null(usa.ObjectivePrimary);
+        Assert.Equal(0, OrdersManager.Instance.OrderType);
+        Assert.Equal("Union forces in retreat!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.Equal(xp, SkillManager.Instance.Xp);
+        Assert.Equal(1, PlayerStats.Instance.OrdersCompleted);
         Assert.Empty(WarErrors());
     }
 }
