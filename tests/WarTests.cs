@@ -54,6 +54,8 @@ public class WarTests : World
         Assert.Equal("Garrison: 4", panel.SoldierCount.text);
 
         // The fort's buttons on the HUD.
+        Engine.Call("GameMainUI", "FortButtonClick");
+        Assert.True(GameMainUI.Instance.FortManageUI.activeSelf);
         Engine.Call("GameMainUI", "FortStandGround");
         Assert.All(attackers, s => Assert.True(s.GetComponent<SoldierMotor>().Defending && s.GetComponent<SoldierMotor>().Opmode == 0));
         Engine.Call("GameMainUI", "ManDefenses");
@@ -208,6 +210,9 @@ public class WarCampaignTests : World
         Assert.False(WinUI.Instance.VictoryScreenCSA.activeSelf || WinUI.Instance.WinLossScreenCSA.activeSelf);
         Assert.True(GameMainUI.Instance.GameUI.activeSelf);
         Assert.Empty(WarTests.WarErrors());
+        Engine.Call("WinUI", "NewSectorButtonCLick");
+        Engine.Run(0.5f);
+        Assert.Equal("TransferMenu", Engine.ActiveScene);
     }
 
     [Fact]
@@ -255,6 +260,7 @@ public class WarCampaignTests : World
         NewCampaign();
         Assert.Equal(1, WarManager.Instance.ActiveSector);
         Assert.Equal(("2", "2"), (GameMainUI.Instance.StrongholdCountCSA.text, GameMainUI.Instance.StrongholdCountUSA.text));
+        WarTests.Send(SoldierManager.Instance.ConfederateSoldierPrefab, StrongholdManager.Instance.UnionStrongholdsSector1[0], 1);
         Engine.Call("GameMainUI", "MapButtonClick");
         Engine.Run(0.1f);
         Assert.True(GameMainUI.Instance.Map.activeSelf && GameMainUI.Instance.MapUI.activeSelf && CameraManager.Instance.CameraMap.gameObject.activeSelf);
@@ -274,10 +280,10 @@ public class WarCampaignTests : World
 
         // March into Grand Gulf, the scene's sector 6.
         var volume = Engine.FindAll<SectorControl>().First(s => s.SectorNr == 6).gameObject;
-        StrongholdManager.Instance.ConfederateStrongholdsSector6.RemoveAt(0);
+        Assert.Equal(("3", "1"), (GameMainUI.Instance.StrongholdCountCSA.text, GameMainUI.Instance.StrongholdCountUSA.text));
         WarTests.PlayerTo(volume);
         Assert.Equal(6, WarManager.Instance.ActiveSector);
-        Assert.Equal(("1", "2"), (GameMainUI.Instance.StrongholdCountCSA.text, GameMainUI.Instance.StrongholdCountUSA.text));
+        Assert.Equal(("2", "2"), (GameMainUI.Instance.StrongholdCountCSA.text, GameMainUI.Instance.StrongholdCountUSA.text));
         Engine.Call("GameMainUI", "MapButtonClick");
         Assert.Equal("Grand Gulf", GameMainUI.Instance.MapText.text);
         Assert.Empty(WarTests.WarErrors());
