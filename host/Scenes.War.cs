@@ -55,7 +55,7 @@ public static partial class Scenes
             {
                 int faction = i < 2 ? 1 : 2;
                 var fort = Fort(FortNames[(sector + i) % FortNames.Length] + " " + sector, sector, faction, centre + new Vector3(faction == 1 ? -300 : 300, 0, i % 2 == 0 ? -150 : 150));
-                // Each side holds a plantation and a sawmill, one holds a supply base too.
+                // The Confederates hold a plantation and a sawmill, the Union a plantation and a supply base.
                 var works = fort.GetComponent<StrongpointControl>();
                 works.PlantationStronghold = i % 2 == 0;
                 works.SawMillStronghold = i == 1;
