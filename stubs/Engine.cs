@@ -85,6 +85,7 @@ namespace UnityEngine
             ActiveScene = ""; ActiveSceneIndex = -1;
             Input.Clear();
             Physics.Clear();
+            Random.InitState(1861);
         }
 
         public static void RegisterScene(string name, int buildIndex, Action build) => scenes[name] = (buildIndex, build);

@@ -197,7 +197,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random(1861);
-        /// <summary>The host or a test may seed the stand-in's generator.</summary>
+        /// <summary>The host or a test may seed the stand-in's generator; Engine.Reset seeds it the same way each time.</summary>
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);

@@ -8,6 +8,9 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        static long made;
+        /// <summary>The order of making, so that what the stand-in does in turn comes out the same every run.</summary>
+        internal readonly long serial = made++;
         public virtual string name { get; set; } = "";
 
         static bool IsNull(Object o) => o is null || o.destroyed;

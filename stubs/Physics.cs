@@ -257,7 +257,7 @@ namespace UnityEngine
                         if (rb.velocity.y < 0) rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
                     }
                 }
-            foreach (var key in touching)
+            foreach (var key in touching.Where(k => !now.Contains(k)).OrderBy(k => (k.Item1.serial, k.Item2.serial)).ToList())
                 if (!now.Contains(key) && key.Item1 is Collider c1 && key.Item2 is Collider c2 && Live(c1) && Live(c2) && (c1.isTrigger || c2.isTrigger))
                 {
                     Deliver(c1, "OnTriggerExit", c2);
@@ -270,7 +270,7 @@ namespace UnityEngine
         static bool Live(Collider c) => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;
 
         static (Object, Object) Key(Object a, Object b) =>
-            a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
+            a.serial < b.serial ? (a, b) : (b, a);
 
         static void Enter(Collider c1, Collider c2)
         {
