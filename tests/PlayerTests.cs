@@ -115,4 +115,118 @@ public class PlayerTests : World
         Assert.Equal(new Vector3(Player.transform.position.x, 2000f, Player.transform.position.z), map);
         AssertNoErrorsIn(typeof(PlayerMotor), typeof(CameraMainControl), typeof(CameraMapControl), typeof(GameMainUI));
     }
+
+    [Fact]
+    public void J9_ToolButtonsSetTheActiveToolItsPanelAndTheView()
+    {
+        Battlefield();
+        Camera head = PlayerMotor.Instance.Head.GetComponentInChildren<Camera>();
+        Assert.Equal("Healthy", Hud.Health.text);
+
+        Hud.HammerButtonClick();
+        Assert.Equal(1, PlayerTools.Instance.ActiveTool);
+        Assert.True(Hud.HammerUI.activeSelf && PlayerTools.Instance.Hammer.activeSelf);
+        Hud.LampButtonClick();
+        Assert.Equal(2, PlayerTools.Instance.ActiveTool);
+        Hud.SaberButtonClick();
+        Assert.Equal(3, PlayerTools.Instance.ActiveTool);
+        Assert.True(Hud.OfficerUI.activeSelf && PlayerTools.Instance.Saber.activeSelf && !Hud.HammerUI.activeSelf);
+        Assert.Contains(SoundClips.Instance.SaberDraw, SoundSources2D.Instance.Source1.Played);
+        Hud.BinocularsButtonClick();
+        Assert.Equal(5, PlayerTools.Instance.ActiveTool);
+        Assert.True(Hud.BinocularsUI.activeSelf && !Hud.OfficerUI.activeSelf);
+        Assert.Equal(15f, head.fieldOfView);
+        Assert.Equal(CameraMainControl.Instance.BinocularsFarClipPlane, CameraManager.Instance.CameraMain.farClipPlane);
+        Hud.GunButtonClick();
+        Assert.Equal(4, PlayerTools.Instance.ActiveTool);
+        Assert.Equal(60f, head.fieldOfView);
+        Assert.Equal(CameraMainControl.Instance.FarClipPlane, CameraManager.Instance.CameraMain.farClipPlane);
+        Assert.True(Hud.MusketUI.activeSelf && Hud.MusketTextUI.activeSelf && PlayerTools.Instance.Musket.activeSelf && !Hud.BinocularsUI.activeSelf);
+        Assert.True(WeaponsMenuUI.Instance.WeaponsMenu.activeSelf);
+        Engine.Run(1.8f);
+        Assert.False(WeaponsMenuUI.Instance.WeaponsMenu.activeSelf);
+        Hud.SniperButtonClick();
+        Assert.Equal(7, PlayerTools.Instance.ActiveTool);
+        Assert.True(Hud.SniperTextUI.activeSelf && PlayerTools.Instance.WhitworthRifle.activeSelf && !PlayerTools.Instance.Musket.activeSelf);
+        Hud.RepeaterButtonClick();
+        Assert.Equal(8, PlayerTools.Instance.ActiveTool);
+        Assert.True(Hud.RepeaterTextUI.activeSelf && PlayerTools.Instance.SpencerRepeater.activeSelf && !Hud.SniperTextUI.activeSelf);
+        Hud.RepeaterButtonClick();
+        Assert.Equal(0, PlayerTools.Instance.ActiveTool);
+        Assert.False(Hud.MusketUI.activeSelf);
+
+        Hud.MenuButtonClick();
+        Assert.True(Hud.MenuUI.activeSelf);
+        Hud.StatsButtonClick();
+        Assert.True(Hud.StatsUI.activeSelf && !Hud.MenuUI.activeSelf);
+        Assert.StartsWith("Kills: 0\nFriendly kills : 0\nAdmissions to fieldhospitals: 0", Hud.StatsText.text);
+
+        // Messages hide themselves: 2.5 s, headlines 4.5 s.
+        QuickTextUI.Instance.SetText("Hold the line!");
+        QuickTextUI.Instance.SetHeadlineText("Sector 1");
+        Engine.Run(2.4f);
+        Assert.True(QuickTextUI.Instance.QuickTextDisplayUI.activeSelf);
+        Engine.Run(0.2f);
+        Assert.False(QuickTextUI.Instance.QuickTextDisplayUI.activeSelf);
+        Assert.True(QuickTextUI.Instance.QuickHeadlineTextDisplayUI.activeSelf);
+        Engine.Run(2f);
+        Assert.False(QuickTextUI.Instance.QuickHeadlineTextDisplayUI.activeSelf);
+        Assert.Equal("Hold the line!", QuickTextUI.Instance.QuickTextDisplay.text);
+        AssertNoErrorsIn(typeof(GameMainUI), typeof(PlayerTools), typeof(MusketToolControl), typeof(WeaponsMenuUI), typeof(QuickTextUI), typeof(SoundSources2D));
+    }
+
+    /// <summary>Fires the rifle in hand with the space key, as PlayerMotor reads it, and lets the bullet fly.</summary>
+    protected static void FireWithSpace()
+    {
+        Engine.PressKey("space");
+        Engine.Frame();
+        Engine.ReleaseKey("space");
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void J10_MusketBulletKillsAnEnemySoldierAndTheMusketReloads()
+    {
+        Battlefield();
+        // The bullet leaves 2 m ahead of the muzzle at 400 m/s; the soldier stands 10 m out, on its path.
+        GameObject enemy = Soldier("SoldierN", new Vector3(0.25f, 0.2f, 10.3f));
+        Hud.GunButtonClick();
+        Engine.Frame();
+        Assert.True(MusketToolControl.Instance.ReadyToFire);
+        PlayerStats stats = PlayerStats.Instance;
+
+        FireWithSpace();
+        MusketProjectile bullet = Engine.FindAll<MusketProjectile>().Single();
+        Assert.True(bullet.ShotByPlayer);
+        Assert.Equal(17, bullet.gameObject.layer);
+        Assert.Contains(SoundClips.Instance.MusketSpringfieldFire, PlayerMotor.Instance.MusketAudioSource.Played);
+        Engine.Run(0.1f);
+        Assert.True(Dead(enemy));
+        Assert.Equal(1, stats.Kills);
+        Assert.Equal(1, stats.UnionSoldiersKilled);
+        Assert.Equal(0, stats.FriendlyKills);
+        Assert.Equal(1, GameManager.Instance.TotalKills);
+        Assert.Equal(10, bullet.DistanceToTargetHit);
+        Engine.Run(0.3f);
+        Assert.False(bullet);
+        Assert.Empty(Engine.FindAll<MusketProjectile>());
+
+        // Not loaded: the key does nothing until the reload ("r") has taken its time.
+        Assert.False(MusketToolControl.Instance.ReadyToFire);
+        Engine.Run(1f);
+        Assert.True(Hud.MusketReloadButton.gameObject.activeSelf);
+        FireWithSpace();
+        Assert.Empty(Engine.FindAll<MusketProjectile>());
+        Tap("r");
+        Assert.True(PlayerMotor.Instance.ReloadingMusket);
+        float reload = MusketToolControl.Instance.ReloadTime;
+        Assert.InRange(reload, 6f - SkillManager.Instance.Reload * 0.02f, 8f - SkillManager.Instance.Reload * 0.02f);
+        Engine.Run(reload - 0.2f);
+        Assert.False(MusketToolControl.Instance.ReadyToFire);
+        Engine.Run(0.3f);
+        Assert.True(MusketToolControl.Instance.ReadyToFire && MusketToolControl.Instance.MusketReadyToFire);
+        Assert.False(PlayerMotor.Instance.ReloadingMusket);
+        Assert.True(Hud.MusketFireButton.gameObject.activeSelf);
+        AssertNoErrorsIn(typeof(MusketToolControl), typeof(MusketProjectile), typeof(GameMainUI), typeof(PlayerMotor));
+    }
 }
