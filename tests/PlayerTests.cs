@@ -229,4 +229,107 @@ public class PlayerTests : World
         Assert.True(Hud.MusketFireButton.gameObject.activeSelf);
         AssertNoErrorsIn(typeof(MusketToolControl), typeof(MusketProjectile), typeof(GameMainUI), typeof(PlayerMotor));
     }
+
+    [Fact]
+    public void J10_RepeaterCountsItsRoundsAndAFriendlyKillCounts()
+    {
+        Battlefield();
+        GameObject friend = Soldier("SoldierS", new Vector3(0.25f, 0.2f, 10.3f));
+        Hud.RepeaterButtonClick();
+        Engine.Frame();
+        Assert.Equal("7 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
+
+        FireWithSpace();
+        Engine.Run(0.1f);
+        Assert.True(Dead(friend));
+        Assert.Equal(1, PlayerStats.Instance.FriendlyKills);
+        Assert.Equal(1, PlayerStats.Instance.ConfederateSoldiersKilled);
+        Assert.Equal(0, PlayerStats.Instance.Kills);
+        Assert.Equal(6, MusketToolControl.Instance.RepeaterAmmunition);
+        Assert.Equal("6 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
+
+        for (int shot = 0; shot < 6; shot++) FireWithSpace();
+        Assert.Equal("0 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
+        Assert.False(Hud.MusketFireButton.gameObject.activeSelf);
+        Assert.True(Hud.MusketReloadButton.gameObject.activeSelf);
+        Tap("r");
+        Engine.Run(4.8f);
+        Assert.Equal(0, MusketToolControl.Instance.RepeaterAmmunition);
+        Engine.Run(0.3f);
+        Assert.Equal("7 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
+        Assert.True(Hud.MusketFireButton.gameObject.activeSelf);
+        AssertNoErrorsIn(typeof(MusketToolControl), typeof(MusketProjectile), typeof(GameMainUI), typeof(RepeaterUI));
+    }
+
+    [Fact]
+    public void J11_RevolverFiresItsNineShotsAndReloads()
+    {
+        Battlefield();
+        Hud.SaberButtonClick();
+        Engine.Frame();
+        RevolverToolControl revolver = RevolverToolControl.Instance;
+        Assert.Equal(9, revolver.ShotsLoaded);
+        Assert.True(revolver.BuckshotLoaded && Hud.RevolverTextsCSA.activeSelf && !Hud.RevolverTextsUnion.activeSelf);
+
+        FireWithSpace();
+        MusketProjectile bullet = Engine.FindAll<MusketProjectile>().Single();
+        Assert.True(bullet.ShotByPlayer && bullet.ShotByPlayerRevolver);
+        Assert.Equal(8, revolver.ShotsLoaded);
+        // Within the second it takes to cock again, the trigger does nothing.
+        FireWithSpace();
+        Assert.Equal(8, revolver.ShotsLoaded);
+        Engine.Run(0.7f);
+        Assert.False(bullet); // a revolver ball lasts 0.6 s
+        for (int shot = 0; shot < 8; shot++) { Engine.Run(1f); FireWithSpace(); }
+        Assert.Equal(0, revolver.ShotsLoaded);
+        Assert.True(Hud.RevolverReloadButton.gameObject.activeSelf);
+        Assert.False(Hud.RevolverFireButton.gameObject.activeSelf);
+
+        Tap("r");
+        Assert.False(Hud.RevolverReloadButton.gameObject.activeSelf);
+        Engine.Run(18f - SkillManager.Instance.Reload * 0.06f - 0.2f);
+        Assert.Equal(0, revolver.ShotsLoaded);
+        Engine.Run(0.3f);
+        Assert.Equal(9, revolver.ShotsLoaded);
+        Assert.True(Hud.RevolverFireButton.gameObject.activeSelf && revolver.ReadyToFire);
+        AssertNoErrorsIn(typeof(RevolverToolControl), typeof(MusketProjectile), typeof(GameMainUI), typeof(PlayerMotor));
+    }
+
+    [Fact]
+    public void J11_SabreStrikesWoundThenKillAnEnemyByTheCharge()
+    {
+        Battlefield(union: true);
+        GameObject enemy = Soldier("SoldierS", new Vector3(0.3f, 0.2f, 1.2f));
+        Hud.SaberButtonClick();
+        Engine.Frame();
+        Assert.Equal(6, RevolverToolControl.Instance.ShotsLoaded); // the Union's revolver
+        Assert.Equal(100f, Health(enemy));
+
+        Hud.SaberButtonDownClick();
+        Engine.Run(0.3f);
+        Hud.SaberButtonUpClick();
+        Assert.InRange(SaberToolControl.Instance.StrikingForce, 0.78f, 0.82f);
+        Engine.Frame();
+        Assert.Equal(100f - SaberToolControl.Instance.StrikingForce * 70f, Health(enemy), 3);
+        Assert.Equal("Confederate Soldier Wounded!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Engine.Run(1f);
+        Assert.False(SaberToolControl.Instance.SaberDmgCol.activeSelf);
+
+        Hud.SaberButtonDownClick();
+        Engine.Run(1.2f);
+        Hud.SaberButtonUpClick();
+        Assert.Equal(1.5f, SaberToolControl.Instance.StrikingForce);
+        Engine.Frame();
+        Assert.True(Dead(enemy));
+        Assert.Equal(1, PlayerStats.Instance.Kills);
+        Assert.Equal("Confederate Soldier Killed!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Engine.Run(1.1f);
+        Assert.Equal(10f, SkillManager.Instance.Xp, 3);
+
+        Hud.CommandChargeButtonClick();
+        Assert.True(SaberToolControl.Instance.SaberAnimator.GetBool("CommandCharge"));
+        Engine.Run(1.1f);
+        Assert.False(SaberToolControl.Instance.SaberAnimator.GetBool("CommandCharge"));
+        AssertNoErrorsIn(typeof(SaberToolControl), typeof(SaberDmgCol), typeof(GameMainUI));
+    }
 }
