@@ -38,9 +38,7 @@ public class HandGrenade : MonoBehaviour
         ExplosionDmgCol = Instantiate(HandGrenadeDmgColPrefab, transform.position, Quaternion.Euler(0, 0, 0));
         if (ShotByPlayer)
         {
-            // Reads CannonShellDmgCol from the prefab; the prefab must carry that component or
-            // this throws.
-            ExplosionDmgCol.GetComponent<CannonShellDmgCol>().ShotByPlayer = true;
+            ExplosionDmgCol.GetComponent<HandGrenadeDmgCol>().ShotByPlayer = true;
         }
         Invoke("DestroyExplosionDmgCol", 1);
         ExplosionParticles = Instantiate(ExplosionParticleSystem, transform.position, Quaternion.Euler(0, 0, 0));
