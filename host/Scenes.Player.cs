@@ -216,7 +216,7 @@ public static partial class Scenes
     static GameObject GrenadePrefab(string name, bool union)
     {
         var grenade = new GameObject(name);
-        grenade.AddComponent<Rigidbody>().mass = 0.6f;
+        grenade.AddComponent<Rigidbody>().mass = 1f;
         grenade.AddComponent<SphereCollider>().radius = 0.05f;
         grenade.AddComponent<MeshRenderer>();
         var script = grenade.AddComponent<HandGrenade>();

@@ -332,4 +332,46 @@ public class PlayerTests : World
         Assert.False(SaberToolControl.Instance.SaberAnimator.GetBool("CommandCharge"));
         AssertNoErrorsIn(typeof(SaberToolControl), typeof(SaberDmgCol), typeof(GameMainUI));
     }
+
+    [Fact]
+    public void J12_ThrownGrenadeExplodesOnTheGroundAndHurtsSoldiersByDistance()
+    {
+        Battlefield();
+        GameObject near = Soldier("SoldierN", new Vector3(1f, 0.2f, 11f));
+        GameObject far = Soldier("SoldierN", new Vector3(-1f, 0.2f, 14.5f));
+        Engine.Frame();
+        Hud.GunButtonClick();
+        Hud.HandGrenadeButtonDown();
+        Assert.True(HandGrenadeToolControl.Instance.RainsGrenadeTool.activeSelf);
+        Engine.Run(1.3f);
+        Hud.HandGrenadeButtonUp();
+        Assert.InRange(HandGrenadeToolControl.Instance.GrenadeThrowForce, 1f, 1.06f); // full charge
+        Assert.False(Hud.GrenadeThrowCSAButton.activeSelf);
+        HandGrenade grenade = Engine.FindAll<HandGrenade>().Single();
+        Assert.True(grenade.ShotByPlayer);
+
+        Assert.True(RunUntil(() => Engine.FindAll<HandGrenadeDmgCol>().Any(), 5f));
+        HandGrenadeDmgCol blast = Engine.FindAll<HandGrenadeDmgCol>().Single();
+        Vector3 at = blast.transform.position;
+        Assert.True(blast.ShotByPlayer);
+        Assert.InRange(at.z, 9f, 16f); // thrown ahead, down on the ground
+        Assert.InRange(at.y, 0f, 0.5f);
+        Assert.True(grenade.GetComponent<Rigidbody>().isKinematic);
+        Assert.Contains(SoundClips.Instance.CannonShellExplosion, grenade.ShellExplosionAudioSource.Played);
+        Engine.Frame();
+        foreach (GameObject soldier in new[] { near, far })
+        {
+            float expected = 100f - 125f / Mathf.Clamp((soldier.transform.position - at).magnitude, 0.25f, 3f);
+            Assert.Equal(expected, Health(soldier), 0);
+            Assert.Equal(expected <= 0, Dead(soldier));
+        }
+        Assert.Equal(new[] { near, far }.Count(Dead), PlayerStats.Instance.Kills);
+        Assert.True(Health(near) < 100f && Health(far) < 100f);
+        Assert.Contains("Union Soldier", QuickTextUI.Instance.QuickTextDisplay.text);
+        Engine.Run(1f);
+        Assert.False(blast);
+        Engine.Run(9f);
+        Assert.True(Hud.GrenadeThrowCSAButton.activeSelf); // ready again after 10 s
+        AssertNoErrorsIn(typeof(HandGrenadeToolControl), typeof(HandGrenade), typeof(HandGrenadeDmgCol), typeof(GameMainUI));
+    }
 }
