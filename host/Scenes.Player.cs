@@ -133,7 +133,7 @@ public static partial class Scenes
     {
         string[] hidden = { "ToolMenuUI", "MenuUI", "MapUI", "ResourcesUI", "SkillsUI", "Map", "HammerUI", "BalloonUI", "MusketUI", "MusketTextUI", "SniperTextUI",
             "RepeaterTextUI", "OfficerUI", "HorseUI", "HorseMountedUI", "StatsUI", "BinocularsUI", "LandMineSupplyCrateUI", "LandMineUI", "ScopeTexMalcolm",
-            "ScopeTexCrosshairMalcolm", "GrenadeThrowCSAButton", "GrenadeThrowUnionButton", "BayonetButton", "RedDmgSplatter" };
+            "ScopeTexCrosshairMalcolm", "GrenadeThrowCSAButton", "GrenadeThrowUnionButton", "BayonetButton", "RedDmgSplatter", "CannonOperateUI" };
         foreach (string name in hidden) typeof(GameMainUI).GetField(name).SetValue(ui, Part(ui.gameObject, name, Vector3.zero, false));
         ui.MountHorseButton = Part(ui.HorseUI, "MountHorseButton", Vector3.zero);
         ui.MusketFireButton = Part(ui.MusketUI, "MusketFireButton", Vector3.zero).AddComponent<Button>();

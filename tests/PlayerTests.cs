@@ -374,4 +374,52 @@ public class PlayerTests : World
         Assert.True(Hud.GrenadeThrowCSAButton.activeSelf); // ready again after 10 s
         AssertNoErrorsIn(typeof(HandGrenadeToolControl), typeof(HandGrenade), typeof(HandGrenadeDmgCol), typeof(GameMainUI));
     }
+
+    [Fact]
+    public void J13_MineTakenFromTheCratePlantedGoesOffUnderASoldier()
+    {
+        Battlefield();
+        LandMineSupplyCrate crate = Engine.Find<LandMineSupplyCrate>();
+        Engine.SetAxis("Vertical", -0.5f); // back to the crate behind the start
+        Assert.True(RunUntil(() => Hud.LandMineSupplyCrateUI.activeSelf, 10f));
+        Engine.SetAxis("Vertical", 0f);
+        Engine.Run(1f);
+        Assert.Equal(crate.gameObject, PlayerTools.Instance.ActiveLandMineSupply);
+
+        Hud.TakeLandMineFromSupplyCrate();
+        Assert.Equal(3, crate.MinesInCrate);
+        Assert.Equal(6, PlayerTools.Instance.ActiveTool);
+        Assert.True(Hud.LandMineUI.activeSelf && PlayerTools.Instance.LandMineTool.activeSelf && !Hud.LandMineSupplyCrateUI.activeSelf);
+        Hud.PlaceLandMine();
+        LandmineControl mine = Engine.FindAll<LandmineControl>().Single();
+        Assert.True(mine.PlantedByPlayer);
+        Assert.Equal(Player.transform.position + Vector3.forward * 1.5f - Vector3.up * 0.1f, mine.transform.position);
+        Assert.False(Hud.LandMineUI.activeSelf || PlayerTools.Instance.LandMineTool.activeSelf);
+
+        Engine.SetAxis("Vertical", -0.8f); // off, out of the blast
+        Engine.Run(3f);
+        Engine.SetAxis("Vertical", 0f);
+        Engine.Run(1f);
+        Assert.False(mine.LandmineDmgCol.activeSelf);
+        int health = PlayerStats.Instance.Health;
+        GameObject enemy = Soldier("SoldierN", mine.transform.position);
+        Engine.Run(0.1f);
+        Assert.True(mine.LandmineDmgCol.activeSelf && !mine.LandmineMeshRend.enabled);
+        Assert.True(mine.LandmineFireParticleSystem.activeSelf);
+        Assert.Contains(SoundClips.Instance.CannonShellExplosion, mine.LandmineAudioSource.Played);
+        Assert.True(Dead(enemy));
+        Assert.Equal("Union Soldier Killed!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Assert.Equal(health, PlayerStats.Instance.Health);
+        Engine.Run(4f);
+        Assert.False(mine);
+
+        // An empty crate offers nothing.
+        crate.MinesInCrate = 0;
+        Assert.True(Player.transform.position.z < -6.5f);
+        Engine.SetAxis("Vertical", 0.5f);
+        Assert.True(RunUntil(() => Player.transform.position.z > -6f, 10f)); // in the crate's reach
+        Engine.Frame();
+        Assert.False(Hud.LandMineSupplyCrateUI.activeSelf);
+        AssertNoErrorsIn(typeof(PlayerDetect), typeof(PlayerTools), typeof(LandmineControl), typeof(LandmineDetect), typeof(LandmineDmgCol), typeof(GameMainUI));
+    }
 }
