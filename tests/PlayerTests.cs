@@ -422,4 +422,41 @@ public class PlayerTests : World
         Assert.False(Hud.LandMineSupplyCrateUI.activeSelf);
         AssertNoErrorsIn(typeof(PlayerDetect), typeof(PlayerTools), typeof(LandmineControl), typeof(LandmineDetect), typeof(LandmineDmgCol), typeof(GameMainUI));
     }
+
+    [Fact]
+    public void J14_CavalrymanMountsHisHorseRidesAndDismounts()
+    {
+        Battlefield(branch: 2); // the cavalry's horse is brought up by the start
+        GameObject horse = HorseManager.Instance.CavalryHorse;
+        Assert.NotNull(horse);
+        Assert.Equal(Player.transform.position + Player.transform.forward * 3f, horse.transform.position);
+        Assert.Equal(horse, HorseManager.Instance.Activehorse); // the player stands by it
+        Assert.True(Hud.HorseUI.activeSelf);
+
+        Hud.MountHorse();
+        Assert.Equal(horse.transform, Player.transform.parent);
+        Assert.True(PlayerMotor.Instance.Mounted && PlayerMotor.Instance.PlayerRigidbody.isKinematic);
+        Assert.True(horse.GetComponent<HorseControl>().PlayerIsRiding && Hud.HorseMountedUI.activeSelf && !Hud.MountHorseButton.activeSelf);
+        Assert.Equal(1.5f, SaberToolControl_DmgCol().height);
+        Vector3 start = horse.transform.position;
+        Engine.SetAxis("Vertical", 1f);
+        Engine.Run(2f);
+        Engine.SetAxis("Vertical", 0f);
+        Assert.True((horse.transform.position - start).magnitude > 2f);
+        Assert.Equal(horse.transform.position + horse.transform.rotation * new Vector3(0, 1, 0), Player.transform.position);
+
+        Vector3 seat = Player.transform.position;
+        Hud.DisountHorse();
+        Assert.Null(Player.transform.parent);
+        Assert.False(PlayerMotor.Instance.Mounted || PlayerMotor.Instance.PlayerRigidbody.isKinematic);
+        Assert.False(horse.GetComponent<HorseControl>().PlayerIsRiding || Hud.HorseMountedUI.activeSelf);
+        Assert.True(Hud.MountHorseButton.activeSelf);
+        Assert.Equal(seat - horse.transform.right, Player.transform.position);
+        Assert.Equal(0.9f, SaberToolControl_DmgCol().height);
+        Engine.Run(1f);
+        Assert.InRange(Player.transform.position.y, 0.15f, 0.25f); // down on the ground
+        AssertNoErrorsIn(typeof(PlayerDetect), typeof(HorseManager), typeof(HorseControl), typeof(GameMainUI), typeof(StartManager));
+    }
+
+    static CapsuleCollider SaberToolControl_DmgCol() => PlayerTools.Instance.Saber.GetComponent<SaberToolControl>().SaberDmgCol.GetComponent<CapsuleCollider>();
 }
