@@ -140,8 +140,8 @@ namespace UnityEngine
             float e = 0.5f;
             float hx = SampleHeight(p + new Vector3(e, 0, 0)) - SampleHeight(p - new Vector3(e, 0, 0));
             float hz = SampleHeight(p + new Vector3(0, 0, e)) - SampleHeight(p - new Vector3(0, 0, e));
-            var n = new Vector3(-hx, 2 * e, -hz).normalized;
-            return float.IsNaN(n.x) ? Vector3.up : n;
+            // At the terrain's edge a sample falls off it: that way counts as level.
+            return new Vector3(float.IsNaN(hx) ? 0 : -hx, 2 * e, float.IsNaN(hz) ? 0 : -hz).normalized;
         }
 
         /// <summary>Marches along the ray and refines where it first goes below the surface.</summary>
