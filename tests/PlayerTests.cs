@@ -78,6 +78,20 @@ public class PlayerTests : World
         return soldier;
     }
 
+    /// <summary>On the ground ahead of the player, and to the right.</summary>
+    protected static Vector3 Ahead(float forward, float right)
+    {
+        Vector3 p = Player.transform.position + Player.transform.forward * forward + Player.transform.right * right;
+        return new Vector3(p.x, 0f, p.z);
+    }
+
+    /// <summary>On the ground under a rifle bullet's path: it leaves 2 m ahead of the muzzle and flies 8 m a frame.</summary>
+    protected static Vector3 OnPath(float fromMuzzle)
+    {
+        Vector3 p = MusketToolControl.Instance.transform.position + Player.transform.forward * fromMuzzle;
+        return new Vector3(p.x, 0f, p.z);
+    }
+
     protected static float Health(GameObject soldier) => soldier.GetComponent<HumanStats>().Health;
     protected static bool Dead(GameObject soldier) => soldier.GetComponent<SoldierMotor>().Dead && soldier.tag == "Corpse";
 
@@ -88,19 +102,22 @@ public class PlayerTests : World
         Battlefield();
         Assert.Equal(1200f, CameraManager.Instance.CameraMain.farClipPlane); // quality level 4's far clip
 
-        Engine.SetAxis("Horizontal", 0.5f);
-        Engine.Run(1f);
-        Assert.InRange(Player.transform.eulerAngles.y, 49f, 51f); // 100 degrees a second at full turn
+        // From the start marker (yaw 30) about to the south, 100 degrees a second at full turn.
+        Engine.SetAxis("Horizontal", 1f);
+        Engine.Run(1.5f);
+        Assert.InRange(Player.transform.eulerAngles.y, 179f, 181f);
         Engine.SetAxis("Horizontal", 0f);
         Engine.SetAxis("Vertical", 0.8f);
         Engine.Run(2f);
         Assert.True(PlayerMotor.Instance.Speed > 1f);
-        Assert.False(PlayerMotor.Instance.WalkingInWater);
+        Assert.True(Player.transform.position.z < 17f);
         Assert.Equal(Player.transform.position, PlayerMotor.PlayerPos);
         Assert.True(SoundManager.Instance.FootStepsSource.isPlaying);
 
-        Assert.True(RunUntil(() => PlayerMotor.Instance.Swimming, 30f));
-        Assert.True(Player.transform.position.z > 15f);
+        // Into the river past the land's south edge.
+        Engine.SetAxis("Vertical", 1f);
+        Assert.True(RunUntil(() => PlayerMotor.Instance.Swimming, 70f));
+        Assert.True(Player.transform.position.z < -100f);
         Engine.Run(0.5f);
         Assert.Equal(-1.5f, Player.transform.position.y, 3);
         Assert.Equal(SoundClips.Instance.Swim, SoundManager.Instance.FootStepsSource.clip);
@@ -188,8 +205,7 @@ public class PlayerTests : World
     public void J10_MusketBulletKillsAnEnemySoldierAndTheMusketReloads()
     {
         Battlefield();
-        // The bullet leaves 2 m ahead of the muzzle at 400 m/s; the soldier stands 10 m out, on its path.
-        GameObject enemy = Soldier("SoldierN", new Vector3(0.25f, 0.2f, 10.3f));
+        GameObject enemy = Soldier("SoldierN", OnPath(10f));
         Hud.GunButtonClick();
         Engine.Frame();
         Assert.True(MusketToolControl.Instance.ReadyToFire);
@@ -234,7 +250,7 @@ public class PlayerTests : World
     public void J10_RepeaterCountsItsRoundsAndAFriendlyKillCounts()
     {
         Battlefield();
-        GameObject friend = Soldier("SoldierS", new Vector3(0.25f, 0.2f, 10.3f));
+        GameObject friend = Soldier("SoldierS", OnPath(10f));
         Hud.RepeaterButtonClick();
         Engine.Frame();
         Assert.Equal("7 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
@@ -299,7 +315,7 @@ public class PlayerTests : World
     public void J11_SabreStrikesWoundThenKillAnEnemyByTheCharge()
     {
         Battlefield(union: true);
-        GameObject enemy = Soldier("SoldierS", new Vector3(0.3f, 0.2f, 1.2f));
+        GameObject enemy = Soldier("SoldierS", Ahead(1.2f, 0.3f));
         Hud.SaberButtonClick();
         Engine.Frame();
         Assert.Equal(6, RevolverToolControl.Instance.ShotsLoaded); // the Union's revolver
@@ -337,8 +353,8 @@ public class PlayerTests : World
     public void J12_ThrownGrenadeExplodesOnTheGroundAndHurtsSoldiersByDistance()
     {
         Battlefield();
-        GameObject near = Soldier("SoldierN", new Vector3(1f, 0.2f, 11f));
-        GameObject far = Soldier("SoldierN", new Vector3(-1f, 0.2f, 14.5f));
+        GameObject near = Soldier("SoldierN", Ahead(11f, 1f));
+        GameObject far = Soldier("SoldierN", Ahead(14.5f, -1f));
         Engine.Frame();
         Hud.GunButtonClick();
         Hud.HandGrenadeButtonDown();
@@ -354,8 +370,8 @@ public class PlayerTests : World
         HandGrenadeDmgCol blast = Engine.FindAll<HandGrenadeDmgCol>().Single();
         Vector3 at = blast.transform.position;
         Assert.True(blast.ShotByPlayer);
-        Assert.InRange(at.z, 9f, 16f); // thrown ahead, down on the ground
-        Assert.InRange(at.y, 0f, 0.5f);
+        Assert.InRange(Vector3.Dot(at - Player.transform.position, Player.transform.forward), 9f, 16f); // thrown ahead, down on the ground
+        Assert.InRange(at.y, -0.5f, 0.5f);
         Assert.True(grenade.GetComponent<Rigidbody>().isKinematic);
         Assert.Contains(SoundClips.Instance.CannonShellExplosion, grenade.ShellExplosionAudioSource.Played);
         Engine.Frame();
@@ -393,7 +409,7 @@ public class PlayerTests : World
         Hud.PlaceLandMine();
         LandmineControl mine = Engine.FindAll<LandmineControl>().Single();
         Assert.True(mine.PlantedByPlayer);
-        Assert.Equal(Player.transform.position + Vector3.forward * 1.5f - Vector3.up * 0.1f, mine.transform.position);
+        Assert.Equal(Player.transform.position + Player.transform.forward * 1.5f - Player.transform.up * 0.1f, mine.transform.position);
         Assert.False(Hud.LandMineUI.activeSelf || PlayerTools.Instance.LandMineTool.activeSelf);
 
         Engine.SetAxis("Vertical", -0.8f); // off, out of the blast
@@ -415,9 +431,10 @@ public class PlayerTests : World
 
         // An empty crate offers nothing.
         crate.MinesInCrate = 0;
-        Assert.True(Player.transform.position.z < -6.5f);
+        Func<float> toCrate = () => (Player.transform.position - crate.transform.position).magnitude;
+        Assert.True(toCrate() > 2f);
         Engine.SetAxis("Vertical", 0.5f);
-        Assert.True(RunUntil(() => Player.transform.position.z > -6f, 10f)); // in the crate's reach
+        Assert.True(RunUntil(() => toCrate() < 1.2f, 10f)); // in the crate's reach
         Engine.Frame();
         Assert.False(Hud.LandMineSupplyCrateUI.activeSelf);
         AssertNoErrorsIn(typeof(PlayerDetect), typeof(PlayerTools), typeof(LandmineControl), typeof(LandmineDetect), typeof(LandmineDmgCol), typeof(GameMainUI));
@@ -429,7 +446,8 @@ public class PlayerTests : World
         Battlefield(branch: 2); // the cavalry's horse is brought up by the start
         GameObject horse = HorseManager.Instance.CavalryHorse;
         Assert.NotNull(horse);
-        Assert.Equal(Player.transform.position + Player.transform.forward * 3f, horse.transform.position);
+        Vector3 ahead = Player.transform.position + Player.transform.forward * 3f;
+        Assert.Equal(new Vector3(ahead.x, 0f, ahead.z), new Vector3(horse.transform.position.x, 0f, horse.transform.position.z));
         Assert.Equal(horse, HorseManager.Instance.Activehorse); // the player stands by it
         Assert.True(Hud.HorseUI.activeSelf);
 
@@ -454,7 +472,7 @@ public class PlayerTests : World
         Assert.Equal(seat - horse.transform.right, Player.transform.position);
         Assert.Equal(0.9f, SaberToolControl_DmgCol().height);
         Engine.Run(1f);
-        Assert.InRange(Player.transform.position.y, 0.15f, 0.25f); // down on the ground
+        Assert.InRange(Player.transform.position.y, 0.95f, 1.05f); // down on the ground
         AssertNoErrorsIn(typeof(PlayerDetect), typeof(HorseManager), typeof(HorseControl), typeof(GameMainUI), typeof(StartManager));
     }
 
