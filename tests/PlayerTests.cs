@@ -39,16 +39,11 @@ public class PlayerTests : World
 
     /// <summary>
     /// An infantryman as the soldier prefab holds him: motor, AI, sleep control and stats on a body with a capsule;
-    /// Confederates ("SoldierS") are faction 1, Union ("SoldierN") faction 2. The sector's force tallies are set
-    /// as the sector's war manager holds them, and the player stands in sector 1.
+    /// Confederates ("SoldierS") are faction 1, Union ("SoldierN") faction 2; the player stands in sector 1.
     /// </summary>
     protected static GameObject Soldier(string tag, Vector3 at)
     {
-        var war = WarManager.Instance;
-        foreach (List<int> list in new[] { war.ConfederateSectorForces, war.UnionSectorForces, war.ConfederateSectorDeaths, war.UnionSectorDeaths,
-                     war.ConfederateSectorDeathsInf, war.ConfederateSectorDeathsArt, war.UnionSectorDeathsInf, war.UnionSectorDeathsArt })
-            while (list.Count < 12) list.Add(0);
-        if (war.ActiveSector == 0) war.ActiveSector = 1;
+        InSector1();
         GameObject soldier = null;
         Engine.Build(() =>
         {
@@ -76,6 +71,16 @@ public class PlayerTests : World
             foreach (Component c in new Component[] { motor, ai, ctrl }) Scenes.Wire(c, 0);
         });
         return soldier;
+    }
+
+    /// <summary>The player in sector 1, as its trigger at the start tells the war manager, which holds each sector's tallies.</summary>
+    protected static void InSector1()
+    {
+        var war = WarManager.Instance;
+        foreach (List<int> list in new[] { war.ConfederateSectorForces, war.UnionSectorForces, war.ConfederateSectorDeaths, war.UnionSectorDeaths,
+                     war.ConfederateSectorDeathsInf, war.ConfederateSectorDeathsArt, war.UnionSectorDeathsInf, war.UnionSectorDeathsArt })
+            while (list.Count < 12) list.Add(0);
+        if (war.ActiveSector == 0) war.ActiveSector = 1;
     }
 
     /// <summary>On the ground ahead of the player, and to the right.</summary>
@@ -474,6 +479,86 @@ public class PlayerTests : World
         Engine.Run(1f);
         Assert.InRange(Player.transform.position.y, 0.95f, 1.05f); // down on the ground
         AssertNoErrorsIn(typeof(PlayerDetect), typeof(HorseManager), typeof(HorseControl), typeof(GameMainUI), typeof(StartManager));
+    }
+
+    [Fact]
+    public void J15_UnconsciousPlayerWakesInHisSidesFieldHospitalAndHeals()
+    {
+        Battlefield();
+        InSector1();
+        Vector3 hospital = HospitalManager.Instance.ConfederateFieldHospitals1[0].transform.position;
+
+        Hud.RespawnPlayer();
+        Assert.True(PlayerStats.Instance.PlayerIsDead);
+        Assert.Equal("Unconscious", Hud.Health.text);
+        Assert.Equal("You are unconscious!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Assert.True(Hud.FadeToBlack.activeSelf && Hud.RedDmgSplatter.activeSelf);
+        Engine.Run(4.9f);
+        Assert.Equal(0, PlayerStats.Instance.Deaths);
+        Engine.Run(0.2f);
+        Assert.Equal(1, PlayerStats.Instance.Deaths);
+        Assert.Equal(new Vector3(hospital.x, 0, hospital.z), new Vector3(Player.transform.position.x, 0, Player.transform.position.z));
+        Assert.False(PlayerStats.Instance.PlayerIsDead);
+        Assert.Equal(60, PlayerStats.Instance.Health);
+        Assert.Equal("Lightly Injured", Hud.Health.text);
+        Assert.True(PlayerStats.Instance.HealthRecovering);
+        Assert.Equal(1, PlayerPrefs.GetInt("GameSavedCSA"));
+        Assert.Equal(hospital.x, PlayerPrefs.GetFloat("CPlayerPosX"), 3);
+        Assert.Equal("You survived!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.NotNull(HorseManager.Instance.CavalryHorse); // a fresh horse by the hospital
+        Assert.False(Hud.RedDmgSplatter.activeSelf);
+        Engine.Run(3.1f);
+        Assert.Equal("...You're discharged from the fieldhospital.", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Engine.Run(1f);
+        Assert.False(Hud.FadeToBlack.activeSelf);
+
+        foreach (int health in new[] { 70, 80, 90, 100 })
+        {
+            Engine.Run(29.8f - (health == 70 ? 4.1f : 0f));
+            Assert.Equal(health - 10, PlayerStats.Instance.Health);
+            Engine.Run(0.2f);
+            Assert.Equal(health, PlayerStats.Instance.Health);
+        }
+        Assert.False(PlayerStats.Instance.HealthRecovering);
+        Assert.Equal("Healthy", Hud.Health.text);
+        AssertNoErrorsIn(typeof(PlayerStats), typeof(HospitalManager), typeof(FadeBlack), typeof(GameMainUI), typeof(SaveManager));
+    }
+
+    [Fact]
+    public void J16_BalloonClimbs32AboveItsStartComesDownAndThePlayerJumpsOff()
+    {
+        Battlefield();
+        BalloonControl balloon = BalloonControl.Instance;
+        Vector3 start = balloon.transform.position;
+        Engine.SetAxis("Vertical", -0.8f); // back to the balloon behind the start
+        Assert.True(RunUntil(() => Hud.BalloonUI.activeSelf, 15f));
+        Engine.SetAxis("Vertical", 0f);
+        Assert.Equal(balloon.gameObject, BalloonManager.Instance.ActiveBalloon);
+
+        Engine.Call("BalloonUI", "FlyBalloon");
+        BalloonUI ui = BalloonUI.Instance;
+        Assert.True(ui.OperateBalloonUI.activeSelf && !ui.NearBalloonUI.activeSelf);
+        Assert.Equal(balloon.transform, Player.transform.parent);
+        Assert.True(PlayerMotor.Instance.InBalloon && PlayerMotor.Instance.PlayerRigidbody.isKinematic);
+        Engine.Run(1.9f);
+        Assert.Equal(start, balloon.transform.position);
+        Assert.True(RunUntil(() => !(balloon.transform.position.y < start.y + 32f), 70f));
+        Engine.Run(1f);
+        Assert.InRange(balloon.transform.position.y - start.y, 32f, 32.02f); // it stops at the top
+        Assert.Equal(balloon.transform.position, Player.transform.position);
+
+        Engine.Call("BalloonUI", "DownBalloon");
+        Engine.Run(3f);
+        Assert.InRange(balloon.transform.position.y - start.y, 5f, 30f);
+        Engine.Call("BalloonUI", "JumpBalloon");
+        Assert.Null(Player.transform.parent);
+        Assert.False(PlayerMotor.Instance.InBalloon || balloon.PlayerInBalloon || PlayerMotor.Instance.PlayerRigidbody.isKinematic);
+        Assert.True(ui.NearBalloonUI.activeSelf && !ui.OperateBalloonUI.activeSelf);
+        Engine.Run(20f);
+        Assert.Equal(start, balloon.transform.position); // back down, empty
+        Assert.True(balloon.OnGround && !balloon.FlyBalloon);
+        Assert.InRange(Player.transform.position.y, 0.95f, 1.05f); // landed
+        AssertNoErrorsIn(typeof(BalloonControl), typeof(BalloonUI), typeof(BalloonManager), typeof(PlayerMotor));
     }
 
     static CapsuleCollider SaberToolControl_DmgCol() => PlayerTools.Instance.Saber.GetComponent<SaberToolControl>().SaberDmgCol.GetComponent<CapsuleCollider>();
