@@ -269,7 +269,7 @@ public class PlayerTests : World
         Assert.Equal(6, MusketToolControl.Instance.RepeaterAmmunition);
         Assert.Equal("6 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
 
-        for (int shot = 0; shot < 6; shot++) FireWithSpace();
+        for (int round = 0; round < 6; round++) FireWithSpace();
         Assert.Equal("0 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
         Assert.False(Hud.MusketFireButton.gameObject.activeSelf);
         Assert.True(Hud.MusketReloadButton.gameObject.activeSelf);
@@ -279,7 +279,46 @@ public class PlayerTests : World
         Engine.Run(0.3f);
         Assert.Equal("7 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
         Assert.True(Hud.MusketFireButton.gameObject.activeSelf);
-        AssertNoErrorsIn(typeof(MusketToolControl), typeof(MusketProjectile), typeof(GameMainUI), typeof(RepeaterUI));
+
+        // A soldier's ball that strikes the player takes 25 and sounds the wounded call on the bugle source.
+        Vector3 from = Ahead(8f, 0f) + Vector3.up; // a frame's flight away
+        GameObject shot = UnityEngine.Object.Instantiate(MusketToolControl.Instance.BulletPrefab, from, Quaternion.LookRotation(Player.transform.position - from));
+        shot.GetComponent<Rigidbody>().AddForce(shot.transform.forward * 1000f);
+        Engine.Run(0.1f);
+        Assert.Equal(100, PlayerStats.Instance.Health);
+        Assert.Equal("Healthy", Hud.Health.text);
+        Assert.Equal("You are wounded!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Assert.Single(SoundSources2D.Instance.BugleCallSource.Played);
+        Assert.Contains(SoundSources2D.Instance.BugleCallSource.Played[0], SoundClips.Instance.PlayerWoundedSounds);
+        Assert.False(shot);
+        AssertNoErrorsIn(typeof(MusketToolControl), typeof(MusketProjectile), typeof(GameMainUI), typeof(RepeaterUI), typeof(PlayerStats));
+    }
+
+    [Fact]
+    public void J10_MusketButtAndBayonetStrikeASoldierInReach()
+    {
+        Battlefield();
+        GameObject enemy = Soldier("SoldierN", Ahead(1.4f, 0.25f));
+        Hud.GunButtonClick();
+        Engine.Frame();
+        Assert.True(Hud.BayonetButton.activeSelf);
+
+        Hud.MusketMeleeAttackButtonClick();
+        Engine.Frame();
+        Assert.Equal(50f, Health(enemy));
+        Assert.Equal("Union Soldier Wounded!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Engine.Run(1f);
+        Assert.False(MusketToolControl.Instance.MusketMeleeAttackCol.activeSelf);
+
+        Hud.MusketBayonetAttackButtonClick();
+        Engine.Frame();
+        Assert.Equal(-50f, Health(enemy));
+        Assert.True(Dead(enemy));
+        Assert.Equal(1, PlayerStats.Instance.Kills);
+        Assert.Equal("Union Soldier Killed!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Engine.Run(1f);
+        Assert.False(MusketToolControl.Instance.MusketBayonetAttackCol.activeSelf);
+        AssertNoErrorsIn(typeof(MusketToolControl), typeof(MusketMeleeAttackCol), typeof(MusketBayonetAttackCol), typeof(GameMainUI));
     }
 
     [Fact]
