@@ -126,7 +126,10 @@ public static partial class Scenes
         string[] hidden = { "ToolMenuUI", "MenuUI", "MapUI", "ResourcesUI", "SkillsUI", "Map", "HammerUI", "BalloonUI", "MusketUI", "MusketTextUI", "SniperTextUI",
             "RepeaterTextUI", "OfficerUI", "HorseUI", "HorseMountedUI", "StatsUI", "BinocularsUI", "LandMineSupplyCrateUI", "LandMineUI", "ScopeTexMalcolm",
             "ScopeTexCrosshairMalcolm", "GrenadeThrowCSAButton", "GrenadeThrowUnionButton", "BayonetButton", "RedDmgSplatter", "CannonOperateUI" };
-        foreach (string name in hidden) typeof(GameMainUI).GetField(name).SetValue(ui, PlayerPart(ui.gameObject, name, Vector3.zero, false));
+        // A panel's object is named as the program's screen lists it ("MusketUI" -> "MusketPanel").
+        foreach (string name in hidden)
+            typeof(GameMainUI).GetField(name).SetValue(ui, PlayerPart(ui.gameObject, name.EndsWith("UI") ? name.Substring(0, name.Length - 2) + "Panel" : name, Vector3.zero, false));
+        foreach (GameObject label in new[] { ui.MusketTextUI, ui.SniperTextUI, ui.RepeaterTextUI }) label.transform.SetParent(ui.MusketUI.transform, false);
         ui.MountHorseButton = PlayerPart(ui.HorseUI, "MountHorseButton", Vector3.zero);
         ui.MusketFireButton = PlayerPart(ui.MusketUI, "MusketFireButton", Vector3.zero).AddComponent<Button>();
         ui.MusketReloadButton = PlayerPart(ui.MusketUI, "MusketReloadButton", Vector3.zero, false).AddComponent<Button>();
@@ -143,8 +146,8 @@ public static partial class Scenes
         // The balloon's panel: its near buttons, and the flight buttons once aboard.
         var balloonUI = Engine.Find<BalloonUI>();
         balloonUI.transform.SetParent(ui.BalloonUI.transform, false);
-        balloonUI.NearBalloonUI = PlayerPart(balloonUI.gameObject, "NearBalloonUI", Vector3.zero);
-        balloonUI.OperateBalloonUI = PlayerPart(balloonUI.gameObject, "OperateBalloonUI", Vector3.zero, false);
+        balloonUI.NearBalloonUI = PlayerPart(balloonUI.gameObject, "NearBalloonPanel", Vector3.zero);
+        balloonUI.OperateBalloonUI = PlayerPart(balloonUI.gameObject, "OperateBalloonPanel", Vector3.zero, false);
         balloonUI.ReturnBalloonButton = PlayerPart(balloonUI.OperateBalloonUI, "ReturnBalloonButton", Vector3.zero);
 
         var weapons = Engine.Find<WeaponsMenuUI>();
