@@ -139,6 +139,33 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void J8_AimingPitchFollowsTheStickInvertedAndBySensitivity()
+    {
+        PlayerPrefs.SetInt("InvertedControls", 1);
+        PlayerPrefs.SetInt("SensitivityAim", 20);
+        Battlefield();
+        Hud.GunButtonClick();
+        Engine.PressKey("space"); // held: the musket is raised
+        Engine.Frame();
+        Assert.True(PlayerMotor.Instance.Aiming);
+        Assert.Equal(40f, PlayerMotor.Instance.Head.GetComponentInChildren<Camera>().fieldOfView);
+        float yaw = Player.transform.eulerAngles.y;
+        Engine.SetAxis("Vertical", 0.5f);
+        Engine.SetAxis("Horizontal", 0.5f);
+        Engine.Run(1f);
+        // Inverted: the stick's own sign; at sensitivity 20, half the stick pitches 25 degrees a second and turns 19.
+        Assert.InRange(Player.transform.eulerAngles.x, 24f, 25.5f);
+        Assert.InRange(Player.transform.eulerAngles.y - yaw, 18.5f, 19.5f);
+        Engine.SetAxis("Vertical", 0f);
+        Engine.SetAxis("Horizontal", 0f);
+        Engine.ReleaseKey("space");
+        Engine.Frame();
+        Assert.False(PlayerMotor.Instance.Aiming);
+        Assert.True(PlayerMotor.Instance.AimCorrecting);
+        AssertNoErrorsIn(typeof(PlayerMotor), typeof(GameMainUI));
+    }
+
+    [Fact]
     public void J9_ToolButtonsSetTheActiveToolItsPanelAndTheView()
     {
         Battlefield();
