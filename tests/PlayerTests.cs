@@ -322,6 +322,40 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void J10_SniperScopesAndAKillPast150mIsSharpshooting()
+    {
+        Battlefield();
+        Engine.SetAxis("Horizontal", 1f); // about to the far south-west corner of the land
+        Engine.Run(1.9f);
+        Engine.SetAxis("Horizontal", 0f);
+        Engine.Frame();
+        Hud.SniperButtonClick();
+        Camera head = PlayerMotor.Instance.Head.GetComponentInChildren<Camera>();
+        Engine.PressKey("space");
+        Engine.Run(0.5f);
+        Assert.True(Hud.ScopeTexMalcolm.activeSelf);
+        Assert.Equal(12f, head.fieldOfView);
+        Assert.Equal(CameraMainControl.Instance.BinocularsFarClipPlane, CameraManager.Instance.CameraMain.farClipPlane);
+
+        // The Whitworth's ball flies 9.2 m a frame from 2 m ahead of the muzzle: 17 frames put it 158.4 m out.
+        GameObject enemy = Soldier("SoldierN", OnPath(2f + 9.2f * 17));
+        float sharpshooter = SkillManager.Instance.Sharpshooter;
+        Engine.ReleaseKey("space");
+        Engine.Frame();
+        Assert.False(MusketToolControl.Instance.SniperReadyToFire);
+        Engine.Run(0.5f);
+        Assert.True(Dead(enemy));
+        Assert.Equal(1, PlayerStats.Instance.Kills);
+        Assert.Equal("Range: " + Mathf.RoundToInt((enemy.transform.position - Player.transform.position).magnitude), QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.Equal(sharpshooter + SkillManager.Instance.SkillGainFraction, SkillManager.Instance.Sharpshooter, 4);
+        Engine.Run(1f);
+        Assert.False(Hud.ScopeTexMalcolm.activeSelf);
+        Assert.Equal(60f, head.fieldOfView);
+        Assert.Equal(CameraMainControl.Instance.FarClipPlane, CameraManager.Instance.CameraMain.farClipPlane);
+        AssertNoErrorsIn(typeof(MusketToolControl), typeof(MusketProjectile), typeof(GameMainUI));
+    }
+
+    [Fact]
     public void J10_MusketButtAndBayonetStrikeASoldierInReach()
     {
         Battlefield();
