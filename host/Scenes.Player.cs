@@ -1,8 +1,6 @@
 // The player's part of a sector's battlefield: the body, head camera and tools, the HUD panels the tools
 // open, the land and the river, the player's prefabs (bullet, grenades, mine, horse), the field hospitals,
 // a mine crate and the balloon, as the sector scenes and their prefabs would hold them.
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
