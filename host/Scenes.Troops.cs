@@ -1,0 +1,409 @@
+// The troops' part of a sector's battlefield: soldier, officer, cavalry and formation prefabs, the camps,
+// the player's command trigger, the soldier panels and a squad of the player's side near the start.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    /// <summary>How many soldiers of the player's side stand near the start of a battlefield.</summary>
+    public static int StartSquad = 4;
+
+    static partial void BuildTroopParts(int buildIndex)
+    {
+        // The per-sector tallies, one entry per campaign sector.
+        var war = Engine.Find<WarManager>();
+        foreach (FieldInfo f in typeof(WarManager).GetFields().Where(f => f.FieldType == typeof(List<int>)))
+            if (((List<int>)f.GetValue(war)).Count == 0) ((List<int>)f.GetValue(war)).AddRange(new int[12]);
+        // The voices the soldiers pick from at random.
+        var clips = Engine.Find<SoundClips>();
+        foreach (FieldInfo f in typeof(SoundClips).GetFields().Where(f => f.FieldType == typeof(List<AudioClip>)))
+            if (((List<AudioClip>)f.GetValue(clips)).Count == 0)
+                ((List<AudioClip>)f.GetValue(clips)).AddRange(Enumerable.Range(0, 4).Select(i => new AudioClip { name = f.Name + i }));
+
+        var bullet = Engine.Prefab(Bullet());
+        var sm = Engine.Find<SoldierManager>();
+        sm.ConfederateSoldierPrefab = sm.ConfederateSoldierPrefab ?? Engine.Prefab(Infantry("ConfederateSoldier", 1, bullet));
+        sm.UnionSoldierPrefab = sm.UnionSoldierPrefab ?? Engine.Prefab(Infantry("UnionSoldier", 2, bullet));
+        sm.OfficerSouthPrefab = sm.OfficerSouthPrefab ?? Engine.Prefab(Officer("OfficerSouth", 1, bullet));
+        sm.OfficerNorthPrefab = sm.OfficerNorthPrefab ?? Engine.Prefab(Officer("OfficerNorth", 2, bullet));
+        sm.FlagbearerSouthPrefab = sm.FlagbearerSouthPrefab ?? Engine.Prefab(Officer("FlagbearerSouth", 1, bullet, flag: true));
+        sm.FlagbearerNorthPrefab = sm.FlagbearerNorthPrefab ?? Engine.Prefab(Officer("FlagbearerNorth", 2, bullet, flag: true));
+        sm.ArtilleryOfficerSouthPrefab = sm.ArtilleryOfficerSouthPrefab ?? Engine.Prefab(Officer("ArtilleryOfficerSouth", 1, bullet, artillery: true));
+        sm.ArtilleryOfficerNorthPrefab = sm.ArtilleryOfficerNorthPrefab ?? Engine.Prefab(Officer("ArtilleryOfficerNorth", 2, bullet, artillery: true));
+        sm.MusicianBanjoSouth = sm.MusicianBanjoSouth ?? Engine.Prefab(Infantry("MusicianBanjoSouth", 1, bullet, musician: true));
+        sm.MusicianBanjoNorth = sm.MusicianBanjoNorth ?? Engine.Prefab(Infantry("MusicianBanjoNorth", 2, bullet, musician: true));
+        sm.CavalrySouthPrefab = sm.CavalrySouthPrefab ?? Engine.Prefab(Cavalry("CavalrySouth", 1, bullet, sm.ConfederateSoldierPrefab));
+        sm.CavalryNorthPrefab = sm.CavalryNorthPrefab ?? Engine.Prefab(Cavalry("CavalryNorth", 2, bullet, sm.UnionSoldierPrefab));
+
+        var formations = Engine.Find<FormationManager>();
+        formations.FormationSPrefab = formations.FormationSPrefab ?? Engine.Prefab(Formation("FormationS", 1));
+        formations.FormationNPrefab = formations.FormationNPrefab ?? Engine.Prefab(Formation("FormationN", 2));
+
+        // A camp of each side in every sector's list, south of the start.
+        var camps = Engine.Find<CampManager>();
+        for (int sector = 1; sector <= 5; sector++)
+        {
+            var csa = (List<GameObject>)typeof(CampManager).GetField("ConfederateCampsSector" + sector).GetValue(camps);
+            var usa = (List<GameObject>)typeof(CampManager).GetField("UnionCampsSector" + sector).GetValue(camps);
+            if (csa.Count == 0) csa.Add(Camp("CSA Camp " + sector, 1, sector, new Vector3(30 * sector - 90, 0, -40)));
+            if (usa.Count == 0) usa.Add(Camp("USA Camp " + sector, 2, sector, new Vector3(30 * sector - 90, 0, -80)));
+        }
+
+        // The soldier and formation panels of the HUD, closed until troops come near.
+        var hud = Engine.Find<GameMainUI>();
+        foreach (string panel in new[] { "SoldierUI", "FormationUI", "FormationCommandUI", "FormationButton", "FormationCreateButton", "FormationLineButton",
+                     "FormationColumnButton", "FlagBearerUI", "CavalryCallButton", "SetArmyTargetButton", "CannonUI" })
+        {
+            FieldInfo f = typeof(GameMainUI).GetField(panel);
+            if (f.GetValue(hud) as GameObject == null) f.SetValue(hud, Closed(hud.transform, panel));
+        }
+        if (hud.CampUI == null)
+        {
+            hud.CampUI = Closed(hud.transform, "CampUI");
+            var campUI = hud.CampUI.AddComponent<CampUI>();
+            campUI.CampName = new GameObject("CampName").AddComponent<Text>();
+            campUI.SoldierCount = new GameObject("SoldierCount").AddComponent<Text>();
+            campUI.CampName.transform.SetParent(hud.CampUI.transform, false);
+            campUI.SoldierCount.transform.SetParent(hud.CampUI.transform, false);
+        }
+
+        // The player's command range: its own trigger, so that only PlayerDetectCommand hears it.
+        var motor = Engine.Find<PlayerMotor>();
+        if (motor.CommandDetectCol == null)
+        {
+            var command = new GameObject("CommandDetect");
+            command.transform.SetParent(motor.transform, false);
+            command.AddComponent<Rigidbody>().isKinematic = true;
+            motor.CommandDetectCol = command.AddComponent<SphereCollider>();
+            motor.CommandDetectCol.isTrigger = true;
+            motor.CommandDetectCol.radius = 10f;
+            command.AddComponent<PlayerDetectCommand>();
+            UnityEngine.Object.Destroy(motor.GetComponent<PlayerDetectCommand>());
+        }
+        motor.SpeedMultiplier = motor.SpeedMultiplier == 0 ? 1f : motor.SpeedMultiplier;
+
+        // A squad of the player's side waits a few steps from the start; placed once the scene has woken.
+        var squad = new GameObject("StartSquad").AddComponent<TroopSceneStart>();
+        squad.Prefab = GameManager.Instance != null && GameManager.Instance.UnionFaction ? sm.UnionSoldierPrefab : sm.ConfederateSoldierPrefab;
+        squad.Count = StartSquad;
+    }
+
+    /// <summary>
+    /// Once the scene is built: what the game sets only while it runs (the active formation and camp, the flag
+    /// bearer near the player, the armies' objectives) starts empty, not as the stand-in objects WireAll gave
+    /// those fields; and the soldiers the scene holds are placed, as copies of the prefab, so their unset
+    /// references stay unset.
+    /// </summary>
+    public class TroopSceneStart : MonoBehaviour
+    {
+        public GameObject Prefab;
+        public int Count;
+
+        void Awake()
+        {
+            Unwire(FormationManager.Instance, "ActiveFormation");
+            Unwire(CampManager.Instance, "ActiveCamp");
+            Unwire(PlayerStats.Instance, "FlagBearerNear");
+            Unwire(ConfederacyStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
+            Unwire(UnionStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
+            for (int i = 0; i < Count; i++)
+                UnityEngine.Object.Instantiate(Prefab, new Vector3(3f + 1.5f * i, 0f, 4f), Quaternion.identity);
+        }
+    }
+
+    static void Unwire(Component c, params string[] fields)
+    {
+        foreach (string name in fields)
+        {
+            FieldInfo f = c.GetType().GetField(name);
+            if (f.GetValue(c) is GameObject wired && wired != null && wired.name == name && wired.transform.parent == c.transform)
+            {
+                f.SetValue(c, null);
+                UnityEngine.Object.Destroy(wired);
+            }
+        }
+    }
+
+    static GameObject Closed(Transform parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.SetActive(false);
+        return go;
+    }
+
+    static GameObject Part(GameObject parent, string name, Vector3 at = default)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    /// <summary>A trigger sphere on layer 2 (not in the way of line-of-sight rays).</summary>
+    static SphereCollider Sensor(GameObject parent, string name, float radius, bool active)
+    {
+        var go = Part(parent, name);
+        go.layer = 2;
+        var sphere = go.AddComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = radius;
+        go.SetActive(active);
+        return sphere;
+    }
+
+    /// <summary>Empty GameObject fields get a child of that name; AudioSource and renderer fields a child carrying one.</summary>
+    static void Fill(Component c)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.GetValue(c) is UnityEngine.Object o && o != null) continue;
+            if (f.FieldType == typeof(GameObject)) f.SetValue(c, Part(c.gameObject, f.Name));
+            else if (f.FieldType == typeof(AudioSource) || f.FieldType == typeof(MeshRenderer) || f.FieldType == typeof(SkinnedMeshRenderer) || f.FieldType == typeof(TrailRenderer))
+                f.SetValue(c, Part(c.gameObject, f.Name).AddComponent(f.FieldType));
+        }
+    }
+
+    static GameObject Bullet()
+    {
+        var go = new GameObject("MusketProjectile");
+        var rb = go.AddComponent<Rigidbody>();
+        rb.mass = 1f;
+        go.AddComponent<SphereCollider>().radius = 0.1f;
+        var p = go.AddComponent<MusketProjectile>();
+        p.ProjectileRigidbody = rb;
+        Fill(p);
+        return go;
+    }
+
+    /// <summary>The parts every foot soldier and officer has: body, motor, controller, health, hands and weapons.</summary>
+    static SoldierMotor Body(GameObject go, int faction)
+    {
+        go.tag = faction == 1 ? "SoldierS" : "SoldierN";
+        var rb = go.AddComponent<Rigidbody>();
+        rb.mass = 80f;
+        rb.drag = 1f;
+        rb.constraints = RigidbodyConstraints.FreezeRotation;
+        var capsule = go.AddComponent<CapsuleCollider>();
+        // The feet reach a little below the pivot, so a soldier on the ground stands just above the waterline (0).
+        capsule.center = new Vector3(0, 0.85f, 0);
+        capsule.radius = 0.4f;
+        capsule.height = 1.8f;
+        var motor = go.AddComponent<SoldierMotor>();
+        motor.HumanRigidBody = rb;
+        motor.HumanAnimator = go.AddComponent<Animator>();
+        motor.Sector = 1;
+        motor.Morale = 100f;
+        motor.SpeedMultiplier = 1f;
+        motor.RightHand = Part(go, "RightHand", new Vector3(0.3f, 1.3f, 0.2f));
+        motor.LeftHand = Part(go, "LeftHand", new Vector3(-0.3f, 1.3f, 0.2f));
+        motor.Musket = Part(motor.RightHand, "Musket");
+        motor.Pistol = Part(motor.RightHand, "Pistol");
+        motor.SoldierLOD1MeshRend = Part(go, "SoldierLOD1").AddComponent<MeshRenderer>();
+        go.AddComponent<HumanStats>();
+        return motor;
+    }
+
+    static GameObject Infantry(string name, int faction, GameObject bullet, bool musician = false)
+    {
+        var go = new GameObject(name);
+        SoldierMotor motor = Body(go, faction);
+        motor.Musician = musician;
+        var ai = go.AddComponent<SoldierAI>();
+        var ctrl = go.AddComponent<SoldierCTRL>();
+        motor.FromSoldierAI = ai;
+        ai.FromSoldierMotor = ctrl.FromSoldierMotor = motor;
+        ai.FromSoldierCTRL = ctrl;
+        ctrl.FromSoldierAI = ai;
+        ai.Faction = faction;
+        ai.Union = faction == 2;
+        ai.Grenades = 0;
+        ai.DisableRange = ctrl.DisableRange = 150f;
+        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 250f;
+        ai.MusketProjectilePrefab = bullet;
+        ai.SoldierDetectCol = Sensor(go, "SoldierDetect", 45f, false);
+        ai.SoldierDetect = ai.SoldierDetectCol.gameObject;
+        ai.SoldierDetect.AddComponent<SoldierDetect>().FromSoldierAI = ai;
+        ai.MusicianDetect = Sensor(go, "MusicianDetect", 12f, musician).gameObject;
+        ai.MusicianDetect.AddComponent<MusicianDetect>().FromSoldierAI = ai;
+        // The bayonet's reach, raised only in a charge.
+        motor.BayonetDmgCol = Part(go, "BayonetDmgCol", new Vector3(0, 1.2f, 1.1f));
+        motor.BayonetDmgCol.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 1.2f);
+        motor.BayonetDmgCol.AddComponent<MusketBayonetAttackColNPC>().FromSoldierAI = ai;
+        motor.BayonetDmgCol.SetActive(false);
+        ai.DisplayStateText = Part(go, "DisplayStateText");
+        ai.DisplayStateText.AddComponent<TextMesh>();
+        Fill(motor);
+        Fill(ai);
+        foreach (GameObject off in new[] { ai.DisplayText, ai.DisplayStateText, ai.RammerTool, motor.MusketFireSmoke, motor.MusketFireParticles,
+                     motor.MusketSmokeCloudParticles, motor.BloodSplatterParticles, motor.Saber, motor.Bayonet })
+            off.SetActive(false);
+        return go;
+    }
+
+    static GameObject Officer(string name, int faction, GameObject bullet, bool flag = false, bool artillery = false)
+    {
+        var go = new GameObject(name);
+        SoldierMotor motor = Body(go, faction);
+        motor.Officer = true;
+        motor.FlagBearer = flag;
+        motor.ArtilleryOfficer = artillery;
+        go.AddComponent<OfficerMotor>();
+        var ai = go.AddComponent<OfficerAI>();
+        var ctrl = go.AddComponent<SoldierCTRL>();
+        motor.FromOfficerAI = ai;
+        ai.FromSoldierMotor = ctrl.FromSoldierMotor = motor;
+        ai.FromSoldierCTRL = ctrl;
+        ctrl.FromOfficerAI = ai;
+        ai.Faction = faction;
+        ai.Union = faction == 2;
+        ai.DisableRange = ctrl.DisableRange = 150f;
+        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 250f;
+        ai.MusketProjectilePrefab = bullet;
+        ai.SoldierDetectCol = Sensor(go, "SoldierDetect", 50f, false);
+        ai.SoldierDetect = ai.SoldierDetectCol.gameObject;
+        ai.SoldierDetect.AddComponent<OfficerDetect>().FromOfficerAI = ai;
+        ai.SaberDmgCol = Part(go, "SaberDmgCol", new Vector3(0, 1.2f, 1f));
+        ai.SaberDmgCol.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1.2f);
+        ai.SaberDmgCol.AddComponent<SaberDmgColNPC>().FromOfficerAI = ai;
+        ai.RammerToolDmgCol = Part(go, "RammerToolDmgCol", new Vector3(0, 1.2f, 1.2f));
+        ai.RammerToolDmgCol.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 1.6f);
+        ai.RammerToolDmgCol.AddComponent<RammerToolDmgCol>().FromOfficerAI = ai;
+        if (flag) Sensor(go, "FlagBearerRange", 15f, true).gameObject.AddComponent<FlagBearerRangeDetect>().FromOfficerAI = ai;
+        ai.DisplayStateText = Part(go, "DisplayStateText");
+        ai.DisplayStateText.AddComponent<TextMesh>();
+        Fill(motor);
+        Fill(ai);
+        foreach (GameObject off in new[] { ai.SaberDmgCol, ai.RammerToolDmgCol, ai.DisplayText, ai.DisplayStateText, motor.MusketFireSmoke, motor.MusketFireParticles,
+                     motor.MusketSmokeCloudParticles, motor.BloodSplatterParticles, motor.Saber, motor.BayonetDmgCol })
+            off.SetActive(false);
+        return go;
+    }
+
+    /// <summary>A horse carrying its rider; the rider holds the AI, the detection sphere and the saber.</summary>
+    static GameObject Cavalry(string name, int faction, GameObject bullet, GameObject infantry)
+    {
+        var horse = new GameObject(name) { tag = "Horse" };
+        var horseBody = horse.AddComponent<Rigidbody>();
+        horseBody.mass = 500f;
+        horseBody.drag = 1.5f;
+        horseBody.constraints = RigidbodyConstraints.FreezeRotation;
+        var control = horse.AddComponent<HorseControl>();
+        control.HorseRigidbody = horseBody;
+        control.HorseAnimator = horse.AddComponent<Animator>();
+        control.HorseBodyCol = horse.AddComponent<CapsuleCollider>();
+        control.HorseBodyCol.center = new Vector3(0, 1.4f, 0);
+        control.HorseBodyCol.radius = 0.6f;
+        control.HorseBodyCol.height = 2.8f;
+        control.HorseFeetCol = horse.AddComponent<CapsuleCollider>();
+        control.HorseFeetCol.center = new Vector3(0, 0.5f, 0);
+        control.HorseFeetCol.radius = 0.5f;
+        control.HorseFeetCol.height = 1f;
+        control.Mounted = true;
+        control.SpeedMultiplier = control.HorseAttitude = control.HorseSpeed = control.RotationSpeedFactor = 1f;
+        control.HorseHealth = 200f;
+
+        var rider = Part(horse, "Rider", new Vector3(0, 1.2f, 0));
+        rider.tag = faction == 1 ? "CavalryS" : "CavalryN";
+        var riderBody = rider.AddComponent<Rigidbody>();
+        riderBody.isKinematic = true;
+        var capsule = rider.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0, 0.9f, 0);
+        capsule.radius = 0.35f;
+        capsule.height = 1.8f;
+        var motor = rider.AddComponent<CavalryMotor>();
+        var ai = rider.AddComponent<CavalryAI>();
+        var ctrl = rider.AddComponent<CavalryCTRL>();
+        rider.AddComponent<HumanStats>();
+        control.FromCavalryMotor = motor;
+        motor.FromCavalryAI = ctrl.FromCavalryAI = ai;
+        motor.FromHorseControl = ai.FromHorseControl = ctrl.FromHorseControl = control;
+        ai.FromCavalryMotor = ctrl.FromCavalryMotor = motor;
+        ai.FromCavalryCTRL = ctrl;
+        motor.HumanRigidBody = riderBody;
+        motor.HumanAnimator = rider.AddComponent<Animator>();
+        motor.Sector = 1;
+        motor.Morale = 100f;
+        motor.InfantryPrefab = infantry;
+        motor.SoldierSkinnedMesh = Part(rider, "SoldierMesh").AddComponent<SkinnedMeshRenderer>();
+        motor.SoldierMesh = motor.SoldierSkinnedMesh.gameObject;
+        motor.RightHand = Part(rider, "RightHand", new Vector3(0.3f, 1.2f, 0.2f));
+        motor.Pistol = Part(motor.RightHand, "Pistol");
+        ai.Faction = faction;
+        ai.DisableRange = ctrl.DisableRange = 300f;
+        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 400f;
+        ai.MusketProjectilePrefab = bullet;
+        ai.SoldierDetectCol = Sensor(rider, "SoldierDetect", 60f, true);
+        ai.SoldierDetect = ai.SoldierDetectCol.gameObject;
+        ai.SoldierDetect.AddComponent<CavalryDetect>().FromCavalryAI = ai;
+        ai.SaberDmgCol = Part(rider, "SaberDmgCol", new Vector3(0.8f, 0.2f, 1.2f));
+        ai.SaberDmgCol.AddComponent<BoxCollider>().size = new Vector3(1.2f, 2f, 2.4f);
+        ai.SaberDmgCol.AddComponent<SaberDmgColNPC>().FromCavalryAI = ai;
+        Fill(control);
+        Fill(motor);
+        Fill(ai);
+        foreach (GameObject off in new[] { ai.SaberDmgCol, ai.DisplayText, ai.DisplayStateText, motor.PistolFireSmoke, motor.PistolFireParticles,
+                     motor.PistolSmokeCloudParticles, motor.BloodSplatterParticles, control.BloodSplatterParticles })
+            off.SetActive(false);
+        return horse;
+    }
+
+    /// <summary>Sixteen places in line, a trigger the player's command range finds, and a body the motor pushes.</summary>
+    static GameObject Formation(string name, int faction)
+    {
+        var go = new GameObject(name) { tag = faction == 1 ? "FormationS" : "FormationN" };
+        var rb = go.AddComponent<Rigidbody>();
+        rb.mass = 1000f;
+        rb.drag = 2f;
+        rb.useGravity = false;
+        rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.center = new Vector3(0, 1, 0);
+        box.size = new Vector3(20, 2, 4);
+        var stats = go.AddComponent<FormationStats>();
+        var motor = go.AddComponent<FormationMotor>();
+        var ai = go.AddComponent<FormationAI>();
+        var ctrl = go.AddComponent<FormationCTRL>();
+        stats.Faction = ai.Faction = faction;
+        stats.PlayerControlled = ai.CommandedByPlayer = true;
+        motor.FromFormationStats = stats;
+        motor.FromFormationAI = ctrl.FromFormationAI = ai;
+        motor.FormationRigidbody = rb;
+        motor.SpeedMultiplier = 1f;
+        ai.FromFormationStats = stats;
+        ai.FromFormationMotor = ctrl.FromFormationMotor = motor;
+        ai.FromFormationCTRL = ctrl;
+        for (int i = 0; i < 16; i++) motor.UnitPositions[i] = Part(go, "UnitPosition" + i, new Vector3((i - 7.5f) * 1.2f, 0, 0));
+        ai.FormationDetect = Sensor(go, "FormationDetect", 40f, false).gameObject;
+        var detect = ai.FormationDetect.AddComponent<FormationDetect>();
+        detect.FromFormationStats = stats;
+        detect.FromFormationAI = ai;
+        Fill(stats);
+        Fill(ai);
+        return go;
+    }
+
+    /// <summary>A camp: a strongpoint of camp type with its trigger, where recruits gather.</summary>
+    static GameObject Camp(string name, int faction, int sector, Vector3 at)
+    {
+        var go = new GameObject(name);
+        go.transform.position = at;
+        var control = go.AddComponent<StrongpointControl>();
+        control.StrongholdName = name;
+        control.CampType = true;
+        control.Faction = control.FactionStart = faction;
+        control.SectorNr = sector;
+        var detect = Part(go, "CampDetect");
+        detect.layer = 2;
+        var sphere = detect.AddComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = 8f;
+        detect.AddComponent<StrongpointDetect>().FromStrongpointControl = control;
+        return go;
+    }
+}

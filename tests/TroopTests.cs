@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>J25-J29: commanding soldiers, formations, and the infantry, cavalry and officer AI.</summary>
+public class TroopTests : World
+{
+    readonly ITestOutputHelper output;
+    public TroopTests(ITestOutputHelper output) { this.output = output; }
+
+    static readonly string[] TroopClasses = { "SoldierManager", "PlayerDetectCommand", "CampManager", "CampUI", "SpawnUnitsManager", "FormationManager",
+        "FormationMotor", "FormationStats", "FormationAI", "FormationCTRL", "FormationDetect", "SoldierAI", "SoldierDetect", "SoldierMotor", "SoldierCTRL",
+        "HumanStats", "MusketBayonetAttackColNPC", "SectorManager", "CavalryAI", "CavalryDetect", "CavalryMotor", "CavalryCTRL", "SaberDmgColNPC",
+        "OfficerAI", "OfficerDetect", "OfficerMotor", "RammerToolDmgCol", "FlagBearerRangeDetect", "MusicianDetect", "GameMainUI", "MusketProjectile", "HorseControl" };
+
+    /// <summary>Errors thrown in the troops' scripts (the rest of the battlefield is other jobs' business).</summary>
+    List<Exception> TroopErrors()
+    {
+        foreach (Exception e in Engine.Errors) output.WriteLine(e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault(l => l.Contains(" in ")));
+        return Engine.Errors.Where(e => e.StackTrace != null && TroopClasses.Any(c => e.StackTrace.Split('\n').First(l => l.Contains(" in ")).Contains(" at " + c + "."))).ToList();
+    }
+
+    /// <summary>A new Confederate infantry campaign in sector 1 at the given rank, with a squad of that size near the start.</summary>
+    void Campaign(int rank = 0, int squad = 4)
+    {
+        StartGame();
+        GameManager.Instance.RankDebug = rank;
+        GameManager.Instance.StartSector = 1;
+        Scenes.StartSquad = squad;
+        try
+        {
+            Engine.Call("StartMenuControl", "PlayButtonClick");
+            Engine.Run(2f);
+        }
+        finally { Scenes.StartSquad = 4; }
+    }
+
+    /// <summary>Flat dry land around the start and a sector zone the player stands in, as the sector's scene holds them.</summary>
+    void Sector(int number)
+    {
+        Engine.Build(() =>
+        {
+            var ground = new GameObject("Ground").AddComponent<Terrain>();
+            ground.transform.position = new Vector3(-300, -1, -300);
+            ground.terrainData.heightmapResolution = 9;
+            ground.terrainData.size = new Vector3(600, 10, 600);
+            var heights = new float[9, 9];
+            for (int y = 0; y < 9; y++) for (int x = 0; x < 9; x++) heights[y, x] = 0.1f;
+            ground.terrainData.SetHeights(0, 0, heights);
+            var zone = new GameObject("Sector" + number) { tag = "Sector" };
+            zone.AddComponent<SectorControl>().SectorNr = number;
+            var box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(600, 50, 600);
+        });
+        Engine.Run(0.1f);
+    }
+
+    static GameObject Spawn(GameObject prefab, float x, float z, float yaw = 0) => UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, z), Quaternion.Euler(0, yaw, 0));
+
+    static void MovePlayer(float x, float z)
+    {
+        PlayerMotor.Instance.transform.position = new Vector3(x, 1.2f, z);
+        PlayerMotor.Instance.GetComponent<Rigidbody>().velocity = Vector3.zero;
+    }
+
+    [Fact]
+    public void OwnSoldiersNearFollowStayAndCharge()
+    {
+        UnityEngine.Random.InitState(1);
+        Campaign();
+        var squad = Engine.FindAll<SoldierMotor>().ToList();
+
+        Assert.Equal(4, squad.Count);
+        Assert.Equal(squad.Select(s => s.gameObject).OrderBy(g => g.GetHashCode()), SoldierManager.Instance.SoldiersNear.OrderBy(g => g.GetHashCode()));
+        Assert.True(GameMainUI.Instance.SoldierUI.activeSelf);
+        Assert.True(GameMainUI.Instance.FormationCreateButton.activeSelf);
+
+        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
+        Assert.Equal(4, SoldierManager.Instance.SoldiersFollowing.Count);
+        Assert.All(squad, s => Assert.Equal(1, s.Opmode));
+        MovePlayer(-20, 0);
+        Engine.Run(6f);
+        Assert.All(squad, s => Assert.True(s.transform.position.x < 0, "a follower walks after the player"));
+
+        Engine.Call("GameMainUI", "SoldiersStayButtonClick");
+        Assert.Empty(SoldierManager.Instance.SoldiersFollowing);
+        Assert.All(squad, s => Assert.Equal(0, s.Opmode));
+
+        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
+        PlayerMotor.Instance.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Engine.Run(0.1f);
+        Engine.Call("GameMainUI", "SoldiersChargeForward");
+        Assert.Empty(SoldierManager.Instance.SoldiersFollowing);
+        Vector3 ahead = PlayerMotor.PlayerPos + PlayerMotor.Instance.transform.forward * 100;
+        foreach (SoldierMotor s in squad)
+        {
+            Assert.Equal(3, s.Opmode);
+            Vector3 waypoint = s.GetComponent<SoldierAI>().Waypoint;
+            Assert.InRange(waypoint.x - ahead.x, -8f, 8f);
+            Assert.InRange(waypoint.z - ahead.z, -8f, 8f);
+        }
+        float before = squad.Average(s => s.transform.position.z);
+        Engine.Run(5f);
+        Assert.True(squad.Average(s => s.transform.position.z) < before - 5, "the charge runs towards the waypoint");
+        Assert.Empty(TroopErrors());
+    }
+}
