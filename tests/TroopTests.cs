@@ -108,4 +108,42 @@ public class TroopTests : World
         Assert.True(squad.Average(s => s.transform.position.z) < before - 5, "the charge runs towards the waypoint");
         Assert.Empty(TroopErrors());
     }
+
+    [Fact]
+    public void RecruitsJoinAtTheCampUpToTheRanksCommand()
+    {
+        Campaign(rank: 1, squad: 0);
+        Sector(1);
+        GameObject camp = CampManager.Instance.ConfederateCampsSector1[0];
+        MovePlayer(camp.transform.position.x - 3, camp.transform.position.z - 3);
+        Engine.Run(0.5f);
+        Assert.Equal(camp, CampManager.Instance.ActiveCamp);
+        Assert.True(GameMainUI.Instance.CampUI.activeSelf);
+        Assert.Equal("CSA Camp 1", GameMainUI.Instance.CampUI.GetComponent<CampUI>().CampName.text);
+
+        Engine.Call("SoldierManager", "NewRecuitsAtCamp");
+        Engine.Run(0.5f);
+        List<GameObject> recruits = SoldierManager.Instance.SoldiersCommanded;
+        Assert.Equal(6, recruits.Count);
+        for (int i = 1; i <= 6; i++)
+        {
+            Assert.Equal(camp.transform.position.x + i, recruits[i - 1].transform.position.x, 0.5f);
+            Assert.True(recruits[i - 1].GetComponent<SoldierAI>().CommandedByPlayer);
+            Assert.True(recruits[i - 1].GetComponent<SoldierAI>().DisplayText.activeSelf);
+            Assert.Equal(1, recruits[i - 1].GetComponent<SoldierMotor>().Sector);
+        }
+        Assert.Equal(6, WarManager.Instance.ConfederateSectorSpawns[0]);
+        Assert.Equal(6, WarManager.Instance.ConfederateSectorForces[0]);
+        Assert.Equal("Soldiers: 7", GameMainUI.Instance.CampUI.GetComponent<CampUI>().SoldierCount.text);
+        Engine.Run(6f);
+        Assert.Equal("6 new recuits awaiting orders at camp.", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+
+        // At the rank's command size already: no more come.
+        Engine.Call("SoldierManager", "NewRecuitsAtCamp");
+        Engine.Run(0.5f);
+        Assert.Equal(6, SoldierManager.Instance.SoldiersCommanded.Count);
+        Assert.Equal(6, Engine.FindAll<SoldierMotor>().Count());
+        Assert.Equal(6, WarManager.Instance.ConfederateSectorSpawns[0]);
+        Assert.Empty(TroopErrors());
+    }
 }
