@@ -146,4 +146,62 @@ public class TroopTests : World
         Assert.Equal(6, WarManager.Instance.ConfederateSectorSpawns[0]);
         Assert.Empty(TroopErrors());
     }
+
+    [Fact]
+    public void SoldiersFormUpToSixteenTakeLineAndColumnFollowStayChargeAndBreak()
+    {
+        UnityEngine.Random.InitState(2);
+        Campaign(squad: 4);
+        for (int i = 0; i < 14; i++) Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 6 * (float)Math.Cos(i * 0.45), 6 * (float)Math.Sin(i * 0.45));
+        Engine.Run(0.5f);
+        Assert.Equal(18, SoldierManager.Instance.SoldiersNear.Count);
+        var soldiers = Engine.FindAll<SoldierMotor>().ToList();
+
+        Engine.Call("GameMainUI", "Formation");
+        Engine.Run(0.5f);
+        GameObject formation = Assert.Single(FormationManager.Instance.Formations);
+        var motor = formation.GetComponent<FormationMotor>();
+        Assert.Equal(16, formation.GetComponent<FormationStats>().Soldiers.Count);
+        Assert.Equal(16, soldiers.Count(s => s.InFormation && s.transform.parent.parent == formation.transform));
+        Assert.Equal(2, soldiers.Count(s => !s.InFormation && s.transform.parent == null));
+        Assert.Equal(1, motor.FormationState);
+        Assert.Equal(formation, FormationManager.Instance.ActiveFormation);
+        Assert.Contains(formation, FormationManager.Instance.FormationsNear);
+        Assert.True(GameMainUI.Instance.FormationUI.activeSelf && GameMainUI.Instance.FormationCommandUI.activeSelf);
+
+        Engine.Call("GameMainUI", "FormationColumn");
+        Engine.Run(3f);
+        Assert.Equal(2, motor.FormationState);
+        Assert.Equal(9f, motor.UnitPositions[15].transform.localPosition.z, 0.1f);
+        Assert.Equal(0f, motor.UnitPositions[15].transform.localPosition.x, 0.1f);
+        Engine.Call("GameMainUI", "FormationLine");
+        Engine.Run(3f);
+        Assert.Equal(1, motor.FormationState);
+        Assert.Equal(9f, motor.UnitPositions[15].transform.localPosition.x, 0.1f);
+
+        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
+        Assert.Equal(1, motor.Opmode);
+        Vector3 start = formation.transform.position;
+        MovePlayer(-40, 0);
+        Engine.Run(8f);
+        Assert.True(formation.transform.position.x < start.x - 5, "the formation marches after the player");
+        Assert.All(formation.GetComponent<FormationStats>().Soldiers, s => Assert.Equal(formation.transform.position.x, s.transform.position.x, 10f));
+
+        MovePlayer(formation.transform.position.x, formation.transform.position.z);
+        Engine.Run(0.5f);
+        Engine.Call("GameMainUI", "SoldiersStayButtonClick");
+        Assert.Equal(0, motor.Opmode);
+        Engine.Call("GameMainUI", "SoldiersChargeForward");
+        Assert.Equal(3, motor.Opmode);
+        Assert.Equal(PlayerMotor.PlayerPos + PlayerMotor.Instance.transform.forward * 50, motor.TargetWaypoint);
+
+        Engine.Call("GameMainUI", "BreakFormation");
+        Engine.Run(0.1f);
+        Assert.Empty(FormationManager.Instance.Formations);
+        Assert.True(formation == null);
+        Assert.All(soldiers, s => Assert.False(s.InFormation));
+        Assert.All(soldiers, s => Assert.Null(s.transform.parent));
+        Assert.All(soldiers, s => Assert.Equal(1f, s.HumanRigidBody.drag));
+        Assert.Empty(TroopErrors());
+    }
 }
