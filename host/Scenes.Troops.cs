@@ -171,8 +171,11 @@ public static partial class Scenes
     static GameObject Bullet()
     {
         var go = new GameObject("MusketProjectile");
+        // Heavy and straight: the stand-in steps without continuous collision, so a bullet flies at 40 m/s
+        // (0.8 m a step, less than a soldier's width) and without drop, and still strikes what it is aimed at.
         var rb = go.AddComponent<Rigidbody>();
         rb.mass = 1f;
+        rb.useGravity = false;
         go.AddComponent<SphereCollider>().radius = 0.1f;
         var p = go.AddComponent<MusketProjectile>();
         p.ProjectileRigidbody = rb;

@@ -204,4 +204,42 @@ public class TroopTests : World
         Assert.All(soldiers, s => Assert.Equal(1f, s.HumanRigidBody.drag));
         Assert.Empty(TroopErrors());
     }
+
+    [Fact]
+    public void AnInfantrymanFindsAnEnemyAimsFiresReloadsAndTheDeadAreTallied()
+    {
+        UnityEngine.Random.InitState(3);
+        Campaign(squad: 0);
+        Sector(1);
+        var rifleman = Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 10, 10, 90).GetComponent<SoldierAI>();
+        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 70, 10, 270).GetComponent<SoldierMotor>();
+        Engine.Run(0.5f);
+        Assert.Equal(1, WarManager.Instance.UnionSectorForces[0]);
+        AudioSource musket = rifleman.FromSoldierMotor.MusketAudioSource;
+
+        for (int i = 0; i < 1500 && !musket.Played.Contains(SoundClips.Instance.MusketSpringfieldFire); i++) Engine.Frame();
+        Assert.Contains(enemy.gameObject, rifleman.Targets);
+        Assert.Equal(enemy.gameObject, rifleman.TargetMain);
+        Assert.Equal(2, rifleman.FromSoldierMotor.Opmode);
+        Assert.True(rifleman.FromSoldierMotor.Aiming);
+        Assert.False(rifleman.FromSoldierMotor.MusketLoaded);
+        MusketProjectile bullet = Assert.Single(Engine.FindAll<MusketProjectile>());
+        Engine.Frame();
+        Assert.True(bullet.GetComponent<Rigidbody>().velocity.x > 10, "the bullet flies at the enemy");
+        Engine.Run(4.1f);
+        Assert.True(rifleman.FromSoldierMotor.MusketLoaded);
+        Assert.Contains(SoundClips.Instance.MusketReload, musket.Played);
+
+        Assert.True(enemy.Dead);
+        Assert.Equal("Corpse", enemy.tag);
+        Assert.False(enemy.enabled);
+        Assert.Equal(1, WarManager.Instance.UnionSectorDeaths[0]);
+        Assert.Equal(1, WarManager.Instance.UnionSectorDeathsInf[0]);
+        Assert.Equal(0, WarManager.Instance.UnionSectorForces[0]);
+        Assert.Equal(0, WarManager.Instance.UnionForceCount);
+        Engine.Run(8f);
+        Assert.Empty(rifleman.Targets);
+        Assert.Equal(0, rifleman.FromSoldierMotor.Opmode);
+        Assert.Empty(TroopErrors());
+    }
 }
