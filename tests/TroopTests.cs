@@ -242,4 +242,52 @@ public class TroopTests : World
         Assert.Equal(0, rifleman.FromSoldierMotor.Opmode);
         Assert.Empty(TroopErrors());
     }
+
+    [Fact]
+    public void UpCloseAnInfantrymanChargesWithTheBayonet()
+    {
+        UnityEngine.Random.InitState(3);
+        Campaign(squad: 0);
+        Sector(1);
+        var rifleman = Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 10, 10, 90).GetComponent<SoldierMotor>();
+        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 19, 10, 270).GetComponent<SoldierMotor>();
+        bool charged = false;
+        for (int i = 0; i < 1500 && !enemy.Dead; i++)
+        {
+            Engine.Frame();
+            charged |= rifleman.BayonetCharge && rifleman.BayonetDmgCol.activeSelf && rifleman.Opmode == 3;
+        }
+        Assert.True(charged);
+        Assert.True(enemy.Dead);
+        Assert.Equal(0f, enemy.GetComponent<HumanStats>().Health);
+        Assert.False(rifleman.BayonetCharge);
+        Assert.Equal(1, WarManager.Instance.UnionSectorDeathsInf[0]);
+        Assert.Empty(TroopErrors());
+    }
+
+    [Fact]
+    public void SoldiersFarFromThePlayerSleepAndWakeWhenHeComesAndSectorsHideTheirs()
+    {
+        Campaign(squad: 0);
+        Sector(1);
+        var soldier = Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 0, 200).GetComponent<SoldierMotor>();
+        Engine.Run(1f);
+        var ctrl = soldier.GetComponent<SoldierCTRL>();
+        Assert.True(ctrl.Disabled);
+        Assert.False(soldier.enabled || soldier.FromSoldierAI.enabled || soldier.HumanAnimator.enabled || soldier.GetComponent<CapsuleCollider>().enabled);
+        Assert.False(soldier.SoldierMesh.activeSelf || soldier.Armature.activeSelf || soldier.FromSoldierAI.SoldierDetect.activeSelf);
+
+        MovePlayer(0, 195);
+        Engine.Run(9f);
+        Assert.False(ctrl.Disabled);
+        Assert.True(soldier.enabled && soldier.FromSoldierAI.enabled && soldier.HumanAnimator.enabled && soldier.GetComponent<CapsuleCollider>().enabled);
+        Assert.True(soldier.SoldierMesh.activeSelf && soldier.Armature.activeSelf && soldier.HumanRigidBody.useGravity);
+        Assert.True(soldier.NearPlayer);
+
+        SectorManager.Instance.SectorSoldiers = Enumerable.Range(0, 6).Select(i => Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 10 * i, 190)).ToList();
+        Sector(3);
+        Assert.Equal(3, WarManager.Instance.ActiveSector);
+        Assert.Equal(new[] { true, true, true, true, false, false }, SectorManager.Instance.SectorSoldiers.Select(s => s.activeSelf));
+        Assert.Empty(TroopErrors());
+    }
 }
