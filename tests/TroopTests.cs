@@ -290,4 +290,33 @@ public class TroopTests : World
         Assert.Equal(new[] { true, true, true, true, false, false }, SectorManager.Instance.SectorSoldiers.Select(s => s.activeSelf));
         Assert.Empty(TroopErrors());
     }
+
+    [Fact]
+    public void CavalryFindsAnEnemyFiresChargesAndCutsHimDown()
+    {
+        UnityEngine.Random.InitState(4);
+        Campaign(squad: 0);
+        Sector(1);
+        GameObject horse = Spawn(SoldierManager.Instance.CavalryNorthPrefab, 10, 10, 90);
+        var rider = horse.GetComponentInChildren<CavalryAI>();
+        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoSouth, 45, 10, 270).GetComponent<SoldierMotor>();
+        MovePlayer(-80, 10);
+        bool found = false, fired = false, slashed = false;
+        for (int i = 0; i < 1500 && !enemy.Dead; i++)
+        {
+            Engine.Frame();
+            found |= rider.Targets.Contains(enemy.gameObject);
+            fired |= rider.FromCavalryMotor.PistolAudioSource.Played.Contains(SoundClips.Instance.MusketSpringfieldFire);
+            slashed |= rider.SaberDmgCol.activeSelf;
+        }
+        Assert.True(found);
+        Assert.Equal(2, rider.FromCavalryMotor.Opmode);
+        output.WriteLine(fired + " " + slashed + " " + horse.transform.position);
+        Assert.True(fired || slashed);
+        Assert.True(enemy.Dead);
+        Assert.Equal("Corpse", enemy.tag);
+        Assert.Equal(1, WarManager.Instance.ConfederateSectorDeaths[0]);
+        Assert.Equal(1, WarManager.Instance.UnionSectorForces[0]);
+        Assert.Empty(TroopErrors());
+    }
 }
