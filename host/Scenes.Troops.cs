@@ -156,12 +156,15 @@ public static partial class Scenes
         return sphere;
     }
 
+    /// <summary>What a unit finds only while it runs: left empty in the prefab.</summary>
+    static readonly string[] RuntimeFields = { "FlagBearerNear", "CavalryFlagBearerToFollow", "TargetMain", "Stronghold", "CannonCrewPos", "HomeBarracks" };
+
     /// <summary>Empty GameObject fields get a child of that name; AudioSource and renderer fields a child carrying one.</summary>
     static void Fill(Component c)
     {
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
-            if (f.GetValue(c) is UnityEngine.Object o && o != null) continue;
+            if (f.GetValue(c) is UnityEngine.Object o && o != null || RuntimeFields.Contains(f.Name)) continue;
             if (f.FieldType == typeof(GameObject)) f.SetValue(c, Part(c.gameObject, f.Name));
             else if (f.FieldType == typeof(AudioSource) || f.FieldType == typeof(MeshRenderer) || f.FieldType == typeof(SkinnedMeshRenderer) || f.FieldType == typeof(TrailRenderer))
                 f.SetValue(c, Part(c.gameObject, f.Name).AddComponent(f.FieldType));

@@ -311,12 +311,92 @@ public class TroopTests : World
         }
         Assert.True(found);
         Assert.Equal(2, rider.FromCavalryMotor.Opmode);
-        output.WriteLine(fired + " " + slashed + " " + horse.transform.position);
         Assert.True(fired || slashed);
         Assert.True(enemy.Dead);
         Assert.Equal("Corpse", enemy.tag);
         Assert.Equal(1, WarManager.Instance.ConfederateSectorDeaths[0]);
         Assert.Equal(1, WarManager.Instance.UnionSectorForces[0]);
+        Assert.Empty(TroopErrors());
+    }
+
+    [Fact]
+    public void OfficersFireTheirPistolsAndCaptureAGun()
+    {
+        UnityEngine.Random.InitState(5);
+        Campaign(squad: 0);
+        Sector(1);
+        var officer = Spawn(SoldierManager.Instance.OfficerSouthPrefab, 10, 10, 90).GetComponent<OfficerAI>();
+        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 40, 10, 270).GetComponent<SoldierMotor>();
+        var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 10, -40, 90).GetComponent<OfficerAI>();
+        CannonControl gun = null;
+        Engine.Build(() =>
+        {
+            var go = new GameObject("Cannon") { tag = "Cannon" };
+            go.transform.position = new Vector3(25, 0, -40);
+            go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.2f, 3f);
+            gun = go.AddComponent<CannonControl>();
+            gun.Faction = 2;
+            gun.CrewPosArtillerist = new GameObject("CrewPosArtillerist");
+            gun.CrewPosArtillerist.transform.SetParent(go.transform, false);
+            gun.CrewPosArtillerist.transform.localPosition = new Vector3(-1.5f, 0, -1f);
+            gun.CrewPosGunner = new GameObject("CrewPosGunner");
+            gun.CrewPosGunner.transform.SetParent(go.transform, false);
+            gun.CrewPosGunner.transform.localPosition = new Vector3(1.5f, 0, -1f);
+        });
+        bool found = false, fired = false;
+        for (int i = 0; i < 1000 && !enemy.Dead; i++)
+        {
+            Engine.Frame();
+            found |= officer.Targets.Contains(enemy.gameObject);
+            fired |= officer.FromSoldierMotor.MusketAudioSource.Played.Contains(SoundClips.Instance.MusketSpringfieldFire);
+        }
+        Assert.True(found);
+        Assert.True(fired);
+        Assert.True(enemy.Dead);
+        Assert.Equal(1, WarManager.Instance.UnionSectorDeaths[0]);
+
+        Engine.Run(10f);
+        Assert.Equal(gunner.gameObject, gun.CrewArtillerist);
+        Assert.Equal(gun.CrewPosArtillerist, gunner.CannonCrewPos);
+        Assert.Equal(1, gun.Faction);
+        Assert.True(gunner.FromSoldierMotor.Artillerist);
+        Assert.Equal(4, gunner.FromSoldierMotor.Opmode);
+        Vector3 post = gun.CrewPosArtillerist.transform.position;
+        Assert.True(new Vector3(gunner.transform.position.x - post.x, 0, gunner.transform.position.z - post.z).magnitude < 2f, "the officer takes his post at the gun");
+        Assert.Empty(TroopErrors());
+    }
+
+    [Fact]
+    public void AFlagBearersAuraSpeedsSoldiersAndThePlayerAndCallsTheCavalry()
+    {
+        Campaign(squad: 1);
+        Engine.Call("GameMainUI", "CavalryCall");
+        Assert.Null(ConfederacyStrategyManager.Instance.ObjectiveSecondary);
+
+        GameObject bearer = Spawn(SoldierManager.Instance.FlagbearerSouthPrefab, 2, -2);
+        Spawn(SoldierManager.Instance.MusicianBanjoSouth, -3, 2);
+        Engine.Run(1f);
+        var soldier = Engine.FindAll<SoldierMotor>().First(s => !s.Officer && !s.Musician);
+        Assert.Equal(bearer, soldier.FlagBearerNear);
+        Assert.Equal(1.1f, soldier.SpeedMultiplier);
+        Assert.True(soldier.FromSoldierAI.MusicianNear);
+        Assert.Equal(bearer, PlayerStats.Instance.FlagBearerNear);
+        Assert.True(PlayerStats.Instance.MusicianNear);
+        Assert.Equal(1.1f, PlayerMotor.Instance.SpeedMultiplier);
+        Assert.Equal(15f, PlayerMotor.Instance.CommandDetectCol.radius);
+        Assert.True(GameMainUI.Instance.FlagBearerUI.activeSelf && GameMainUI.Instance.FlagBearerCSAflag.activeSelf && GameMainUI.Instance.CavalryCallButton.activeSelf);
+        Assert.False(GameMainUI.Instance.FlagBearerUnionflag.activeSelf);
+
+        Engine.Call("GameMainUI", "CavalryCall");
+        Assert.Equal(bearer, ConfederacyStrategyManager.Instance.ObjectiveSecondary);
+
+        MovePlayer(-60, 0);
+        Engine.Run(0.5f);
+        Assert.Null(PlayerStats.Instance.FlagBearerNear);
+        Assert.Equal(1f, PlayerMotor.Instance.SpeedMultiplier);
+        Assert.Equal(10f, PlayerMotor.Instance.CommandDetectCol.radius);
+        Assert.False(GameMainUI.Instance.FlagBearerUI.activeSelf);
+        Assert.False(PlayerStats.Instance.MusicianNear);
         Assert.Empty(TroopErrors());
     }
 }
