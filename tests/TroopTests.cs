@@ -399,4 +399,62 @@ public class TroopTests : World
         Assert.False(PlayerStats.Instance.MusicianNear);
         Assert.Empty(TroopErrors());
     }
+
+    [Fact]
+    public void TheArmyMarchesOnTheFortSetAsItsTarget()
+    {
+        UnityEngine.Random.InitState(6);
+        Campaign(squad: 4);
+        Sector(1);
+        GameObject fort = null;
+        Engine.Build(() =>
+        {
+            fort = new GameObject("Fort");
+            fort.transform.position = new Vector3(0, 0, -150);
+            var control = fort.AddComponent<StrongpointControl>();
+            control.StrongholdName = "Fort";
+            control.Faction = 2;
+            Scenes.Wire(control, 0);
+            var detect = new GameObject("FortDetect");
+            detect.transform.SetParent(fort.transform, false);
+            var sphere = detect.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = 20;
+            detect.AddComponent<StrongpointDetect>().FromStrongpointControl = control;
+        });
+        MovePlayer(0, -145);
+        Engine.Run(0.5f);
+        Assert.Equal(fort, StrongholdManager.Instance.ActiveStronghold);
+        Assert.True(GameMainUI.Instance.SetArmyTargetButton.activeSelf);
+
+        Engine.Call("GameMainUI", "SetArmyTarget");
+        Assert.Equal(fort, ConfederacyStrategyManager.Instance.ObjectivePrimary);
+        MovePlayer(0, 0);
+        Engine.Run(8f);
+        var marching = Engine.FindAll<SoldierAI>().Where(s => s.FromSoldierMotor.Opmode == 3).ToList();
+        Assert.NotEmpty(marching);
+        Assert.All(marching, s => Assert.True((s.Waypoint - fort.transform.position).magnitude < 30));
+        Engine.Run(6f);
+        Assert.All(marching, s => Assert.True(s.transform.position.z < -5, "on the march south to the fort"));
+        Assert.Empty(TroopErrors());
+    }
+
+    [Fact]
+    public void TheSpawnerBringsInfantryAheadOfThePlayerEachInterval()
+    {
+        UnityEngine.Random.InitState(7);
+        Campaign(squad: 0);
+        SpawnUnitsManager.Instance.SpawnOn = true;
+        Engine.Run(30.5f);
+        List<GameObject> spawned = SpawnUnitsManager.Instance.SpawnedUnits;
+        Assert.InRange(spawned.Count, 1, 3);
+        foreach (GameObject soldier in spawned)
+        {
+            Assert.NotNull(soldier.GetComponent<SoldierMotor>());
+            Vector3 offset = soldier.transform.position - PlayerMotor.PlayerPos;
+            Assert.InRange(offset.z, 45f, 155f);
+            Assert.InRange(offset.x, -55f, 55f);
+        }
+        Assert.Empty(TroopErrors());
+    }
 }
