@@ -210,7 +210,7 @@ public class OfficerAI : MonoBehaviour {
 	{
 		if (!Defender) {
 			if (Faction == 1) {
-				if (FromSoldierMotor.Defending) {
+				if (!FromSoldierMotor.Defending) {
 
 					if (FromSoldierMotor.Sector == WarManager.Instance.ActiveSector) {
 						if (ConfederacyStrategyManager.Instance.ObjectivePrimary != null) {

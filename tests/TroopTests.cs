@@ -406,6 +406,7 @@ public class TroopTests : World
         UnityEngine.Random.InitState(6);
         Campaign(squad: 4);
         Sector(1);
+        var officer = Spawn(SoldierManager.Instance.OfficerSouthPrefab, 0, 8).GetComponent<OfficerAI>();
         GameObject fort = null;
         Engine.Build(() =>
         {
@@ -436,6 +437,8 @@ public class TroopTests : World
         Assert.All(marching, s => Assert.True((s.Waypoint - fort.transform.position).magnitude < 30));
         Engine.Run(6f);
         Assert.All(marching, s => Assert.True(s.transform.position.z < -5, "on the march south to the fort"));
+        Assert.Equal(3, officer.FromSoldierMotor.Opmode);
+        Assert.True((officer.Waypoint - fort.transform.position).magnitude < 30);
         Assert.Empty(TroopErrors());
     }
 
