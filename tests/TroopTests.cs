@@ -72,7 +72,11 @@ public class TroopTests : World
     {
         UnityEngine.Random.InitState(1);
         Campaign();
+        Sector(1);
         var squad = Engine.FindAll<SoldierMotor>().ToList();
+        var rider = Spawn(SoldierManager.Instance.CavalrySouthPrefab, -4, -4).GetComponentInChildren<CavalryMotor>();
+        Engine.Run(0.2f);
+        Assert.Equal(rider.gameObject, Assert.Single(SoldierManager.Instance.CavalryNear));
 
         Assert.Equal(4, squad.Count);
         Assert.Equal(squad.Select(s => s.gameObject).OrderBy(g => g.GetHashCode()), SoldierManager.Instance.SoldiersNear.OrderBy(g => g.GetHashCode()));
@@ -80,21 +84,28 @@ public class TroopTests : World
         Assert.True(GameMainUI.Instance.FormationCreateButton.activeSelf);
 
         Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
+        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
         Assert.Equal(4, SoldierManager.Instance.SoldiersFollowing.Count);
         Assert.All(squad, s => Assert.Equal(1, s.Opmode));
-        MovePlayer(-20, 0);
-        Engine.Run(6f);
+        Assert.Equal(rider.gameObject, Assert.Single(SoldierManager.Instance.CavalryFollowing));
+        Assert.Equal(1, rider.Opmode);
+        MovePlayer(-30, 0);
+        Engine.Run(8f);
         Assert.All(squad, s => Assert.True(s.transform.position.x < 0, "a follower walks after the player"));
+        Assert.True(rider.transform.position.x < -10, "the rider follows too");
 
         Engine.Call("GameMainUI", "SoldiersStayButtonClick");
         Assert.Empty(SoldierManager.Instance.SoldiersFollowing);
+        Assert.Empty(SoldierManager.Instance.CavalryFollowing);
         Assert.All(squad, s => Assert.Equal(0, s.Opmode));
+        Assert.Equal(0, rider.Opmode);
 
         Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
         PlayerMotor.Instance.transform.rotation = Quaternion.Euler(0, 180, 0);
         Engine.Run(0.1f);
         Engine.Call("GameMainUI", "SoldiersChargeForward");
         Assert.Empty(SoldierManager.Instance.SoldiersFollowing);
+        Assert.Equal(3, rider.Opmode);
         Vector3 ahead = PlayerMotor.PlayerPos + PlayerMotor.Instance.transform.forward * 100;
         foreach (SoldierMotor s in squad)
         {
