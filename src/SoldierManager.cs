@@ -359,8 +359,6 @@ public class SoldierManager : MonoBehaviour
             {
                 RefSoldierMotor = SoldiersFollowing[i].GetComponent<SoldierMotor>();
 
-                RefSoldierMotor.Opmode3();
-
                 // Officers carry OfficerAI in place of SoldierAI, so the waypoint goes to
                 // whichever AI the unit has.
                 if (!RefSoldierMotor.Officer)
@@ -372,6 +370,8 @@ public class SoldierManager : MonoBehaviour
                 {
                     SoldiersFollowing[i].GetComponent<OfficerAI>().Waypoint = PlayerMotor.PlayerPos + forPosition + (PlayerMotor.Instance.transform.forward * 100);
                 }
+
+                RefSoldierMotor.Opmode3();
 
                 // Cleared so the unit runs instead of staying in its aiming state.
                 RefSoldierMotor.Aiming = false;
@@ -447,8 +447,8 @@ public class SoldierManager : MonoBehaviour
             {
                 RefCavalryMotor = CavalryFollowing[i].GetComponent<CavalryMotor>();
 
-                RefCavalryMotor.Opmode3();
                 CavalryFollowing[i].GetComponent<CavalryAI>().Waypoint = PlayerMotor.PlayerPos + forPosition + (PlayerMotor.Instance.transform.forward * 100);
+                RefCavalryMotor.Opmode3();
                 RefCavalryMotor.Aiming = false;
 
                 if (!GameManager.Instance.UnionFaction)
