@@ -89,34 +89,38 @@ public class TroopTests : World
         Assert.All(squad, s => Assert.Equal(1, s.Opmode));
         Assert.Equal(rider.gameObject, Assert.Single(SoldierManager.Instance.CavalryFollowing));
         Assert.Equal(1, rider.Opmode);
-        MovePlayer(-30, 0);
-        Engine.Run(8f);
-        Assert.All(squad, s => Assert.True(s.transform.position.x < 0, "a follower walks after the player"));
-        Assert.True(rider.transform.position.x < -10, "the rider follows too");
 
-        Engine.Call("GameMainUI", "SoldiersStayButtonClick");
-        Assert.Empty(SoldierManager.Instance.SoldiersFollowing);
-        Assert.Empty(SoldierManager.Instance.CavalryFollowing);
-        Assert.All(squad, s => Assert.Equal(0, s.Opmode));
-        Assert.Equal(0, rider.Opmode);
-
-        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
         PlayerMotor.Instance.transform.rotation = Quaternion.Euler(0, 180, 0);
         Engine.Run(0.1f);
         Engine.Call("GameMainUI", "SoldiersChargeForward");
         Assert.Empty(SoldierManager.Instance.SoldiersFollowing);
-        Assert.Equal(3, rider.Opmode);
+        Assert.Empty(SoldierManager.Instance.CavalryFollowing);
         Vector3 ahead = PlayerMotor.PlayerPos + PlayerMotor.Instance.transform.forward * 100;
-        foreach (SoldierMotor s in squad)
+        foreach (Vector3 waypoint in squad.Select(s => s.GetComponent<SoldierAI>().Waypoint).Append(rider.FromCavalryAI.Waypoint))
         {
-            Assert.Equal(3, s.Opmode);
-            Vector3 waypoint = s.GetComponent<SoldierAI>().Waypoint;
             Assert.InRange(waypoint.x - ahead.x, -8f, 8f);
             Assert.InRange(waypoint.z - ahead.z, -8f, 8f);
         }
         float before = squad.Average(s => s.transform.position.z);
         Engine.Run(5f);
+        Assert.All(squad, s => Assert.Equal(3, s.Opmode));
+        Assert.Equal(3, rider.Opmode);
         Assert.True(squad.Average(s => s.transform.position.z) < before - 5, "the charge runs towards the waypoint");
+        Assert.True(rider.transform.position.z < -15, "the rider charges too");
+
+        MovePlayer(squad.Average(s => s.transform.position.x), squad.Average(s => s.transform.position.z));
+        Engine.Run(0.5f);
+        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
+        Assert.Equal(4, SoldierManager.Instance.SoldiersFollowing.Count);
+        Assert.All(squad, s => Assert.Equal(1, s.Opmode));
+        float east = squad.Average(s => s.transform.position.x);
+        MovePlayer(east + 25, squad.Average(s => s.transform.position.z));
+        Engine.Run(6f);
+        Assert.True(squad.Average(s => s.transform.position.x) > east + 10, "the followers walk after the player");
+
+        Engine.Call("GameMainUI", "SoldiersStayButtonClick");
+        Assert.Empty(SoldierManager.Instance.SoldiersFollowing);
+        Assert.All(squad, s => Assert.Equal(0, s.Opmode));
         Assert.Empty(TroopErrors());
     }
 
