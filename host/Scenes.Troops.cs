@@ -88,15 +88,14 @@ public static partial class Scenes
 
         // A squad of the player's side waits a few steps from the start; placed once the scene has woken.
         var squad = new GameObject("StartSquad").AddComponent<TroopSceneStart>();
-        squad.Prefab = GameManager.Instance != null && GameManager.Instance.UnionFaction ? sm.UnionSoldierPrefab : sm.ConfederateSoldierPrefab;
+        squad.Prefab = GameManager.Instance.UnionFaction ? sm.UnionSoldierPrefab : sm.ConfederateSoldierPrefab;
         squad.Count = StartSquad;
     }
 
     /// <summary>
-    /// Once the scene is built: what the game sets only while it runs (the active formation and camp, the flag
-    /// bearer near the player, the armies' objectives) starts empty, not as the stand-in objects WireAll gave
-    /// those fields; and the soldiers the scene holds are placed, as copies of the prefab, so their unset
-    /// references stay unset.
+    /// Once the scene is built: what the game sets only while it runs (the flag bearer near the player, the
+    /// armies' objectives) starts empty, not as the stand-in objects WireAll gave those fields; and the soldiers
+    /// the scene holds are placed, as copies of the prefab, so their unset references stay unset.
     /// </summary>
     public class TroopSceneStart : MonoBehaviour
     {
@@ -105,13 +104,15 @@ public static partial class Scenes
 
         void Awake()
         {
-            Unwire(FormationManager.Instance, "ActiveFormation");
-            Unwire(CampManager.Instance, "ActiveCamp");
             Unwire(PlayerStats.Instance, "FlagBearerNear");
             Unwire(ConfederacyStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
             Unwire(UnionStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
+            // Beside the start marker the player is put at.
+            StartManager start = Engine.Find<StartManager>();
+            List<GameObject> markers = GameManager.Instance.UnionFaction ? start.UnionSectorStartLocations : start.ConfederateSectorStartLocations;
+            Vector3 at = GameManager.Instance.StartSector < markers.Count ? markers[GameManager.Instance.StartSector].transform.position : Vector3.zero;
             for (int i = 0; i < Count; i++)
-                UnityEngine.Object.Instantiate(Prefab, new Vector3(3f + 1.5f * i, 0f, 4f), Quaternion.identity);
+                UnityEngine.Object.Instantiate(Prefab, at + new Vector3(3f + 1.5f * i, 0f, 4f), Quaternion.identity);
         }
     }
 

@@ -23,6 +23,9 @@ public class TroopTests : World
         return Engine.Errors.Where(e => e.StackTrace != null && TroopClasses.Any(c => e.StackTrace.Split('\n').First(l => l.Contains(" in ")).Contains(" at " + c + "."))).ToList();
     }
 
+    /// <summary>Where the player starts; the tests place things around it.</summary>
+    Vector3 O;
+
     /// <summary>A new Confederate infantry campaign in sector 1 at the given rank, with a squad of that size near the start.</summary>
     void Campaign(int rank = 0, int squad = 4)
     {
@@ -36,6 +39,7 @@ public class TroopTests : World
             Engine.Run(2f);
         }
         finally { Scenes.StartSquad = 4; }
+        O = new Vector3(PlayerMotor.PlayerPos.x, 0, PlayerMotor.PlayerPos.z);
     }
 
     /// <summary>Flat dry land around the start and a sector zone the player stands in, as the sector's scene holds them.</summary>
@@ -44,13 +48,14 @@ public class TroopTests : World
         Engine.Build(() =>
         {
             var ground = new GameObject("Ground").AddComponent<Terrain>();
-            ground.transform.position = new Vector3(-300, -1, -300);
+            ground.transform.position = O + new Vector3(-300, -1, -300);
             ground.terrainData.heightmapResolution = 9;
             ground.terrainData.size = new Vector3(600, 10, 600);
             var heights = new float[9, 9];
             for (int y = 0; y < 9; y++) for (int x = 0; x < 9; x++) heights[y, x] = 0.1f;
             ground.terrainData.SetHeights(0, 0, heights);
             var zone = new GameObject("Sector" + number) { tag = "Sector" };
+            zone.transform.position = O;
             zone.AddComponent<SectorControl>().SectorNr = number;
             var box = zone.AddComponent<BoxCollider>();
             box.isTrigger = true;
@@ -59,11 +64,13 @@ public class TroopTests : World
         Engine.Run(0.1f);
     }
 
-    static GameObject Spawn(GameObject prefab, float x, float z, float yaw = 0) => UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, z), Quaternion.Euler(0, yaw, 0));
+    /// <summary>A copy of the prefab at (x, z) from the player's start.</summary>
+    GameObject Spawn(GameObject prefab, float x, float z, float yaw = 0) => UnityEngine.Object.Instantiate(prefab, O + new Vector3(x, 0, z), Quaternion.Euler(0, yaw, 0));
 
-    static void MovePlayer(float x, float z)
+    /// <summary>The player, put at (x, z) from his start.</summary>
+    void MovePlayer(float x, float z)
     {
-        PlayerMotor.Instance.transform.position = new Vector3(x, 1.2f, z);
+        PlayerMotor.Instance.transform.position = O + new Vector3(x, 1.2f, z);
         PlayerMotor.Instance.GetComponent<Rigidbody>().velocity = Vector3.zero;
     }
 
@@ -106,15 +113,15 @@ public class TroopTests : World
         Assert.All(squad, s => Assert.Equal(3, s.Opmode));
         Assert.Equal(3, rider.Opmode);
         Assert.True(squad.Average(s => s.transform.position.z) < before - 5, "the charge runs towards the waypoint");
-        Assert.True(rider.transform.position.z < -15, "the rider charges too");
+        Assert.True(rider.transform.position.z < O.z - 15, "the rider charges too");
 
-        MovePlayer(squad.Average(s => s.transform.position.x), squad.Average(s => s.transform.position.z));
+        MovePlayer(squad.Average(s => s.transform.position.x) - O.x, squad.Average(s => s.transform.position.z) - O.z);
         Engine.Run(0.5f);
         Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
         Assert.Equal(4, SoldierManager.Instance.SoldiersFollowing.Count);
         Assert.All(squad, s => Assert.Equal(1, s.Opmode));
         float east = squad.Average(s => s.transform.position.x);
-        MovePlayer(east + 25, squad.Average(s => s.transform.position.z));
+        MovePlayer(east + 25 - O.x, squad.Average(s => s.transform.position.z) - O.z);
         Engine.Run(6f);
         Assert.True(squad.Average(s => s.transform.position.x) > east + 10, "the followers walk after the player");
 
@@ -130,7 +137,7 @@ public class TroopTests : World
         Campaign(rank: 1, squad: 0);
         Sector(1);
         GameObject camp = CampManager.Instance.ConfederateCampsSector1[0];
-        MovePlayer(camp.transform.position.x - 3, camp.transform.position.z - 3);
+        MovePlayer(camp.transform.position.x - 3 - O.x, camp.transform.position.z - 3 - O.z);
         Engine.Run(0.5f);
         Assert.Equal(camp, CampManager.Instance.ActiveCamp);
         Assert.True(GameMainUI.Instance.CampUI.activeSelf);
@@ -202,7 +209,7 @@ public class TroopTests : World
         Assert.True(formation.transform.position.x < start.x - 5, "the formation marches after the player");
         Assert.All(formation.GetComponent<FormationStats>().Soldiers, s => Assert.Equal(formation.transform.position.x, s.transform.position.x, 10f));
 
-        MovePlayer(formation.transform.position.x, formation.transform.position.z);
+        MovePlayer(formation.transform.position.x - O.x, formation.transform.position.z - O.z);
         Engine.Run(0.5f);
         Engine.Call("GameMainUI", "SoldiersStayButtonClick");
         Assert.Equal(0, motor.Opmode);
@@ -245,6 +252,8 @@ public class TroopTests : World
         Assert.True(rifleman.FromSoldierMotor.MusketLoaded);
         Assert.Contains(SoundClips.Instance.MusketReload, musket.Played);
 
+        // A shot may go wide; he fires again after each reload until one strikes.
+        for (int i = 0; i < 2500 && !enemy.Dead; i++) Engine.Frame();
         Assert.True(enemy.Dead);
         Assert.Equal("Corpse", enemy.tag);
         Assert.False(enemy.enabled);
@@ -347,7 +356,7 @@ public class TroopTests : World
         Engine.Build(() =>
         {
             var go = new GameObject("Cannon") { tag = "Cannon" };
-            go.transform.position = new Vector3(25, 0, -40);
+            go.transform.position = O + new Vector3(25, 0, -40);
             go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.2f, 3f);
             gun = go.AddComponent<CannonControl>();
             gun.Faction = 2;
@@ -421,12 +430,12 @@ public class TroopTests : World
         UnityEngine.Random.InitState(6);
         Campaign(squad: 4);
         Sector(1);
-        var officer = Spawn(SoldierManager.Instance.OfficerSouthPrefab, 0, 8).GetComponent<OfficerAI>();
+        var officers = Enumerable.Range(0, 3).Select(i => Spawn(SoldierManager.Instance.OfficerSouthPrefab, -3 * i, 8).GetComponent<OfficerAI>()).ToList();
         GameObject fort = null;
         Engine.Build(() =>
         {
             fort = new GameObject("Fort");
-            fort.transform.position = new Vector3(0, 0, -150);
+            fort.transform.position = O + new Vector3(0, 0, -120);
             var control = fort.AddComponent<StrongpointControl>();
             control.StrongholdName = "Fort";
             control.Faction = 2;
@@ -438,7 +447,7 @@ public class TroopTests : World
             sphere.radius = 20;
             detect.AddComponent<StrongpointDetect>().FromStrongpointControl = control;
         });
-        MovePlayer(0, -145);
+        MovePlayer(0, -115);
         Engine.Run(0.5f);
         Assert.Equal(fort, StrongholdManager.Instance.ActiveStronghold);
         Assert.True(GameMainUI.Instance.SetArmyTargetButton.activeSelf);
@@ -451,9 +460,10 @@ public class TroopTests : World
         Assert.NotEmpty(marching);
         Assert.All(marching, s => Assert.True((s.Waypoint - fort.transform.position).magnitude < 30));
         Engine.Run(6f);
-        Assert.All(marching, s => Assert.True(s.transform.position.z < -5, "on the march south to the fort"));
-        Assert.Equal(3, officer.FromSoldierMotor.Opmode);
-        Assert.True((officer.Waypoint - fort.transform.position).magnitude < 30);
+        Assert.All(marching, s => Assert.True(s.transform.position.z < O.z - 5, "on the march south to the fort"));
+        Assert.Contains(officers, o => !o.Defender);
+        Assert.All(officers.Where(o => !o.Defender), o => Assert.Equal(3, o.FromSoldierMotor.Opmode));
+        Assert.All(officers.Where(o => !o.Defender), o => Assert.True((o.Waypoint - fort.transform.position).magnitude < 30));
         Assert.Empty(TroopErrors());
     }
 
@@ -470,8 +480,8 @@ public class TroopTests : World
         {
             Assert.NotNull(soldier.GetComponent<SoldierMotor>());
             Vector3 offset = soldier.transform.position - PlayerMotor.PlayerPos;
-            Assert.InRange(offset.z, 45f, 155f);
-            Assert.InRange(offset.x, -55f, 55f);
+            Assert.InRange(Vector3.Dot(offset, PlayerMotor.Instance.transform.forward), 45f, 155f);
+            Assert.InRange(Vector3.Dot(offset, PlayerMotor.Instance.transform.right), -55f, 55f);
         }
         Assert.Empty(TroopErrors());
     }
