@@ -258,6 +258,8 @@ public static partial class Scenes
         SoldierMotor motor = Body(go, faction);
         motor.Officer = true;
         motor.FlagBearer = flag;
+        motor.Pistol.transform.SetParent(go.transform, false);
+        motor.Pistol.transform.localPosition = new Vector3(0, 1.35f, 0.3f);
         motor.ArtilleryOfficer = artillery;
         go.AddComponent<OfficerMotor>();
         var ai = go.AddComponent<OfficerAI>();

@@ -344,31 +344,18 @@ public class TroopTests : World
     }
 
     [Fact]
-    public void OfficersFireTheirPistolsAndCaptureAGun()
+    public void OfficersFireTheirPistolsCaptureAGunAndFightWithTheRammer()
     {
         UnityEngine.Random.InitState(5);
         Campaign(squad: 0);
         Sector(1);
-        var officer = Spawn(SoldierManager.Instance.OfficerSouthPrefab, 10, 10, 90).GetComponent<OfficerAI>();
-        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 40, 10, 270).GetComponent<SoldierMotor>();
+        var officer = Spawn(SoldierManager.Instance.OfficerSouthPrefab, 10, 40, 90).GetComponent<OfficerAI>();
+        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 25, 40, 270).GetComponent<SoldierMotor>();
         var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 10, -40, 90).GetComponent<OfficerAI>();
-        CannonControl gun = null;
-        Engine.Build(() =>
-        {
-            var go = new GameObject("Cannon") { tag = "Cannon" };
-            go.transform.position = O + new Vector3(25, 0, -40);
-            go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.2f, 3f);
-            gun = go.AddComponent<CannonControl>();
-            gun.Faction = 2;
-            gun.CrewPosArtillerist = new GameObject("CrewPosArtillerist");
-            gun.CrewPosArtillerist.transform.SetParent(go.transform, false);
-            gun.CrewPosArtillerist.transform.localPosition = new Vector3(-1.5f, 0, -1f);
-            gun.CrewPosGunner = new GameObject("CrewPosGunner");
-            gun.CrewPosGunner.transform.SetParent(go.transform, false);
-            gun.CrewPosGunner.transform.localPosition = new Vector3(1.5f, 0, -1f);
-        });
+        CannonControl gun = Gun(2, new Vector3(25, 0, -40), new Vector3(2, 0, -1));
+        CannonControl unionGun = Gun(2, new Vector3(70, 0, -41), new Vector3(-44, 0, 0));
         bool found = false, fired = false;
-        for (int i = 0; i < 1000 && !enemy.Dead; i++)
+        for (int i = 0; i < 2500 && !enemy.Dead; i++)
         {
             Engine.Frame();
             found |= officer.Targets.Contains(enemy.gameObject);
@@ -387,7 +374,40 @@ public class TroopTests : World
         Assert.Equal(4, gunner.FromSoldierMotor.Opmode);
         Vector3 post = gun.CrewPosArtillerist.transform.position;
         Assert.True(new Vector3(gunner.transform.position.x - post.x, 0, gunner.transform.position.z - post.z).magnitude < 2f, "the officer takes his post at the gun");
+
+        // A Union artillery officer crews his own gun, whose post faces the captured one's: at arm's length they fight with the rammer.
+        var unionGunner = Spawn(SoldierManager.Instance.ArtilleryOfficerNorthPrefab, 40, -41, 270).GetComponent<OfficerAI>();
+        for (int i = 0; i < 2500 && !gunner.FromSoldierMotor.Dead && !unionGunner.FromSoldierMotor.Dead; i++) Engine.Frame();
+        Assert.True(gunner.FromSoldierMotor.Dead || unionGunner.FromSoldierMotor.Dead);
+        foreach (var (officerAI, hisGun, deathsArt) in new[] { (gunner, gun, WarManager.Instance.ConfederateSectorDeathsArt), (unionGunner, unionGun, WarManager.Instance.UnionSectorDeathsArt) })
+        {
+            bool dead = officerAI.FromSoldierMotor.Dead;
+            Assert.Equal(dead, officerAI.GetComponent<HumanStats>().Health <= 0);
+            Assert.Equal(dead ? null : officerAI.gameObject, hisGun.CrewArtillerist);
+            Assert.Equal(dead ? 1 : 0, deathsArt[0]);
+        }
         Assert.Empty(TroopErrors());
+    }
+
+    /// <summary>A gun of the given side at (x, z) from the player's start, its artillerist's post at the given place.</summary>
+    CannonControl Gun(int faction, Vector3 at, Vector3 post)
+    {
+        CannonControl gun = null;
+        Engine.Build(() =>
+        {
+            var go = new GameObject("Cannon") { tag = "Cannon" };
+            go.transform.position = O + at;
+            go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.2f, 3f);
+            gun = go.AddComponent<CannonControl>();
+            gun.Faction = faction;
+            gun.CrewPosArtillerist = new GameObject("CrewPosArtillerist");
+            gun.CrewPosArtillerist.transform.SetParent(go.transform, false);
+            gun.CrewPosArtillerist.transform.localPosition = post;
+            gun.CrewPosGunner = new GameObject("CrewPosGunner");
+            gun.CrewPosGunner.transform.SetParent(go.transform, false);
+            gun.CrewPosGunner.transform.localPosition = post + new Vector3(0, 0, -2);
+        });
+        return gun;
     }
 
     [Fact]
