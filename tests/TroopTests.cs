@@ -340,6 +340,21 @@ public class TroopTests : World
         Assert.Equal("Corpse", enemy.tag);
         Assert.Equal(1, WarManager.Instance.ConfederateSectorDeaths[0]);
         Assert.Equal(1, WarManager.Instance.UnionSectorForces[0]);
+
+        // Within ten metres he draws the saber: a gunner standing at his post is cut down.
+        Gun(1, new Vector3(30, 0, -60), new Vector3(0, 0, -2));
+        var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 30, -62).GetComponent<SoldierMotor>();
+        var saber = Spawn(SoldierManager.Instance.CavalryNorthPrefab, 28.5f, -61.2f, 90).GetComponentInChildren<CavalryAI>();
+        slashed = false;
+        for (int i = 0; i < 1000 && !gunner.Dead; i++)
+        {
+            Engine.Frame();
+            slashed |= saber.SaberDmgCol.activeSelf;
+        }
+        Assert.True(slashed);
+        Assert.True(gunner.Dead);
+        Assert.Equal(0f, gunner.GetComponent<HumanStats>().Health);
+        Assert.Equal(1, WarManager.Instance.ConfederateSectorDeathsArt[0]);
         Assert.Empty(TroopErrors());
     }
 
