@@ -320,10 +320,11 @@ public static partial class Scenes
         rider.tag = faction == 1 ? "CavalryS" : "CavalryN";
         var riderBody = rider.AddComponent<Rigidbody>();
         riderBody.isKinematic = true;
+        // The rider from the saddle up, below the eyes he looks out of (2 m above the saddle).
         var capsule = rider.AddComponent<CapsuleCollider>();
-        capsule.center = new Vector3(0, 0.9f, 0);
+        capsule.center = new Vector3(0, 0.5f, 0);
         capsule.radius = 0.35f;
-        capsule.height = 1.8f;
+        capsule.height = 1f;
         var motor = rider.AddComponent<CavalryMotor>();
         var ai = rider.AddComponent<CavalryAI>();
         var ctrl = rider.AddComponent<CavalryCTRL>();

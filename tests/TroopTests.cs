@@ -368,7 +368,7 @@ public class TroopTests : World
         var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 25, 40, 270).GetComponent<SoldierMotor>();
         var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 10, -40, 90).GetComponent<OfficerAI>();
         CannonControl gun = Gun(2, new Vector3(25, 0, -40), new Vector3(2, 0, -1));
-        CannonControl unionGun = Gun(2, new Vector3(70, 0, -41), new Vector3(-44, 0, 0));
+        CannonControl unionGun = Gun(2, new Vector3(70, 0, -41), new Vector3(-43.5f, 0, 0));
         bool found = false, fired = false;
         for (int i = 0; i < 2500 && !enemy.Dead; i++)
         {
@@ -390,8 +390,8 @@ public class TroopTests : World
         Vector3 post = gun.CrewPosArtillerist.transform.position;
         Assert.True(new Vector3(gunner.transform.position.x - post.x, 0, gunner.transform.position.z - post.z).magnitude < 2f, "the officer takes his post at the gun");
 
-        // A Union artillery officer crews his own gun, whose post faces the captured one's: at arm's length they fight with the rammer.
-        var unionGunner = Spawn(SoldierManager.Instance.ArtilleryOfficerNorthPrefab, 40, -41, 270).GetComponent<OfficerAI>();
+        // A Union artillery officer crews his own gun, whose post is at arm's length from the captured one's: they fight with the rammer.
+        var unionGunner = Spawn(SoldierManager.Instance.ArtilleryOfficerNorthPrefab, 26, -41, 90).GetComponent<OfficerAI>();
         for (int i = 0; i < 2500 && !gunner.FromSoldierMotor.Dead && !unionGunner.FromSoldierMotor.Dead; i++) Engine.Frame();
         Assert.True(gunner.FromSoldierMotor.Dead || unionGunner.FromSoldierMotor.Dead);
         foreach (var (officerAI, hisGun, deathsArt) in new[] { (gunner, gun, WarManager.Instance.ConfederateSectorDeathsArt), (unionGunner, unionGun, WarManager.Instance.UnionSectorDeathsArt) })
