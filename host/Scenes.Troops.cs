@@ -56,7 +56,7 @@ public static partial class Scenes
         // The soldier and formation panels of the HUD, closed until troops come near.
         var hud = Engine.Find<GameMainUI>();
         foreach (string panel in new[] { "SoldierUI", "FormationUI", "FormationCommandUI", "FormationButton", "FormationCreateButton", "FormationLineButton",
-                     "FormationColumnButton", "FlagBearerUI", "CavalryCallButton", "SetArmyTargetButton", "CannonUI", "FortUI" })
+                     "FormationColumnButton", "FlagBearerUI", "CavalryCallButton", "CannonUI" })
         {
             FieldInfo f = typeof(GameMainUI).GetField(panel);
             if (f.GetValue(hud) as GameObject == null) f.SetValue(hud, Closed(hud.transform, panel));
