@@ -1,5 +1,5 @@
-// The troops' part of a sector's battlefield: soldier, officer, cavalry and formation prefabs, the camps,
-// the player's command trigger, the soldier panels and a squad of the player's side near the start.
+// The troops' part of a sector's battlefield: soldier, officer, cavalry and formation prefabs, the camp panel,
+// the player's command trigger, the soldier panels and, when asked for, a squad of the player's side near the start.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +9,11 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>How many soldiers of the player's side stand near the start of a battlefield.</summary>
-    public static int StartSquad = 4;
+    /// <summary>
+    /// How many soldiers of the player's side the battlefield holds beside the start (none unless asked for: the
+    /// player's soldiers come from the camps, and other jobs' worlds stay as their tests build them).
+    /// </summary>
+    public static int StartSquad;
 
     static partial void BuildTroopParts(int buildIndex)
     {
@@ -43,16 +46,6 @@ public static partial class Scenes
         formations.FormationSPrefab = formations.FormationSPrefab ?? Engine.Prefab(Formation("FormationS", 1));
         formations.FormationNPrefab = formations.FormationNPrefab ?? Engine.Prefab(Formation("FormationN", 2));
 
-        // A camp of each side in every sector's list, south of the start.
-        var camps = Engine.Find<CampManager>();
-        for (int sector = 1; sector <= 5; sector++)
-        {
-            var csa = (List<GameObject>)typeof(CampManager).GetField("ConfederateCampsSector" + sector).GetValue(camps);
-            var usa = (List<GameObject>)typeof(CampManager).GetField("UnionCampsSector" + sector).GetValue(camps);
-            if (csa.Count == 0) csa.Add(Camp("CSA Camp " + sector, 1, sector, new Vector3(30 * sector - 90, 0, -40)));
-            if (usa.Count == 0) usa.Add(Camp("USA Camp " + sector, 2, sector, new Vector3(30 * sector - 90, 0, -80)));
-        }
-
         // The soldier and formation panels of the HUD, closed until troops come near.
         var hud = Engine.Find<GameMainUI>();
         foreach (string panel in new[] { "SoldierUI", "FormationUI", "FormationCommandUI", "FormationButton", "FormationCreateButton", "FormationLineButton",
@@ -72,19 +65,21 @@ public static partial class Scenes
         }
 
         // The player's command range: its own trigger, so that only PlayerDetectCommand hears it.
+        // A body of its own (kinematic) keeps the range's messages from the player's other scripts.
         var motor = Engine.Find<PlayerMotor>();
         if (motor.CommandDetectCol == null)
         {
-            var command = new GameObject("CommandDetect");
-            command.transform.SetParent(motor.transform, false);
-            command.AddComponent<Rigidbody>().isKinematic = true;
-            motor.CommandDetectCol = command.AddComponent<SphereCollider>();
+            motor.CommandDetectCol = Part(motor.gameObject, "CommandDetectCol").AddComponent<SphereCollider>();
             motor.CommandDetectCol.isTrigger = true;
-            motor.CommandDetectCol.radius = 10f;
+        }
+        motor.CommandDetectCol.radius = 10f;
+        GameObject command = motor.CommandDetectCol.gameObject;
+        if (command.GetComponent<Rigidbody>() == null) command.AddComponent<Rigidbody>().isKinematic = true;
+        if (command.GetComponent<PlayerDetectCommand>() == null)
+        {
             command.AddComponent<PlayerDetectCommand>();
             UnityEngine.Object.Destroy(motor.GetComponent<PlayerDetectCommand>());
         }
-        motor.SpeedMultiplier = motor.SpeedMultiplier == 0 ? 1f : motor.SpeedMultiplier;
 
         // A squad of the player's side waits a few steps from the start; placed once the scene has woken.
         var squad = new GameObject("StartSquad").AddComponent<TroopSceneStart>();
@@ -107,12 +102,13 @@ public static partial class Scenes
             Unwire(PlayerStats.Instance, "FlagBearerNear");
             Unwire(ConfederacyStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
             Unwire(UnionStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
-            // Beside the start marker the player is put at.
+            // In a file a few steps to the left of the start marker the player is put at, facing the way he does.
             StartManager start = Engine.Find<StartManager>();
             List<GameObject> markers = GameManager.Instance.UnionFaction ? start.UnionSectorStartLocations : start.ConfederateSectorStartLocations;
-            Vector3 at = GameManager.Instance.StartSector < markers.Count ? markers[GameManager.Instance.StartSector].transform.position : Vector3.zero;
+            Transform marker = GameManager.Instance.StartSector < markers.Count ? markers[GameManager.Instance.StartSector].transform : transform;
+            Quaternion facing = Quaternion.Euler(0, marker.eulerAngles.y, 0);
             for (int i = 0; i < Count; i++)
-                UnityEngine.Object.Instantiate(Prefab, at + new Vector3(3f + 1.5f * i, 0f, 4f), Quaternion.identity);
+                UnityEngine.Object.Instantiate(Prefab, marker.position + facing * new Vector3(-6f, 0f, 1.5f * i - 0.75f * (Count - 1)), facing);
         }
     }
 
@@ -395,25 +391,6 @@ public static partial class Scenes
         detect.FromFormationAI = ai;
         Fill(stats);
         Fill(ai);
-        return go;
-    }
-
-    /// <summary>A camp: a strongpoint of camp type with its trigger, where recruits gather.</summary>
-    static GameObject Camp(string name, int faction, int sector, Vector3 at)
-    {
-        var go = new GameObject(name);
-        go.transform.position = at;
-        var control = go.AddComponent<StrongpointControl>();
-        control.StrongholdName = name;
-        control.CampType = true;
-        control.Faction = control.FactionStart = faction;
-        control.SectorNr = sector;
-        var detect = Part(go, "CampDetect");
-        detect.layer = 2;
-        var sphere = detect.AddComponent<SphereCollider>();
-        sphere.isTrigger = true;
-        sphere.radius = 8f;
-        detect.AddComponent<StrongpointDetect>().FromStrongpointControl = control;
         return go;
     }
 }

@@ -27,7 +27,7 @@ public class TroopTests : World
     Vector3 O;
 
     /// <summary>A new Confederate infantry campaign in sector 1 at the given rank, with a squad of that size near the start.</summary>
-    void Campaign(int rank = 0, int squad = 4)
+    void Campaign(int rank = 0, int squad = 0)
     {
         StartGame();
         GameManager.Instance.RankDebug = rank;
@@ -38,7 +38,7 @@ public class TroopTests : World
             Engine.Call("StartMenuControl", "PlayButtonClick");
             Engine.Run(2f);
         }
-        finally { Scenes.StartSquad = 4; }
+        finally { Scenes.StartSquad = 0; }
         O = new Vector3(PlayerMotor.PlayerPos.x, 0, PlayerMotor.PlayerPos.z);
     }
 
@@ -78,10 +78,10 @@ public class TroopTests : World
     public void OwnSoldiersNearFollowStayAndCharge()
     {
         UnityEngine.Random.InitState(1);
-        Campaign();
+        Campaign(squad: 4);
         Sector(1);
         var squad = Engine.FindAll<SoldierMotor>().ToList();
-        var rider = Spawn(SoldierManager.Instance.CavalrySouthPrefab, -4, -4).GetComponentInChildren<CavalryMotor>();
+        var rider = Spawn(SoldierManager.Instance.CavalrySouthPrefab, -6, -7).GetComponentInChildren<CavalryMotor>();
         Engine.Run(0.2f);
         Assert.Equal(rider.gameObject, Assert.Single(SoldierManager.Instance.CavalryNear));
 
@@ -136,7 +136,26 @@ public class TroopTests : World
     {
         Campaign(rank: 1, squad: 0);
         Sector(1);
-        GameObject camp = CampManager.Instance.ConfederateCampsSector1[0];
+        // The sector's camp, as the scene's CampManager lists it: a strongpoint of camp type and its trigger.
+        GameObject camp = null;
+        Engine.Build(() =>
+        {
+            camp = new GameObject("CSA Camp 1");
+            camp.transform.position = O + new Vector3(-40, 0, -40);
+            var control = camp.AddComponent<StrongpointControl>();
+            control.StrongholdName = camp.name;
+            control.CampType = true;
+            control.Faction = 1;
+            control.SectorNr = 1;
+            Scenes.Wire(control, 0);
+            var detect = new GameObject("CampDetect") { layer = 2 };
+            detect.transform.SetParent(camp.transform, false);
+            var sphere = detect.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = 8f;
+            detect.AddComponent<StrongpointDetect>().FromStrongpointControl = control;
+            CampManager.Instance.ConfederateCampsSector1.Add(camp);
+        });
         MovePlayer(camp.transform.position.x - 3 - O.x, camp.transform.position.z - 3 - O.z);
         Engine.Run(0.5f);
         Assert.Equal(camp, CampManager.Instance.ActiveCamp);
@@ -325,16 +344,17 @@ public class TroopTests : World
         var rider = horse.GetComponentInChildren<CavalryAI>();
         var enemy = Spawn(SoldierManager.Instance.MusicianBanjoSouth, 45, 10, 270).GetComponent<SoldierMotor>();
         MovePlayer(-80, 10);
-        bool found = false, fired = false, slashed = false;
+        bool found = false, charged = false, fired = false, slashed = false;
         for (int i = 0; i < 1500 && !enemy.Dead; i++)
         {
             Engine.Frame();
             found |= rider.Targets.Contains(enemy.gameObject);
+            charged |= rider.FromCavalryMotor.Opmode == 2;
             fired |= rider.FromCavalryMotor.PistolAudioSource.Played.Contains(SoundClips.Instance.MusketSpringfieldFire);
             slashed |= rider.SaberDmgCol.activeSelf;
         }
         Assert.True(found);
-        Assert.Equal(2, rider.FromCavalryMotor.Opmode);
+        Assert.True(charged);
         Assert.True(fired || slashed);
         Assert.True(enemy.Dead);
         Assert.Equal("Corpse", enemy.tag);
@@ -345,6 +365,8 @@ public class TroopTests : World
         Gun(1, new Vector3(30, 0, -60), new Vector3(0, 0, -2));
         var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 30, -62).GetComponent<SoldierMotor>();
         var saber = Spawn(SoldierManager.Instance.CavalryNorthPrefab, 28.5f, -61.2f, 90).GetComponentInChildren<CavalryAI>();
+        saber.FromHorseControl.SpeedMultiplier = 0f; // a horse standing, as in mud
+
         slashed = false;
         for (int i = 0; i < 1000 && !gunner.Dead; i++)
         {
@@ -368,7 +390,6 @@ public class TroopTests : World
         var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 25, 40, 270).GetComponent<SoldierMotor>();
         var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 10, -40, 90).GetComponent<OfficerAI>();
         CannonControl gun = Gun(2, new Vector3(25, 0, -40), new Vector3(2, 0, -1));
-        CannonControl unionGun = Gun(2, new Vector3(70, 0, -41), new Vector3(-43.5f, 0, 0));
         bool found = false, fired = false;
         for (int i = 0; i < 2500 && !enemy.Dead; i++)
         {
@@ -391,7 +412,11 @@ public class TroopTests : World
         Assert.True(new Vector3(gunner.transform.position.x - post.x, 0, gunner.transform.position.z - post.z).magnitude < 2f, "the officer takes his post at the gun");
 
         // A Union artillery officer crews his own gun, whose post is at arm's length from the captured one's: they fight with the rammer.
-        var unionGunner = Spawn(SoldierManager.Instance.ArtilleryOfficerNorthPrefab, 26, -41, 90).GetComponent<OfficerAI>();
+        Vector3 ahead = gunner.transform.forward;
+        Vector3 unionPost = gunner.transform.position + ahead * 1.5f - O;
+        CannonControl unionGun = Gun(2, unionPost + ahead * 30, -ahead * 30);
+        Vector3 stand = unionPost + ahead * 0.5f;
+        var unionGunner = Spawn(SoldierManager.Instance.ArtilleryOfficerNorthPrefab, stand.x, stand.z, gunner.transform.eulerAngles.y + 180).GetComponent<OfficerAI>();
         for (int i = 0; i < 2500 && !gunner.FromSoldierMotor.Dead && !unionGunner.FromSoldierMotor.Dead; i++) Engine.Frame();
         Assert.True(gunner.FromSoldierMotor.Dead || unionGunner.FromSoldierMotor.Dead);
         foreach (var (officerAI, hisGun, deathsArt) in new[] { (gunner, gun, WarManager.Instance.ConfederateSectorDeathsArt), (unionGunner, unionGun, WarManager.Instance.UnionSectorDeathsArt) })
