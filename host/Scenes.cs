@@ -150,6 +150,7 @@ public static partial class Scenes
     /// </summary>
     public static void Wire(Component c, int depth)
     {
+        if (c.transform.root.name.EndsWith("(Clone)")) return; // a prefab's copy holds what its prefab holds
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             if (f.Name.StartsWith("Active")) continue; // what the player is using (ActiveTrain, ActiveCannon): empty in the scene, set as the game runs
