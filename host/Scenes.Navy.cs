@@ -96,7 +96,7 @@ public static partial class Scenes
         var capsule = ship.AddComponent<CapsuleCollider>();
         (capsule.center, capsule.radius, capsule.height, capsule.enabled) = (new Vector3(0, 10.5f, 0), 6f, 20f, shipType != 4);
         var box = ship.AddComponent<BoxCollider>();
-        (box.center, box.size, box.enabled) = (new Vector3(0, 3, 0), new Vector3(10, 4, 20), shipType == 4);
+        (box.center, box.size, box.enabled) = (new Vector3(0, 4, 0), new Vector3(10, 6, 20), shipType == 4);
         var deck = ship.AddComponent<MeshCollider>();
         (deck.center, deck.size, deck.enabled) = (new Vector3(0, 3, 0), new Vector3(12, 4, 36), false);
 
@@ -230,7 +230,7 @@ public static partial class Scenes
         var control = mine.AddComponent<TorpedoMineControl>();
         control.Faction = faction;
         control.CapsuleCol = mine.AddComponent<CapsuleCollider>();
-        (control.CapsuleCol.radius, control.CapsuleCol.height) = (1f, 2f);
+        (control.CapsuleCol.center, control.CapsuleCol.radius, control.CapsuleCol.height) = (new Vector3(0, 5, 0), 2f, 14f);
         control.MineMeshes = NavyPart(mine, "MineMeshes", Vector3.zero);
         control.TextDisplay = NavyPart(mine, "TextDisplay", new Vector3(0, 3, 0));
         control.ExplosionAudioSource = mine.AddComponent<AudioSource>();

@@ -109,4 +109,105 @@ public class NavyTests : World
         Assert.Equal(100f, ship.HP);
         Assert.Empty(NavyErrors());
     }
+
+    [Fact]
+    public void J41_ShipsNearFollowStayAndCharge_AndADroppedMineHurtsTheShipThatStrikesIt()
+    {
+        IroncladControl ship = NavyCampaign();
+        BoardAndOperate();
+        ShipUI ui = ShipUI.Instance;
+        IroncladManager fleet = IroncladManager.Instance;
+
+        // A friendly gunboat 150 yards to starboard comes within the flagship's signals.
+        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatCSNPrefab, ship.transform.position + ship.transform.right * 150f);
+        IroncladMotor follower = gunboat.GetComponent<IroncladMotor>();
+        Engine.Run(0.5f);
+        Assert.Contains(gunboat, fleet.ShipsNear);
+        Assert.True(ui.FlagshipCommandUI.activeSelf);
+
+        Engine.Call("ShipUI", "ShipsFollow");
+        Assert.Equal(1, follower.Opmode);
+        Assert.Same(ship.gameObject, follower.FlagShip);
+        Assert.Equal(new[] { gunboat }, fleet.ShipsFollowing);
+        Assert.Equal("< CSS Arkansas >", follower.RefIroncladControl.DisplayText.text);
+        Engine.Run(36f);
+        Assert.True(follower.NavColSailing);
+        Assert.True((gunboat.transform.position - ship.transform.position).magnitude < 135f);
+
+        Engine.Call("ShipUI", "ShipsStay");
+        Assert.Equal(0, follower.Opmode);
+        Assert.Empty(fleet.ShipsFollowing);
+        Assert.Equal("CSS Arkansas", follower.RefIroncladControl.DisplayText.text);
+
+        Engine.Call("ShipUI", "ShipsFollow");
+        Engine.Call("ShipUI", "ShipsCharge");
+        Assert.True(follower.ShipChargeForward);
+        Assert.Equal(1, follower.Opmode);
+        float ahead = Vector3.Dot(gunboat.transform.position - ship.transform.position, ship.transform.forward);
+        Engine.Run(8f);
+        Assert.True(Vector3.Dot(gunboat.transform.position - ship.transform.position, ship.transform.forward) > ahead + 10f);
+
+        // A torpedo mine dropped astern; going astern onto it costs her 50 HP.
+        Engine.Call("ShipUI", "TorpedoMine");
+        Assert.Equal(3, ship.Mines);
+        Assert.Equal("3", ui.MinesLeft.text);
+        TorpedoMineControl mine = Engine.FindAll<TorpedoMineControl>().Single();
+        Assert.Equal(ship.transform.position - ship.transform.forward * 12f, mine.transform.position);
+        Engine.SetAxis("Vertical", -1f);
+        Engine.Run(2f);
+        Engine.SetAxis("Vertical", 0f);
+        Assert.True(mine.Exploded);
+        Assert.Equal(50f, ship.HP);
+        Assert.False(mine.MineMeshes.activeSelf || mine.CapsuleCol.enabled);
+        Engine.Run(9f);
+        Assert.Equal("50 HP", ui.ShipHP.text);
+        Assert.Empty(Engine.FindAll<TorpedoMineControl>());
+
+        // With the last mine gone, the mine button drops nothing more.
+        for (int i = 0; i < 4; i++) Engine.Call("ShipUI", "TorpedoMine");
+        Assert.Equal(0, ship.Mines);
+        Assert.Equal("0", ui.MinesLeft.text);
+        Assert.Equal(3, Engine.FindAll<TorpedoMineControl>().Count());
+        Assert.Empty(NavyErrors());
+    }
+
+    [Fact]
+    public void J41_AMortarBargeIsTowedAndReleased()
+    {
+        IroncladControl ship = NavyCampaign();
+        BoardAndOperate();
+        ShipUI ui = ShipUI.Instance;
+
+        // Going astern onto a friendly mortar barge offers the tow.
+        GameObject barge = Launch(NavyManager.Instance.MortarBargeCSNPrefab, ship.transform.position - ship.transform.forward * 20f);
+        Engine.SetAxis("Vertical", -1f);
+        Engine.Run(1.5f);
+        Engine.SetAxis("Vertical", 0f);
+        Assert.True(ui.TowBargeButton.activeSelf);
+        Assert.Same(barge, IroncladManager.Instance.ActiveBarge);
+
+        Engine.Call("ShipUI", "TowBarge");
+        Assert.Same(barge, ship.BargeTowed);
+        Assert.True(barge.GetComponent<IroncladControl>().Towed);
+        Assert.Same(ship.gameObject, barge.GetComponent<IroncladControl>().IroncladTowing);
+        Assert.True(ui.MortarBargeUI.activeSelf && !ui.TowBargeButton.activeSelf && !ui.MineButton.activeSelf);
+
+        Vector3 from = barge.transform.position;
+        Engine.SetAxis("Vertical", 1f);
+        Engine.Run(8f);
+        Assert.True(Vector3.Dot(barge.transform.position - from, ship.transform.forward) > 20f);
+        Assert.Same(ship.FromIroncladMotor, barge.GetComponent<IroncladMotor>().TowingIroncladMotor);
+        Assert.InRange((barge.transform.position - ship.transform.position).magnitude, 5f, 40f);
+
+        Engine.Call("ShipUI", "DetachBarge");
+        Assert.Null(ship.BargeTowed);
+        Assert.False(barge.GetComponent<IroncladControl>().Towed);
+        Assert.Null(barge.GetComponent<IroncladControl>().IroncladTowing);
+        Assert.Null(barge.GetComponent<IroncladMotor>().TowingIroncladMotor);
+        Assert.True(!ui.MortarBargeUI.activeSelf && ui.MineButton.activeSelf);
+        Engine.Run(8f);
+        Engine.SetAxis("Vertical", 0f);
+        Assert.True((barge.transform.position - ship.transform.position).magnitude > 60f);
+        Assert.Empty(NavyErrors());
+    }
 }
