@@ -65,10 +65,10 @@ public class ConfederacyNavyManager : MonoBehaviour
 			// Tops gunboats back up whenever one or none remain.
 			if (SteamerGunboats.Count <= 1)
 			{
-				if (SteamerCostIron <= ResManager.Instance.Iron && SteamerCostWood <= ResManager.Instance.Wood) 
+				if (SteamerGunboatCostIron <= ResManager.Instance.Iron && SteamerGunboatCostWood <= ResManager.Instance.Wood) 
 				{
-					ResManager.Instance.Iron -= SteamerCostIron;
-					ResManager.Instance.Wood -= SteamerCostWood;
+					ResManager.Instance.Iron -= SteamerGunboatCostIron;
+					ResManager.Instance.Wood -= SteamerGunboatCostWood;
 					SpawnSteamerGunboatAtDock ();
 				}
 			}
