@@ -60,8 +60,8 @@ public static partial class Scenes
         var usn = NavyFind<UnionNavyManager>();
         (csn.IroncladPrefab, csn.SteamerGunboatPrefab, csn.SteamerPrefab, csn.MortarBargePrefab) = (navy.IroncladCSNPrefab, navy.SteamerGunboatCSNPrefab, navy.SteamerCSNPrefab, navy.MortarBargeCSNPrefab);
         (usn.IroncladPrefab, usn.SteamerGunboatPrefab, usn.SteamerPrefab, usn.MortarBargePrefab) = (navy.IroncladUnionPrefab, navy.SteamerGunboatUnionPrefab, navy.SteamerUnionPrefab, navy.MortarBargeUnionPrefab);
-        (csn.IroncladCostIron, csn.IroncladCostWood, csn.SteamerGunboatCostIron, csn.SteamerGunboatCostWood) = (usn.IroncladCostIron, usn.IroncladCostWood, usn.SteamerGunboatCostIron, usn.SteamerGunboatCostWood) = (100, 50, 40, 40);
-        (csn.SteamerCostIron, csn.SteamerCostWood, csn.MortarBargeCostIron, csn.MortarBargeCostWood) = (usn.SteamerCostIron, usn.SteamerCostWood, usn.MortarBargeCostIron, usn.MortarBargeCostWood) = (20, 30, 30, 20);
+        (csn.IroncladCostIron, csn.IroncladCostWood, csn.SteamerGunboatCostIron, csn.SteamerGunboatCostWood) = (usn.IroncladCostIron, usn.IroncladCostWood, usn.SteamerGunboatCostIron, usn.SteamerGunboatCostWood) = (200, 150, 120, 100);
+        (csn.SteamerCostIron, csn.SteamerCostWood, csn.MortarBargeCostIron, csn.MortarBargeCostWood) = (usn.SteamerCostIron, usn.SteamerCostWood, usn.MortarBargeCostIron, usn.MortarBargeCostWood) = (100, 100, 80, 80);
 
         // A harbour for each side: its dock, where new ships are launched, and the stronghold's waters.
         GameObject dockCSA = NavyDock("DockCSA", 1, NavyHarbourCSA), dockUSA = NavyDock("DockUSA", 2, NavyHarbourUSA);
@@ -254,9 +254,12 @@ public static partial class Scenes
         var officer = sailor.AddComponent<OfficerAI>();
         (motor.FromOfficerAI, motor.Officer, motor.Sailor, motor.Sector, motor.HumanRigidBody, motor.HumanAnimator) = (officer, true, true, 1, rb, sailor.GetComponent<Animator>());
         (ctrl.FromOfficerAI, ctrl.FromSoldierMotor, officer.FromSoldierMotor, officer.FromSoldierCTRL, officer.Faction, officer.Union) = (officer, motor, motor, ctrl, faction, faction == 2);
+        (ctrl.DisableRange, ctrl.DisableRangeVisible, officer.DisableRange, officer.DisableRangeVisible) = (400f, 600f, 400f, 600f);
         officer.SoldierDetect = NavyPart(sailor, "SoldierDetect", Vector3.zero);
         officer.SoldierDetectCol = officer.SoldierDetect.AddComponent<SphereCollider>();
         (officer.SoldierDetectCol.isTrigger, officer.SoldierDetectCol.radius) = (true, 60f);
+        foreach (string text in new[] { "DisplayText", "DisplayStateText" })
+            typeof(OfficerAI).GetField(text).SetValue(officer, NavyPart(sailor, text, new Vector3(0, 3, 0), false).AddComponent<TextMesh>().gameObject);
         foreach (Component c in new Component[] { stats, motor, ctrl, officer }) NavyWireParts(c);
         return sailor;
     }

@@ -210,4 +210,66 @@ public class NavyTests : World
         Assert.True((barge.transform.position - ship.transform.position).magnitude > 60f);
         Assert.Empty(NavyErrors());
     }
+
+    [Fact]
+    public void J42_AIShipsFindEnemiesAndFire_LostShipsAreReplacedAndBoughtAtADock()
+    {
+        IroncladControl ours = NavyCampaign();
+        NavyManager navy = NavyManager.Instance;
+        ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
+        Vector3 dock = navy.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
+
+        // A Union torpedo boat astern of the moored ironclad, a shoal on its port bow.
+        GameObject boat = Launch(NavyManager.Instance.TorpedoboatUnionPrefab, ours.transform.position - ours.transform.forward * 80f);
+        IroncladAI boatAI = boat.GetComponent<IroncladAI>();
+        var shoal = new GameObject("Shoal") { tag = "Terrain" };
+        shoal.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+        shoal.transform.position = boatAI.NavColL.transform.position;
+        // A Union gunboat up the river, a Confederate sailor on the bank dead ahead of her; another far out.
+        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-250, 0, 0));
+        IroncladControl gunboatControl = gunboat.GetComponent<IroncladControl>();
+        GameObject sailor = Launch(SoldierManager.Instance.SailorSouthPrefab, gunboat.transform.position + new Vector3(0, 1, 100));
+        GameObject farShip = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-1100, 0, 0));
+
+        Engine.Run(6f);
+        Assert.Same(ours.gameObject, boatAI.TargetMain);
+        Assert.Contains(ours.gameObject, boatAI.EnemyShipsNear);
+        Assert.True(boatAI.LeftCollision && !boatAI.RightCollision);
+        Assert.Equal(0.8f, boat.GetComponent<IroncladMotor>().TurnLeftRight);
+        Assert.Contains(sailor, gunboat.GetComponent<IroncladAI>().EnemySoldiersNear);
+        Assert.False(gunboatControl.CannonsFrontReady);
+        // Not enough iron and wood for a new ship: none is bought.
+        Assert.Empty(csn.Ironclads);
+        Assert.Equal(40f, ResManager.Instance.Iron);
+
+        // Far from the player, a ship is laid up.
+        Engine.Run(3f);
+        Assert.False(farShip.GetComponent<IroncladMotor>().enabled || farShip.GetComponent<IroncladAI>().enabled);
+        Assert.False(farShip.GetComponent<IroncladAI>().ShipDetect.activeSelf);
+        Assert.True(gunboat.GetComponent<IroncladMotor>().enabled);
+
+        // With iron and wood in store the Confederate navy buys an ironclad at its dock.
+        ResManager.Instance.Iron = 300f;
+        ResManager.Instance.Wood = 300f;
+        Engine.Run(9f);
+        GameObject bought = Assert.Single(csn.Ironclads);
+        Assert.Equal(dock, bought.transform.position);
+        Assert.Equal(100f, ResManager.Instance.Iron);
+        Assert.Equal(150f, ResManager.Instance.Wood);
+
+        // Under way after 30 s, the torpedo boat runs down the ironclad and sinks her with its charge.
+        Engine.Run(26f);
+        Assert.True(ours.Destroyed);
+        Assert.False(boat.GetComponent<IroncladCol>().TorpedoBoatCharge.activeSelf);
+        Assert.Equal("CSN Ironclad destroyed!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.Equal(25, navy.ConfederateShipsLeft);
+        Assert.Equal(1, navy.ShipsLostTotalCSN);
+        Assert.Equal(0, navy.IroncladsCSN);
+
+        // At the minute the lost ironclad is replaced at the nearest dock.
+        Engine.Run(62f - Time.time);
+        Assert.Equal(1, navy.IroncladsCSN);
+        Assert.Equal(dock, navy.LastSpawnedShipCSN.transform.position);
+        Assert.Empty(NavyErrors());
+    }
 }
