@@ -9,9 +9,6 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>Where each side's harbour lies: a dock, its ship spawn point and the stronghold's waters.</summary>
-    public static readonly Vector3 NavyHarbourCSA = new Vector3(-400, 0, 300), NavyHarbourUSA = new Vector3(-400, 0, -300);
-
     static partial void BuildNavyParts(int buildIndex)
     {
         // The panels that open near a ship, at the helm or at a dock are hidden until then.
@@ -63,19 +60,23 @@ public static partial class Scenes
         (csn.IroncladCostIron, csn.IroncladCostWood, csn.SteamerGunboatCostIron, csn.SteamerGunboatCostWood) = (usn.IroncladCostIron, usn.IroncladCostWood, usn.SteamerGunboatCostIron, usn.SteamerGunboatCostWood) = (200, 150, 120, 100);
         (csn.SteamerCostIron, csn.SteamerCostWood, csn.MortarBargeCostIron, csn.MortarBargeCostWood) = (usn.SteamerCostIron, usn.SteamerCostWood, usn.MortarBargeCostIron, usn.MortarBargeCostWood) = (100, 100, 80, 80);
 
-        // A harbour for each side: its dock, where new ships are launched, and the stronghold's waters.
-        GameObject dockCSA = NavyDock("DockCSA", 1, NavyHarbourCSA), dockUSA = NavyDock("DockUSA", 2, NavyHarbourUSA);
+        // A harbour for each side on the river by its start: the Confederate one ahead, the Union one astern. Each has
+        // a dock, where new ships are launched, and the stronghold's waters beyond it.
+        var start = NavyFind<StartManager>();
+        int startSector = GameManager.Instance != null ? Math.Clamp(GameManager.Instance.StartSector, 0, 11) : 1;
+        Transform csaStart = start.ConfederateSectorStartLocations[startSector].transform, usaStart = start.UnionSectorStartLocations[startSector].transform;
+        GameObject dockCSA = NavyDock("DockCSA", 1, csaStart.position + csaStart.right * 16f + csaStart.forward * 60f, csaStart.rotation);
+        GameObject dockUSA = NavyDock("DockUSA", 2, usaStart.position + usaStart.right * 16f - usaStart.forward * 60f, usaStart.rotation * Quaternion.Euler(0, 180, 0));
         navy.DocksCSN.Add(dockCSA); csn.DocksInSector.Add(dockCSA);
         navy.DocksUnion.Add(dockUSA); usn.DocksInSector.Add(dockUSA);
-        NavyHarbour("Harbour CSA", 1, NavyHarbourCSA);
-        NavyHarbour("Harbour USA", 2, NavyHarbourUSA);
+        NavyHarbour("Harbour CSA", 1, dockCSA.transform);
+        NavyHarbour("Harbour USA", 2, dockUSA.transform);
 
         // A navy recruit starts beside his side's ironclad, moored and waiting for him.
         if (GameManager.Instance != null && GameManager.Instance.ArmyBranchType == 4)
         {
-            var start = Engine.Objects.Select(o => o.GetComponent<StartManager>()).First(s => s != null);
             bool union = GameManager.Instance.UnionFaction;
-            var marker = (union ? start.UnionSectorStartLocations : start.ConfederateSectorStartLocations)[Math.Clamp(GameManager.Instance.StartSector, 0, 11)].transform;
+            Transform marker = union ? usaStart : csaStart;
             GameObject ship = UnityEngine.Object.Instantiate(union ? navy.IroncladUnionPrefab : navy.IroncladCSNPrefab, marker.position + marker.right * 16f, marker.rotation);
             ship.GetComponent<IroncladControl>().PassiveShip = true;
             if (union) navy.IroncladsUnion++; else navy.IroncladsCSN++;
@@ -96,7 +97,7 @@ public static partial class Scenes
         var capsule = ship.AddComponent<CapsuleCollider>();
         (capsule.center, capsule.radius, capsule.height, capsule.enabled) = (new Vector3(0, 10.5f, 0), 6f, 20f, shipType != 4);
         var box = ship.AddComponent<BoxCollider>();
-        (box.center, box.size, box.enabled) = (new Vector3(0, 4, 0), new Vector3(10, 6, 20), shipType == 4);
+        (box.center, box.size, box.enabled) = (new Vector3(0, 5, 0), new Vector3(10, 8, 20), shipType == 4);
         var deck = ship.AddComponent<MeshCollider>();
         (deck.center, deck.size, deck.enabled) = (new Vector3(0, 3, 0), new Vector3(12, 4, 36), false);
 
@@ -107,7 +108,7 @@ public static partial class Scenes
         var col = ship.AddComponent<IroncladCol>();
         var ctrl = ship.AddComponent<IroncladCTRL>();
         var landTargets = ship.AddComponent<IroncladLandTargetControl>();
-        (control.ShipName, control.ShipTypeName, control.Faction, control.ShipType, control.HP) = (name, typeName, faction, shipType, 100f);
+        (control.ShipName, control.ShipTypeName, control.Faction, control.ShipType, control.HP) = (name, typeName, faction, shipType, shipType == 4 ? 25f : 100f);
         (control.TorpedoBoat, control.GunBoatSmall, control.Mines, control.Coal, control.CannonShells) = (torpedoBoat, gunboatSmall, shipType == 3 ? 4 : 0, 100f, 80);
         (control.FromIroncladMotor, control.RefIroncladAI, control.BoatRigidbody, control.ShipCapsuleCol, control.ShipBoxCol, control.HullMeshCol) = (motor, ai, rb, capsule, box, deck);
         (motor.RefIroncladControl, motor.RefIroncladAI, motor.SpeedMultiplier) = (control, ai, 1f);
@@ -279,27 +280,28 @@ public static partial class Scenes
     }
 
     /// <summary>A dock: the launching place for new ships and the waters where a ship is near the dock.</summary>
-    static GameObject NavyDock(string name, int faction, Vector3 at)
+    static GameObject NavyDock(string name, int faction, Vector3 at, Quaternion facing)
     {
         var dock = new GameObject(name);
         dock.transform.position = at;
+        dock.transform.rotation = facing;
         var control = dock.AddComponent<DockControl>();
         control.Faction = faction;
-        control.ShipSpawnPos = NavyPart(dock, "ShipSpawnPos", new Vector3(0, 0, 40));
-        GameObject near = NavyPart(dock, "DockDetect", new Vector3(0, 0, 40));
+        control.ShipSpawnPos = NavyPart(dock, "ShipSpawnPos", new Vector3(0, 0, 20));
+        GameObject near = NavyPart(dock, "DockDetect", new Vector3(0, 0, 20));
         var nearCol = near.AddComponent<SphereCollider>();
         (nearCol.isTrigger, nearCol.radius) = (true, 30f);
         near.AddComponent<DockDetect>().RefDockControl = control;
-        GameObject space = NavyPart(dock, "DockSpaceDetect", new Vector3(0, 0, 40));
+        GameObject space = NavyPart(dock, "DockSpaceDetect", new Vector3(0, 0, 20));
         space.AddComponent<DockSpaceDetect>().RefDockControl = control;
         return dock;
     }
 
-    /// <summary>A naval stronghold: its waters (a trigger) and its three flags, its side's flag flying.</summary>
-    static GameObject NavyHarbour(string name, int faction, Vector3 at)
+    /// <summary>A naval stronghold beyond its dock: its waters (a trigger) and its three flags, its side's flag flying.</summary>
+    static GameObject NavyHarbour(string name, int faction, Transform dock)
     {
         var harbour = new GameObject(name);
-        harbour.transform.position = at + new Vector3(0, 0, 120);
+        harbour.transform.position = dock.TransformPoint(new Vector3(0, 0, 140));
         var control = harbour.AddComponent<NavalStrongholdControl>();
         (control.StrongholdName, control.Faction) = (name, faction);
         control.ConfederateFlag = NavyPart(harbour, "ConfederateFlag", new Vector3(0, 10, 0), faction == 1);
@@ -308,7 +310,7 @@ public static partial class Scenes
         control.OrderMarker = NavyPart(harbour, "OrderMarker", new Vector3(0, 20, 0), false);
         GameObject waters = NavyPart(harbour, "Waters", Vector3.zero);
         var watersCol = waters.AddComponent<SphereCollider>();
-        (watersCol.isTrigger, watersCol.radius) = (true, 100f);
+        (watersCol.isTrigger, watersCol.radius) = (true, 60f);
         waters.AddComponent<NavalStrongholdDetect>().RefNavalStrongholdControl = control;
         return harbour;
     }

@@ -272,4 +272,105 @@ public class NavyTests : World
         Assert.Equal(dock, navy.LastSpawnedShipCSN.transform.position);
         Assert.Empty(NavyErrors());
     }
+
+    [Fact]
+    public void J43_TheDockMenuRepairsResuppliesAndBuilds_AndAWreckTowedInIsSalvaged()
+    {
+        IroncladControl ship = NavyCampaign();
+        BoardAndOperate();
+        DockUI dock = DockUI.Instance;
+        ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
+        Vector3 launch = NavyManager.Instance.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
+
+        // A battered ship in want of coal and shells.
+        (ship.HP, ship.Coal, ship.CannonShells, ResManager.Instance.Coal) = (40f, 35f, 10, 100f);
+        Engine.Call("DockUI", "ResupplyAndRepair");
+        Assert.True(dock.RepairResupplyMenuUI.activeSelf);
+        Engine.Call("DockUI", "RepairShip");
+        Engine.Call("DockUI", "ResupplyCoal");
+        Engine.Call("DockUI", "ResupplyCannonShells");
+        Assert.Equal(100f, ship.HP);
+        Assert.Equal(100f, ship.Coal);
+        Assert.Equal(35f, ResManager.Instance.Coal);
+        Assert.Equal(80, ship.CannonShells);
+        Engine.Call("DockUI", "RepairResupplyBackButton");
+        Assert.False(dock.RepairResupplyMenuUI.activeSelf);
+        Engine.Run(0.1f);
+        Assert.Equal("100 HP", ShipUI.Instance.ShipHP.text);
+
+        // Iron 40 and wood 40 build nothing; 300 of each build any ship.
+        Engine.Call("DockUI", "BuildShips");
+        Assert.True(!dock.DockMainButtons.activeSelf && dock.BuildShipButtonsCSA.activeSelf && !dock.BuildShipButtonsUnion.activeSelf);
+        Assert.All(new[] { dock.BuildIroncladButtonCSA, dock.BuildSteamerGunboatButtonCSA, dock.BuildSteamerButtonCSA, dock.BuildMortarBargeButtonCSA }, b => Assert.False(b.interactable));
+        Engine.Call("DockUI", "BuildBackButton");
+        Assert.True(dock.DockMainButtons.activeSelf && !dock.BuildShipButtonsCSA.activeSelf);
+        (ResManager.Instance.Iron, ResManager.Instance.Wood) = (300f, 300f);
+        Engine.Call("DockUI", "BuildShips");
+        Assert.All(new[] { dock.BuildIroncladButtonCSA, dock.BuildSteamerGunboatButtonCSA, dock.BuildSteamerButtonCSA, dock.BuildMortarBargeButtonCSA }, b => Assert.True(b.interactable));
+        Engine.Call("DockUI", "BuildIronclad");
+        GameObject ironclad = Assert.Single(csn.Ironclads);
+        Assert.Equal(launch, ironclad.transform.position);
+        Object.Destroy(ironclad);
+        Engine.Run(0.1f);
+        Engine.Call("DockUI", "BuildMortarBarge");
+        GameObject barge = Assert.Single(csn.MortarBarges);
+        Assert.Equal(launch, barge.transform.position);
+
+        // The barge, dead ahead at the dock, is wrecked by the bow gun; she steams up to it and takes it in tow.
+        Engine.Call("ShipUI", "CannonsFront");
+        Engine.Call("ShipUI", "CannonsFire");
+        Engine.Run(1f);
+        IroncladControl wreck = barge.GetComponent<IroncladControl>();
+        Assert.True(wreck.Destroyed);
+        Assert.Equal("CSN Mortar Barge destroyed!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Engine.SetAxis("Vertical", 1f);
+        for (int i = 0; i < 500 && (barge.transform.position - ship.transform.position).magnitude > 15f; i++) Engine.Frame();
+        Engine.SetAxis("Vertical", 0f);
+        Assert.True(ShipUI.Instance.TowBargeButton.activeSelf);
+        Engine.Call("ShipUI", "TowBarge");
+        Assert.Same(barge, ship.BargeTowed);
+
+        // Out of the dock's waters and in again with the wreck in tow: salvaged.
+        Engine.SetAxis("Vertical", -1f);
+        for (int i = 0; i < 1000 && (launch - ship.transform.position).magnitude < 40f; i++) Engine.Frame();
+        Assert.Same(barge, ship.BargeTowed);
+        Engine.SetAxis("Vertical", 1f);
+        for (int i = 0; i < 1000 && ship.BargeTowed != null; i++) Engine.Frame();
+        Engine.SetAxis("Vertical", 0f);
+        Assert.Null(ship.BargeTowed);
+        Assert.InRange((launch - ship.transform.position).magnitude, 30f, 36.5f);
+        Assert.Empty(csn.MortarBarges);
+        Assert.Equal("Wreck salvaged! +50 Iron", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Engine.Run(0.1f);
+        Assert.True(barge == null);
+        Assert.False(wreck.Sinking);
+        Assert.Empty(NavyErrors());
+    }
+
+    [Fact]
+    public void J43_AHarboursFlagsAndBlockadeFollowTheShipsInIt()
+    {
+        NewCampaign();
+        NavalStrongholdControl harbour = Engine.FindAll<NavalStrongholdControl>().Single(h => h.Faction == 1);
+        Assert.True(harbour.ConfederateFlag.activeSelf && !harbour.NeutralFlag.activeSelf);
+
+        Launch(NavyManager.Instance.IroncladUnionPrefab, harbour.transform.position);
+        Engine.Run(0.1f);
+        Assert.Single(harbour.UnionShipsNear);
+        Assert.Equal(0f, harbour.ConfederateControlFactor);
+        Assert.True(harbour.NeutralFlag.activeSelf && !harbour.ConfederateFlag.activeSelf && !harbour.UnionFlag.activeSelf);
+        Assert.True(harbour.Blockaded);
+        Assert.Same(harbour.gameObject, NavyManager.Instance.DockBlockedCSN);
+        Assert.Equal("Dock Blockade!", QuickTextUI.Instance.QuickTextDisplay.text);
+
+        Launch(NavyManager.Instance.SteamerGunboatCSNPrefab, harbour.transform.position + new Vector3(20, 0, 0));
+        Engine.Run(0.1f);
+        Assert.Single(harbour.ConfederateShipsNear);
+        Assert.Equal(1f, harbour.ConfederateControlFactor);
+        Assert.True(harbour.ConfederateFlag.activeSelf && !harbour.NeutralFlag.activeSelf);
+        Assert.False(harbour.Blockaded);
+        Assert.Null(NavyManager.Instance.DockBlockedCSN);
+        Assert.Equal("Blockade is lifted!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Assert.Empty(NavyErrors());
+    }
 }
