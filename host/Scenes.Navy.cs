@@ -72,6 +72,16 @@ public static partial class Scenes
         NavyHarbour("Harbour CSA", 1, dockCSA.transform);
         NavyHarbour("Harbour USA", 2, dockUSA.transform);
 
+        // Each fleet's flagship rides at anchor far down the river: the ships the naval map's attacks are aimed at.
+        GameObject hartford = NavyShip("USS Hartford", "Sloop of War", 2, 1, shot);
+        hartford.GetComponent<IroncladControl>().SloopOfWar = true;
+        GameObject flagshipUSA = UnityEngine.Object.Instantiate(Engine.Prefab(hartford), dockUSA.transform.TransformPoint(new Vector3(0, 0, 1200)), dockUSA.transform.rotation);
+        GameObject flagshipCSA = UnityEngine.Object.Instantiate(navy.IroncladCSNPrefab, dockCSA.transform.TransformPoint(new Vector3(0, 0, 1200)), dockCSA.transform.rotation);
+        flagshipUSA.GetComponent<IroncladControl>().PassiveShip = flagshipCSA.GetComponent<IroncladControl>().PassiveShip = true;
+        flagshipCSA.GetComponent<IroncladControl>().ShipName = "CSS Tennessee";
+        navy.Flagships.Add(flagshipUSA); navy.SloopOfWarsUnion++;
+        navy.ListIroncladsCSN.Add(flagshipCSA); navy.IroncladsCSN++;
+
         // A navy recruit starts beside his side's ironclad, moored and waiting for him.
         if (GameManager.Instance != null && GameManager.Instance.ArmyBranchType == 4)
         {

@@ -10,7 +10,7 @@ public class NavyTests : World
     {
         NewCampaign(1, union, 4);
         Engine.Run(1.2f);
-        return Engine.FindAll<IroncladControl>().Single();
+        return IroncladManager.Instance.ActiveIroncladControl;
     }
 
     /// <summary>Boards the ship and takes its helm from the ship panel, as the player does.</summary>
@@ -264,11 +264,11 @@ public class NavyTests : World
         Assert.Equal("CSN Ironclad destroyed!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
         Assert.Equal(25, navy.ConfederateShipsLeft);
         Assert.Equal(1, navy.ShipsLostTotalCSN);
-        Assert.Equal(0, navy.IroncladsCSN);
+        Assert.Equal(1, navy.IroncladsCSN);
 
         // At the minute the lost ironclad is replaced at the nearest dock.
         Engine.Run(62f - Time.time);
-        Assert.Equal(1, navy.IroncladsCSN);
+        Assert.Equal(2, navy.IroncladsCSN);
         Assert.Equal(dock, navy.LastSpawnedShipCSN.transform.position);
         Assert.Empty(NavyErrors());
     }
