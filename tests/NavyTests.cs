@@ -35,6 +35,9 @@ public class NavyTests : World
         Assert.True(ui.NearShipUI.activeSelf && ui.ShipNearInfoUI.activeSelf);
         Assert.Equal("CSS Virginia", ui.ShipNearInfoName.text);
         Assert.Equal("Ironclad", ui.ShipNearInfoTypeName.text);
+        Vector3 label = ship.DisplayText.transform.localScale;
+        Assert.True(label.x > 1f && label.x == label.y);
+        Assert.Equal("CSS Virginia", ship.DisplayText.text);
 
         Engine.Call("ShipUI", "BoardShip");
         Assert.True(ship.PlayerOnShip && IroncladManager.Instance.PlayerOnShip);
@@ -103,6 +106,17 @@ public class NavyTests : World
         Assert.Equal("100 HP", ui.ShipHP.text);
         Assert.Equal("16 Crew", ui.ShipCrew.text);
 
+        // Anchor down: she stops, the player stands at the helm again with the main camera, her crew on deck.
+        Engine.Call("ShipUI", "AnkerDown");
+        Assert.True(ship.BoatRigidbody.isKinematic && ship.HullMeshCol.enabled && !ship.ShipCapsuleCol.enabled);
+        Assert.False(ship.PlayerSailing || PlayerMotor.Instance.Sailing);
+        Assert.Null(PlayerMotor.Instance.transform.parent);
+        Assert.Equal(ship.OperateShipPosition.transform.position, PlayerMotor.Instance.transform.position);
+        Assert.Same(CameraManager.Instance.CameraMain, CameraManager.Instance.CameraActive);
+        Assert.False(ui.SailingShipUI.activeSelf || ship.RearCamera.gameObject.activeSelf || ship.CannonLeftCamera.gameObject.activeSelf);
+        Assert.True(ui.DisembarkSoldiersButton.activeSelf && ui.ExitToDeckButton.activeSelf);
+        Assert.All(ship.Crew, c => Assert.True(c.activeSelf));
+
         Engine.Run(17f);
         Assert.True(enemy.Sinking);
         Assert.True(enemy.transform.position.y < afloat);
@@ -161,6 +175,8 @@ public class NavyTests : World
         Assert.False(mine.MineMeshes.activeSelf || mine.CapsuleCol.enabled);
         Engine.Run(9f);
         Assert.Equal("50 HP", ui.ShipHP.text);
+        Vector3 bar = ship.HealthBar.transform.localScale;
+        Assert.Equal(0.2f * 50f, bar.x / bar.y, 3);
         Assert.Empty(Engine.FindAll<TorpedoMineControl>());
 
         // With the last mine gone, the mine button drops nothing more.
