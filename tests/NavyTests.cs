@@ -230,6 +230,7 @@ public class NavyTests : World
     [Fact]
     public void J42_AIShipsFindEnemiesAndFire_LostShipsAreReplacedAndBoughtAtADock()
     {
+        Random.InitState(42);
         IroncladControl ours = NavyCampaign();
         NavyManager navy = NavyManager.Instance;
         ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
@@ -285,6 +286,9 @@ public class NavyTests : World
         // At the minute the lost ironclad is replaced at the nearest dock.
         Engine.Run(62f - Time.time);
         Assert.Equal(2, navy.IroncladsCSN);
+        // The Confederate ironclad bought at the dock has found the torpedo boat and hit her with her bow gun.
+        Assert.Same(boat, bought.GetComponent<IroncladAI>().TargetMain);
+        Assert.True(boat.GetComponent<IroncladControl>().HP < 100f);
         Assert.Equal(dock, navy.LastSpawnedShipCSN.transform.position);
         Assert.Empty(NavyErrors());
     }
