@@ -22,7 +22,7 @@ public static partial class Scenes
         foreach (GameObject panel in new[] { dockUI.DockMainUI, dockUI.DockMainMenuUI, dockUI.RepairResupplyMenuUI, dockUI.BuildShipButtonsCSA, dockUI.BuildShipButtonsUnion })
             panel.SetActive(false);
 
-        // Sailors crew the ships; the soldier prefabs are the troops' (a sailor stands in where none is set).
+        // Sailors crew the ships (the soldiers are the troops' prefabs); each sector keeps a count of the forces they join.
         var soldiers = NavyFind<SoldierManager>();
         var war = NavyFind<WarManager>();
         if (war.ConfederateSectorForces.Count == 0) war.ConfederateSectorForces.AddRange(new int[12]);
