@@ -60,7 +60,7 @@ public static partial class Scenes
         (csn.IroncladCostIron, csn.IroncladCostWood, csn.SteamerGunboatCostIron, csn.SteamerGunboatCostWood) = (usn.IroncladCostIron, usn.IroncladCostWood, usn.SteamerGunboatCostIron, usn.SteamerGunboatCostWood) = (200, 150, 120, 100);
         (csn.SteamerCostIron, csn.SteamerCostWood, csn.MortarBargeCostIron, csn.MortarBargeCostWood) = (usn.SteamerCostIron, usn.SteamerCostWood, usn.MortarBargeCostIron, usn.MortarBargeCostWood) = (100, 100, 80, 80);
 
-        // A harbour for each side on the river by its start: the Confederate one ahead, the Union one astern. Each has
+        // A harbour for each side by its start: the Confederate one ahead, the Union one astern. Each has
         // a dock, where new ships are launched, and the stronghold's waters beyond it.
         var start = NavyFind<StartManager>();
         int startSector = GameManager.Instance != null ? Math.Clamp(GameManager.Instance.StartSector, 0, 11) : 1;
