@@ -1,6 +1,6 @@
 // The navy's part of a sector's battlefield: the ship and dock panels as the scene holds them (hidden), the
-// ship, mine, rubble and sailor prefabs, the fleet managers' prefabs, costs and docks, a harbour for each side,
-// and for a navy recruit his side's ironclad beside the start.
+// ship, mine, rubble and sailor prefabs, the fleet managers' prefabs, costs and docks, on the naval map the
+// harbours and flagships, and for a navy recruit his side's ironclad beside the start.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -27,8 +27,8 @@ public static partial class Scenes
         var war = NavyFind<WarManager>();
         if (war.ConfederateSectorForces.Count == 0) war.ConfederateSectorForces.AddRange(new int[12]);
         if (war.UnionSectorForces.Count == 0) war.UnionSectorForces.AddRange(new int[12]);
-        if (soldiers.SailorSouthPrefab == null) soldiers.SailorSouthPrefab = Engine.Prefab(NavySailor("SailorSouth", 1));
-        if (soldiers.SailorNorthPrefab == null) soldiers.SailorNorthPrefab = Engine.Prefab(NavySailor("SailorNorth", 2));
+        soldiers.SailorSouthPrefab = Engine.Prefab(NavySailor("SailorSouth", 1));
+        soldiers.SailorNorthPrefab = Engine.Prefab(NavySailor("SailorNorth", 2));
 
         var build = NavyFind<BuildManager>();
         build.TorpedoMineCSA = Engine.Prefab(NavyTorpedoMine("TorpedoMineCSA", 1));
@@ -60,8 +60,7 @@ public static partial class Scenes
         (csn.IroncladCostIron, csn.IroncladCostWood, csn.SteamerGunboatCostIron, csn.SteamerGunboatCostWood) = (usn.IroncladCostIron, usn.IroncladCostWood, usn.SteamerGunboatCostIron, usn.SteamerGunboatCostWood) = (200, 150, 120, 100);
         (csn.SteamerCostIron, csn.SteamerCostWood, csn.MortarBargeCostIron, csn.MortarBargeCostWood) = (usn.SteamerCostIron, usn.SteamerCostWood, usn.MortarBargeCostIron, usn.MortarBargeCostWood) = (100, 100, 80, 80);
 
-        // A harbour for each side by its start: the Confederate one ahead, the Union one astern. Each has
-        // a dock, where new ships are launched, and the stronghold's waters beyond it.
+        // A dock for each side by its start, where new ships are launched: the Confederate one ahead, the Union one astern.
         var start = NavyFind<StartManager>();
         int startSector = GameManager.Instance != null ? Math.Clamp(GameManager.Instance.StartSector, 0, 11) : 1;
         Transform csaStart = start.ConfederateSectorStartLocations[startSector].transform, usaStart = start.UnionSectorStartLocations[startSector].transform;
@@ -69,18 +68,21 @@ public static partial class Scenes
         GameObject dockUSA = NavyDock("DockUSA", 2, usaStart.position + usaStart.right * 16f - usaStart.forward * 60f, usaStart.rotation * Quaternion.Euler(0, 180, 0));
         navy.DocksCSN.Add(dockCSA); csn.DocksInSector.Add(dockCSA);
         navy.DocksUnion.Add(dockUSA); usn.DocksInSector.Add(dockUSA);
-        NavyHarbour("Harbour CSA", 1, dockCSA.transform);
-        NavyHarbour("Harbour USA", 2, dockUSA.transform);
-
-        // Each fleet's flagship rides at anchor far down the river: the ships the naval map's attacks are aimed at.
-        GameObject hartford = NavyShip("USS Hartford", "Sloop of War", 2, 1, shot);
-        hartford.GetComponent<IroncladControl>().SloopOfWar = true;
-        GameObject flagshipUSA = UnityEngine.Object.Instantiate(Engine.Prefab(hartford), dockUSA.transform.TransformPoint(new Vector3(0, 0, 1200)), dockUSA.transform.rotation);
-        GameObject flagshipCSA = UnityEngine.Object.Instantiate(navy.IroncladCSNPrefab, dockCSA.transform.TransformPoint(new Vector3(0, 0, 1200)), dockCSA.transform.rotation);
-        flagshipUSA.GetComponent<IroncladControl>().PassiveShip = flagshipCSA.GetComponent<IroncladControl>().PassiveShip = true;
-        flagshipCSA.GetComponent<IroncladControl>().ShipName = "CSS Tennessee";
-        navy.Flagships.Add(flagshipUSA); navy.SloopOfWarsUnion++;
-        navy.ListIroncladsCSN.Add(flagshipCSA); navy.IroncladsCSN++;
+        // The naval map (sector 1) holds each side's harbour, a naval stronghold beyond its dock, and each fleet's flagship
+        // at anchor far down the river: the ships its attacks are aimed at.
+        if (GameManager.Instance != null && GameManager.Instance.StartSector == 1)
+        {
+            NavyHarbour("Harbour CSA", 1, dockCSA.transform);
+            NavyHarbour("Harbour USA", 2, dockUSA.transform);
+            GameObject hartford = NavyShip("USS Hartford", "Sloop of War", 2, 1, shot);
+            hartford.GetComponent<IroncladControl>().SloopOfWar = true;
+            GameObject flagshipUSA = UnityEngine.Object.Instantiate(Engine.Prefab(hartford), dockUSA.transform.TransformPoint(new Vector3(0, 0, 1200)), dockUSA.transform.rotation);
+            GameObject flagshipCSA = UnityEngine.Object.Instantiate(navy.IroncladCSNPrefab, dockCSA.transform.TransformPoint(new Vector3(0, 0, 1200)), dockCSA.transform.rotation);
+            flagshipUSA.GetComponent<IroncladControl>().PassiveShip = flagshipCSA.GetComponent<IroncladControl>().PassiveShip = true;
+            flagshipCSA.GetComponent<IroncladControl>().ShipName = "CSS Tennessee";
+            navy.Flagships.Add(flagshipUSA); navy.SloopOfWarsUnion++;
+            navy.ListIroncladsCSN.Add(flagshipCSA); navy.IroncladsCSN++;
+        }
 
         // A navy recruit starts beside his side's ironclad, moored and waiting for him.
         if (GameManager.Instance != null && GameManager.Instance.ArmyBranchType == 4)
