@@ -5,10 +5,12 @@ using Xunit;
 /// <summary>The navy (J40-J43): a navy recruit's campaign, his ironclad moored beside the start.</summary>
 public class NavyTests : World
 {
-    /// <summary>A CSA navy recruit's campaign; returns his ironclad, its panel open once he stands near it.</summary>
-    IroncladControl NavyCampaign(bool union = false)
+    /// <summary>A CSA navy recruit's campaign (with a squad of his side beside the start if asked); returns his ironclad, its panel open once he stands near it.</summary>
+    IroncladControl NavyCampaign(bool union = false, int squad = 0)
     {
-        NewCampaign(1, union, 4);
+        Scenes.StartSquad = squad;
+        try { NewCampaign(1, union, 4); }
+        finally { Scenes.StartSquad = 0; }
         Engine.Run(1.2f);
         return IroncladManager.Instance.ActiveIroncladControl;
     }
@@ -391,6 +393,48 @@ public class NavyTests : World
         Assert.False(harbour.Blockaded);
         Assert.Null(NavyManager.Instance.DockBlockedCSN);
         Assert.Equal("Blockade is lifted!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Assert.Empty(NavyErrors());
+    }
+
+    [Fact]
+    public void J41_SoldiersFollowTheirOfficerAboardAndLandAhead()
+    {
+        IroncladControl ship = NavyCampaign(squad: 3);
+        ShipUI ui = ShipUI.Instance;
+        SoldierManager soldiers = SoldierManager.Instance;
+        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
+        GameObject[] squad = soldiers.SoldiersFollowing.ToArray();
+        Assert.Equal(3, squad.Length);
+
+        Engine.Call("ShipUI", "BoardShip");
+        Assert.Equal(squad, ship.CrewBoarded);
+        Assert.All(squad, s => Assert.Same(ship.transform, s.transform.parent));
+        Assert.Equal(ship.GetComponent<IroncladCrew>().SoldierPositions[0].transform.position, squad[0].transform.position);
+        Assert.Empty(soldiers.SoldiersFollowing);
+        Assert.Empty(soldiers.SoldiersNear);
+        Engine.Run(1.2f);
+
+        // Below decks while she sails, on deck again at anchor.
+        Engine.Call("ShipUI", "OperateShip");
+        Assert.All(squad, s => Assert.False(s.activeSelf));
+        Engine.SetAxis("Vertical", 1f);
+        Engine.Run(3f);
+        Engine.SetAxis("Vertical", 0f);
+        Engine.Call("ShipUI", "AnkerDown");
+        Assert.All(squad, s => Assert.True(s.activeSelf));
+        Assert.True(ui.DisembarkSoldiersButton.activeSelf);
+
+        // Landed 40 yards ahead of the bow.
+        Engine.Call("ShipUI", "DisembarkSoldiers");
+        Assert.Empty(ship.CrewBoarded);
+        Assert.False(ui.DisembarkSoldiersButton.activeSelf);
+        Vector3 landing = ship.transform.position + ship.transform.forward * 40f;
+        Assert.All(squad, s =>
+        {
+            Assert.Null(s.transform.parent);
+            Assert.InRange(s.transform.position.x - landing.x, -4f, 3f);
+            Assert.InRange(s.transform.position.z - landing.z, -4f, 3f);
+        });
         Assert.Empty(NavyErrors());
     }
 }
