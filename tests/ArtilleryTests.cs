@@ -1,0 +1,152 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>The artillery of a sector's battlefield (J17-J24), driven from the HUD's handlers.</summary>
+public class ArtilleryTests : World
+{
+    readonly ITestOutputHelper output;
+    public ArtilleryTests(ITestOutputHelper output) { this.output = output; }
+
+    static readonly System.Text.RegularExpressions.Regex ArtilleryCode = new System.Text.RegularExpressions.Regex(
+        @" at (ArtilleryManager|Cannon\w*|Gun42Pounder\w*|Mortar\w*|Rocket\w*|Gatling\w*|PlayerDetect|SoldierManager\.ManCannon\w*|AreaRestrictionControl|ShootingRangeControl|ArtilleryRangeControl|BootCampManager|RotatorGeneric|GameMainUI\.(\w*Cannon\w*|\w*Mortar|\w*Rocket|\w*Gatling\w*|MarkTarget))\.");
+
+    /// <summary>The errors thrown through the artillery's own classes (other parts of the battlefield are not this test's).</summary>
+    static string[] ArtilleryErrors() => Engine.Errors.Select(e => e.ToString()).Where(e => ArtilleryCode.IsMatch(e)).ToArray();
+
+    /// <summary>A new campaign's battlefield, with the sector's force tallies the war map holds; the player stands in sector 1.</summary>
+    void Battlefield(bool union = false)
+    {
+        NewCampaign(1, union);
+        if (WarManager.Instance.ActiveSector == 0) WarManager.Instance.ActiveSector = 1;
+        // The player's motor drives the player's own body.
+        PlayerMotor.Instance.PlayerRigidbody = PlayerMotor.Instance.GetComponent<Rigidbody>();
+        foreach (var list in typeof(WarManager).GetFields().Select(f => f.GetValue(WarManager.Instance)).OfType<System.Collections.Generic.List<int>>().Where(l => l.Count == 0))
+            list.AddRange(new int[12]);
+    }
+
+    /// <summary>A line infantryman of the given side as the scene holds one: body, capsule, motor, AI, stats.</summary>
+    static GameObject Soldier(string tag, Vector3 position)
+    {
+        GameObject soldier = null;
+        Engine.Build(() =>
+        {
+            soldier = new GameObject(tag) { tag = tag };
+            soldier.transform.position = position;
+            var body = soldier.AddComponent<Rigidbody>();
+            body.constraints = RigidbodyConstraints.FreezeRotation;
+            soldier.AddComponent<CapsuleCollider>();
+            var motor = soldier.AddComponent<SoldierMotor>();
+            var ai = soldier.AddComponent<SoldierAI>();
+            soldier.AddComponent<HumanStats>();
+            motor.FromSoldierAI = ai;
+            motor.HumanRigidBody = body;
+            motor.HumanAnimator = soldier.AddComponent<Animator>();
+            motor.MainAudioSource = soldier.AddComponent<AudioSource>();
+            motor.FootStepsSource = soldier.AddComponent<AudioSource>();
+            motor.Sector = 1;
+            ai.FromSoldierMotor = motor;
+            ai.Faction = tag.EndsWith("S") ? 1 : 2;
+            ai.SoldierDetect = new GameObject("SoldierDetect");
+            ai.SoldierDetect.transform.SetParent(soldier.transform, false);
+            ai.RammerTool = new GameObject("RammerTool");
+            ai.RammerTool.transform.SetParent(soldier.transform, false);
+        });
+        return soldier;
+    }
+
+    /// <summary>The player walks up to a gun, standing two units behind it: a step away from where he was, then a step inside its trigger.</summary>
+    static void WalkTo(GameObject gun)
+    {
+        PlayerMotor.Instance.transform.position = gun.transform.position + new Vector3(7, 1, -2);
+        Engine.Frame();
+        PlayerMotor.Instance.transform.position = gun.transform.position + new Vector3(0, 1, -2);
+        Engine.Frame();
+    }
+
+    static GameObject[] Projectiles<T>() where T : Component => Engine.FindAll<T>().Select(p => p.gameObject).ToArray();
+
+    [Fact]
+    public void PlayerFiresAFieldGunAndA42Pounder()
+    {
+        Battlefield();
+        GameObject gun = Engine.Find("FieldGun");
+        var control = gun.GetComponent<CannonControl>();
+        GameObject barrel = control.BarrelObject;
+        // Two Union soldiers where a 0.4 s shell bursts, 73 units down the barrel: one at the burst, one 4 units off.
+        Vector3 burst = barrel.transform.position + barrel.transform.forward * 73f;
+        GameObject near = Soldier("SoldierN", burst + new Vector3(0.5f, 0, 0));
+        GameObject far = Soldier("SoldierN", burst + new Vector3(4f, 0, 0));
+
+        WalkTo(gun);
+        Assert.Same(gun, ArtilleryManager.Instance.ActiveCannon);
+        Assert.Equal(0, ArtilleryManager.Instance.CannonType);
+        Assert.True(GameMainUI.Instance.CannonUI.activeSelf);
+
+        Engine.Call("GameMainUI", "OperateCannon");
+        Assert.Same(gun.transform, PlayerMotor.Instance.transform.parent);
+        Assert.True(control.PlayerOperating);
+        Assert.Equal("Cannon 12 Pounder", GameMainUI.Instance.CannonName.text);
+
+        // The projectile type cycles 2 -> 3 -> 4 -> 1 -> 2 with its texts and the fuse label.
+        foreach (var (type, text, fuse) in new[] { (3, "Case Shot (Frag.)", true), (4, "Canister (Buckshot)", false), (1, "Shot (Solid)", false), (2, "Shell (Expl.)", true) })
+        {
+            Engine.Call("GameMainUI", "CannonChangeProjectile");
+            Assert.Equal(type, control.ProjectileType);
+            Assert.Equal(text, GameMainUI.Instance.ProjectileType.text);
+            Assert.Equal(fuse, GameMainUI.Instance.ProjectileFuseTime.gameObject.activeSelf);
+        }
+
+        Engine.Call("GameMainUI", "FireCannonButtonDown");
+        Engine.Call("GameMainUI", "FireCannonButtonUp");
+        GameObject shot = Projectiles<CannonProjectile>().Single();
+        Assert.Equal(barrel.transform.position + barrel.transform.forward * 3f, shot.transform.position);
+        Assert.True(shot.GetComponent<CannonProjectile>().ShotByPlayer);
+        Assert.False(GameMainUI.Instance.FireCannonButton.activeSelf);
+
+        Engine.Run(0.6f);
+        Assert.True(near.GetComponent<SoldierMotor>().Dead);
+        Assert.False(far.GetComponent<SoldierMotor>().Dead);
+        Assert.InRange(far.GetComponent<HumanStats>().Health, 1f, 99f);
+        Assert.Equal(1, PlayerStats.Instance.Kills);
+        Assert.Equal(1, GameManager.Instance.TotalKills);
+
+        // The reload (8 to 10 s for a 12-pounder) brings the fire button back.
+        Engine.Run(7.5f);
+        Assert.False(control.PlayerReloaded);
+        Engine.Run(2.5f);
+        Assert.True(control.PlayerReloaded);
+        Assert.True(GameMainUI.Instance.FireCannonButton.activeSelf);
+
+        // Towing: the gun follows two units ahead of the player, its wheels turning.
+        Engine.Call("GameMainUI", "ExitCannon");
+        Assert.Null(PlayerMotor.Instance.transform.parent);
+        Assert.False(control.PlayerOperating);
+        Engine.Call("GameMainUI", "MoveCannon");
+        Assert.True(control.FromRotatorGeneric.RotationOn);
+        Engine.Frame();
+        Assert.Equal(PlayerMotor.Instance.transform.position + PlayerMotor.Instance.transform.forward * 2f, gun.transform.position);
+        Engine.Call("GameMainUI", "MoveCannonStop");
+        Assert.False(control.PlayerMoving);
+        Assert.False(control.FromRotatorGeneric.RotationOn);
+
+        // The 42-pounder: its own name, a shot, and its 10 to 12 s reload.
+        GameObject heavy = Engine.Find("Gun42Pounder");
+        WalkTo(heavy);
+        Assert.Equal(1, ArtilleryManager.Instance.CannonType);
+        Engine.Call("GameMainUI", "OperateCannon");
+        Assert.Equal("Cannon 42 Pounder", GameMainUI.Instance.CannonName.text);
+        Assert.Same(heavy.transform, PlayerMotor.Instance.transform.parent);
+        Engine.Call("GameMainUI", "FireCannonButtonDown");
+        Engine.Run(0.5f);
+        Engine.Call("GameMainUI", "FireCannonButtonUp");
+        Assert.Equal(0.9f, ArtilleryManager.Instance.CannonFuseTimeSet, 2);
+        Assert.Equal(0.9f, Projectiles<CannonProjectile>().Last().GetComponent<CannonProjectile>().FuseTime, 2);
+        Engine.Run(12f);
+        Assert.True(heavy.GetComponent<Gun42PounderControl>().PlayerReloaded);
+        Assert.True(GameMainUI.Instance.FireCannonButton.activeSelf);
+        foreach (var e in ArtilleryErrors().Distinct().Take(8)) output.WriteLine(string.Join(" / ", e.Split((char)10).Take(3)));
+        Assert.Empty(ArtilleryErrors());
+    }
+}
