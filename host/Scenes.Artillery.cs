@@ -164,7 +164,7 @@ public static partial class Scenes
 
     static GameObject FieldGun(string name, Vector3 position, GameObject shot)
     {
-        GameObject gun = Gun(name, "Cannon", position, 150f, out GameObject barrel, out GameObject detection);
+        GameObject gun = Gun(name, "Cannon", position, 60f, out GameObject barrel, out GameObject detection);
         var control = gun.AddComponent<CannonControl>();
         var ai = gun.AddComponent<CannonAI>();
         var detect = detection.AddComponent<CannonDetect>();
@@ -225,7 +225,7 @@ public static partial class Scenes
 
     static GameObject RocketBattery(string name, Vector3 position, GameObject rocket)
     {
-        GameObject gun = Gun(name, "Rocket", position, 150f, out GameObject barrel, out GameObject detection);
+        GameObject gun = Gun(name, "Rocket", position, 60f, out GameObject barrel, out GameObject detection);
         var control = gun.AddComponent<RocketControl>();
         var ai = gun.AddComponent<RocketAI>();
         var detect = detection.AddComponent<RocketDetect>();

@@ -149,4 +149,40 @@ public class ArtilleryTests : World
         foreach (var e in ArtilleryErrors().Distinct().Take(8)) output.WriteLine(string.Join(" / ", e.Split((char)10).Take(3)));
         Assert.Empty(ArtilleryErrors());
     }
+
+    [Fact]
+    public void CrewedGunsTargetAnEnemyWalkingIntoTheirDetectionAndFireASecondAfterAiming()
+    {
+        Battlefield();
+        var gun = Engine.Find("FieldGun").GetComponent<CannonControl>();
+        var heavy = Engine.Find("Gun42Pounder").GetComponent<Gun42PounderControl>();
+        gun.CrewGunner = Soldier("SoldierS", gun.CrewPosGunner.transform.position);
+        heavy.CrewGunner = Soldier("SoldierS", heavy.CrewPosGunner.transform.position);
+        // A Union soldier walks south toward the guns from 75 units out, outside the field gun's 60-unit sphere.
+        GameObject enemy = Soldier("SoldierN", gun.transform.position + new Vector3(7, 1, 75));
+        var body = enemy.GetComponent<Rigidbody>();
+        float aimed = -1, fired = -1, heavyAimed = -1, heavyFired = -1;
+        for (int frame = 0; frame < 1100 && (fired < 0 || heavyFired < 0); frame++)
+        {
+            body.velocity = new Vector3(0, body.velocity.y, -2f);
+            bool inside = (enemy.transform.position - gun.transform.position).magnitude < 60f;
+            Engine.Frame();
+            if (!inside) Assert.DoesNotContain(enemy, gun.FromCannonAI.Targets);
+            if (aimed < 0 && gun.Opmode == 1) aimed = Time.time;
+            if (heavyAimed < 0 && heavy.Opmode == 1) heavyAimed = Time.time;
+            var shots = Engine.FindAll<CannonProjectile>().ToList();
+            if (fired < 0 && shots.Any(s => (s.transform.position - gun.transform.position).magnitude < 10)) fired = Time.time;
+            if (heavyFired < 0 && shots.Any(s => (s.transform.position - heavy.transform.position).magnitude < 10)) heavyFired = Time.time;
+        }
+        Assert.Contains(enemy, gun.FromCannonAI.Targets);
+        Assert.Contains(enemy, heavy.FromGun42PounderAI.Targets);
+        Assert.Same(enemy, gun.FromCannonAI.TargetMain);
+        Assert.Same(enemy, heavy.FromGun42PounderAI.TargetMain);
+        Assert.InRange(fired - aimed, 0.98f, 1.06f);
+        Assert.InRange(heavyFired - heavyAimed, 0.98f, 1.06f);
+        // Each gun has turned to face the soldier.
+        Vector3 toEnemy = enemy.transform.position - gun.transform.position;
+        Assert.InRange(Vector3.Angle(gun.transform.forward, new Vector3(toEnemy.x, 0, toEnemy.z)), 0f, 3f);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
