@@ -69,8 +69,8 @@ public class PlayerDetect : MonoBehaviour
 				ArtilleryManager.Instance.ActiveCannon = target.gameObject;
 				if (target.gameObject.GetComponent<MortarControl>() != null)
 				{
-					// Mortar and GatlingGun both set type 2. A mortar without MortarControl keeps
-					// whatever CannonType the previous piece left.
+					// A mortar without MortarControl keeps whatever CannonType the previous piece
+					// left.
 					ArtilleryManager.Instance.CannonType = 2;
 				}
 			}
@@ -101,7 +101,7 @@ public class PlayerDetect : MonoBehaviour
 				ArtilleryManager.Instance.ActiveCannon = target.gameObject;
 				if (target.gameObject.GetComponent<GatlingGunControl>() != null)
 				{
-					ArtilleryManager.Instance.CannonType = 2;
+					ArtilleryManager.Instance.CannonType = 3;
 				}
 			}
 			if (!GameMainUI.Instance.GatlingGunUI.activeSelf)

@@ -521,7 +521,7 @@ public class SoldierManager : MonoBehaviour
     public void ManCannon()
     {
         // CannonType selects which control component the active gun has: 0 cannon, 1 42-pounder, 2
-        // mortar, 3 Gatling gun.
+        // mortar, 3 Gatling gun, 4 rocket battery.
         if (ArtilleryManager.Instance.CannonType == 0)
         {
             if ((ArtilleryManager.Instance.ActiveCannon.GetComponent<CannonControl>().Faction == 1 && !GameManager.Instance.UnionFaction)
@@ -583,6 +583,23 @@ public class SoldierManager : MonoBehaviour
             else
             {
                 if (ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewArtillerist == null && ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewGunner == null)
+                {
+                    ManCannonImplement();
+
+                    SkillManager.Instance.CannonCapturedSkillGain();
+                }
+            }
+        }
+        else if (ArtilleryManager.Instance.CannonType == 4)
+        {
+            if ((ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().Faction == 1 && !GameManager.Instance.UnionFaction)
+                || (ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().Faction == 2 && GameManager.Instance.UnionFaction))
+            {
+                ManCannonImplement();
+            }
+            else
+            {
+                if (ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewArtillerist == null && ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewGunner == null)
                 {
                     ManCannonImplement();
 
@@ -738,6 +755,74 @@ public class SoldierManager : MonoBehaviour
                     }
                 }
             }
+            else if (ArtilleryManager.Instance.CannonType == 3)
+            {
+                if (Instance.SoldiersNear[0].GetComponent<SoldierAI>() != null)
+                {
+                    if (ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewGunner == null)
+                    {
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewPosGunner;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewGunner = Instance.SoldiersNear[0];
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                    else if (ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewArtillerist == null)
+                    {
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewPosArtillerist;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewArtillerist = Instance.SoldiersNear[0];
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                }
+
+                if (Instance.SoldiersNear[1].GetComponent<SoldierAI>() != null)
+                {
+                    if (ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewGunner == null)
+                    {
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewPosGunner;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewGunner = Instance.SoldiersNear[1];
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                    else if (ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewArtillerist == null)
+                    {
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewPosArtillerist;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().CrewArtillerist = Instance.SoldiersNear[1];
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                }
+            }
+            else if (ArtilleryManager.Instance.CannonType == 4)
+            {
+                if (Instance.SoldiersNear[0].GetComponent<SoldierAI>() != null)
+                {
+                    if (ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewGunner == null)
+                    {
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewPosGunner;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewGunner = Instance.SoldiersNear[0];
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                    else if (ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewArtillerist == null)
+                    {
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewPosArtillerist;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewArtillerist = Instance.SoldiersNear[0];
+                        Instance.SoldiersNear[0].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                }
+
+                if (Instance.SoldiersNear[1].GetComponent<SoldierAI>() != null)
+                {
+                    if (ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewGunner == null)
+                    {
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewPosGunner;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewGunner = Instance.SoldiersNear[1];
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                    else if (ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewArtillerist == null)
+                    {
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().CannonCrewPos = ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewPosArtillerist;
+                        ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().CrewArtillerist = Instance.SoldiersNear[1];
+                        Instance.SoldiersNear[1].GetComponent<SoldierAI>().ArtilleristOperate();
+                    }
+                }
+            }
         }
 
         // Ownership passes to the player's faction even when no crew was assigned.
@@ -776,6 +861,30 @@ public class SoldierManager : MonoBehaviour
             {
                 ArtilleryManager.Instance.ActiveCannon.GetComponent<MortarControl>().Faction = 2;
             }
+        }
+        else if (ArtilleryManager.Instance.CannonType == 3)
+        {
+            if (!GameManager.Instance.UnionFaction)
+            {
+                ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().Faction = 1;
+            }
+            else
+            {
+                ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunControl>().Faction = 2;
+            }
+            ArtilleryManager.Instance.ActiveCannon.GetComponent<GatlingGunAI>().Targets.Clear();
+        }
+        else if (ArtilleryManager.Instance.CannonType == 4)
+        {
+            if (!GameManager.Instance.UnionFaction)
+            {
+                ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().Faction = 1;
+            }
+            else
+            {
+                ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketControl>().Faction = 2;
+            }
+            ArtilleryManager.Instance.ActiveCannon.GetComponent<RocketAI>().Targets.Clear();
         }
     }
 
