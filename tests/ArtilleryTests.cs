@@ -185,4 +185,47 @@ public class ArtilleryTests : World
         Assert.InRange(Vector3.Angle(gun.transform.forward, new Vector3(toEnemy.x, 0, toEnemy.z)), 0f, 3f);
         Assert.Empty(ArtilleryErrors());
     }
+
+    static object Field(GameObject gun, string field)
+    {
+        var control = gun.GetComponents<MonoBehaviour>().First(c => c.GetType().GetField("CrewGunner") != null);
+        return control.GetType().GetField(field).GetValue(control);
+    }
+
+    /// <summary>Two soldiers of the player's side step up beside him; his command range (a trigger around him) registers them.</summary>
+    static GameObject[] TwoSoldiersNear()
+    {
+        var command = PlayerMotor.Instance.CommandDetectCol;
+        command.isTrigger = true;
+        command.radius = 4f;
+        Vector3 p = PlayerMotor.Instance.transform.position;
+        var crew = new[] { Soldier("SoldierS", p + new Vector3(1.5f, 0, -1)), Soldier("SoldierS", p + new Vector3(-1.5f, 0, -1)) };
+        Engine.Frame();
+        return crew;
+    }
+
+    [Fact]
+    public void SoldiersManEachKindOfGun()
+    {
+        Battlefield();
+        foreach (var (name, panel, handler) in new[] { ("FieldGun", "GameMainUI", "ManCannon"), ("Gun42Pounder", "GameMainUI", "ManCannon"), ("Mortar", "MortarUI", "SoldiersManMortar"),
+                     ("RocketBattery", "RocketUI", "SoldiersManMortar"), ("GatlingGun", "GameMainUI", "ManGatlingGun") })
+        {
+            GameObject gun = Engine.Find(name);
+            WalkTo(gun);
+            Assert.Same(gun, ArtilleryManager.Instance.ActiveCannon);
+            GameObject[] crew = TwoSoldiersNear();
+            Assert.Equal(crew.ToHashSet(), SoldierManager.Instance.SoldiersNear.ToHashSet());
+            crew = SoldierManager.Instance.SoldiersNear.ToArray();
+
+            Engine.Call(panel, handler);
+            Assert.Same(crew[0], Field(gun, "CrewGunner"));
+            Assert.Same(crew[1], Field(gun, "CrewArtillerist"));
+            Assert.Same(Field(gun, "CrewPosGunner"), crew[0].GetComponent<SoldierAI>().CannonCrewPos);
+            Assert.Same(Field(gun, "CrewPosArtillerist"), crew[1].GetComponent<SoldierAI>().CannonCrewPos);
+            Assert.True(crew.All(c => c.GetComponent<SoldierMotor>().Artillerist && c.GetComponent<SoldierMotor>().Opmode == 4));
+            Assert.Equal(1, Field(gun, "Faction"));
+        }
+        Assert.Empty(ArtilleryErrors());
+    }
 }
