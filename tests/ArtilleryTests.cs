@@ -228,4 +228,30 @@ public class ArtilleryTests : World
         }
         Assert.Empty(ArtilleryErrors());
     }
+
+    [Fact]
+    public void AnEnemyGunIsTakenOnlyWhenNobodyCrewsIt()
+    {
+        Battlefield();
+        var enemyGun = Engine.Find("RocketBattery").GetComponent<RocketControl>();
+        enemyGun.Faction = 2;
+        enemyGun.CrewGunner = Soldier("SoldierN", enemyGun.CrewPosGunner.transform.position);
+        WalkTo(enemyGun.gameObject);
+        TwoSoldiersNear();
+        float xp = SkillManager.Instance.Xp;
+        Engine.Call("RocketUI", "SoldiersManMortar");
+        Assert.Equal(2, enemyGun.Faction);
+        Assert.Null(enemyGun.CrewArtillerist);
+        Assert.Equal(xp, SkillManager.Instance.Xp);
+
+        // Its Union gunner falls: the gun is captured, crewed and counts 40 Xp.
+        Object.Destroy(enemyGun.CrewGunner);
+        Engine.Frame();
+        Engine.Call("GameMainUI", "ManRocket");
+        Assert.Equal(1, enemyGun.Faction);
+        Assert.Contains(enemyGun.CrewGunner, SoldierManager.Instance.SoldiersNear);
+        Assert.Contains(enemyGun.CrewArtillerist, SoldierManager.Instance.SoldiersNear);
+        Assert.Equal(xp + 40, SkillManager.Instance.Xp);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
