@@ -254,4 +254,63 @@ public class ArtilleryTests : World
         Assert.Equal(xp + 40, SkillManager.Instance.Xp);
         Assert.Empty(ArtilleryErrors());
     }
+
+    [Fact]
+    public void PlayerFiresTheMortarAndItsCrewShellsAnEnemyStronghold()
+    {
+        Battlefield();
+        GameObject mortar = Engine.Find("Mortar");
+        var control = mortar.GetComponent<MortarControl>();
+        WalkTo(mortar);
+        Assert.Equal(2, ArtilleryManager.Instance.CannonType);
+        Assert.True(GameMainUI.Instance.MortarUI.activeSelf);
+
+        Engine.Call("GameMainUI", "OperateMortar");
+        Assert.Same(mortar.transform, PlayerMotor.Instance.transform.parent);
+        Assert.True(control.PlayerOperating);
+        Assert.Same(control, MortarUI.Instance.RefMortarControl);
+        // A second on each axis: 10 degrees more elevation and 10 degrees to the right.
+        Engine.SetAxis("Vertical", 1);
+        Engine.SetAxis("Horizontal", 1);
+        Engine.Run(1f);
+        Engine.SetAxis("Vertical", 0);
+        Engine.SetAxis("Horizontal", 0);
+        Engine.Frame();
+        Assert.Equal("Elevation: 50", MortarUI.Instance.Elevation.text);
+        Assert.Equal("Direction : 10", MortarUI.Instance.Direction.text);
+
+        Engine.Call("GameMainUI", "FireMortar");
+        var shell = Engine.FindAll<MortarProjectile>().Single();
+        Assert.Equal(control.Barrel.transform.position + control.Barrel.transform.forward * 1.25f, shell.transform.position);
+        Assert.True(shell.ShotByPlayer);
+        Assert.False(GameMainUI.Instance.FireMortarButton.activeSelf);
+        Engine.Run(8.1f);
+        Assert.True(GameMainUI.Instance.FireMortarButton.activeSelf);
+        Engine.Call("GameMainUI", "ExitMortar");
+        Assert.Null(PlayerMotor.Instance.transform.parent);
+        Assert.False(control.PlayerOperating);
+
+        // Crewed, the mortar picks the enemy stronghold 80 units north of it and shells it.
+        var fort = new GameObject("UnionFort");
+        fort.transform.position = mortar.transform.position + new Vector3(0, 0, 80);
+        fort.AddComponent<StrongpointControl>().Faction = 2;
+        StrongholdManager.Instance.UnionStrongholdsSector1.Add(fort);
+        control.CrewGunner = Soldier("SoldierS", control.CrewPosGunner.transform.position);
+        MortarProjectile round = null;
+        for (int frame = 0; frame < 700 && round == null; frame++)
+        {
+            Engine.Frame();
+            round = Engine.FindAll<MortarProjectile>().FirstOrDefault(p => !p.ShotByPlayer);
+        }
+        Assert.NotNull(round);
+        Assert.Same(fort, control.RefMortarAI.TargetMain);
+        Assert.True(round.TargetPosSet);
+        Assert.Equal(fort.transform.position, round.TargetPos);
+        // Out of sight it is parked, then drops 100 units above a point within 50 of the fort after 80 * 0.04 + 8 s.
+        Engine.Run(11.3f);
+        Assert.InRange(round.transform.position.y, fort.transform.position.y + 95, fort.transform.position.y + 100);
+        Assert.InRange(round.transform.position.x, fort.transform.position.x - 50, fort.transform.position.x + 50);
+        Assert.InRange(round.transform.position.z, fort.transform.position.z - 50, fort.transform.position.z + 50);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
