@@ -313,4 +313,54 @@ public class ArtilleryTests : World
         Assert.InRange(round.transform.position.z, fort.transform.position.z - 50, fort.transform.position.z + 50);
         Assert.Empty(ArtilleryErrors());
     }
+
+    [Fact]
+    public void PlayerFiresTheRocketBatteryAndItsCrewFiresAtAnEnemy()
+    {
+        Battlefield();
+        GameObject battery = Engine.Find("RocketBattery");
+        var control = battery.GetComponent<RocketControl>();
+        WalkTo(battery);
+        Assert.Equal(4, ArtilleryManager.Instance.CannonType);
+        Assert.True(GameMainUI.Instance.RocketUI.activeSelf);
+
+        Engine.Call("GameMainUI", "OperateRocket");
+        Assert.Same(battery.transform, PlayerMotor.Instance.transform.parent);
+        Assert.True(control.PlayerOperating);
+        Assert.Same(control, RocketUI.Instance.RefRocketControl);
+        Assert.True(RocketUI.Instance.CSATypeText.activeSelf);
+        Assert.False(RocketUI.Instance.UnionTypeText.activeSelf);
+        Engine.Frame();
+        Assert.Equal("Direction : 0", RocketUI.Instance.Direction.text);
+
+        Engine.Call("GameMainUI", "FireRocket");
+        var rocket = Engine.FindAll<RocketProjectile>().Single();
+        Assert.Equal(control.RocketPassive.transform.position, rocket.transform.position);
+        Assert.True(rocket.ShotByPlayer);
+        Assert.Equal(12f, rocket.FuseTime);
+        Assert.False(control.RocketPassive.activeSelf);
+        Assert.False(GameMainUI.Instance.FireRocketButton.activeSelf);
+        Engine.Run(1f);
+        Assert.True(rocket.transform.position.z > battery.transform.position.z + 20);
+        Engine.Run(3.1f);
+        Assert.True(GameMainUI.Instance.FireRocketButton.activeSelf);
+        Assert.True(control.RocketPassive.activeSelf);
+        Engine.Call("GameMainUI", "ExitRocket");
+        Assert.Null(PlayerMotor.Instance.transform.parent);
+        Assert.False(control.PlayerOperating);
+
+        // Crewed, the battery fires at a Union soldier inside its detection sphere.
+        control.CrewGunner = Soldier("SoldierS", control.CrewPosGunner.transform.position);
+        GameObject enemy = Soldier("SoldierN", battery.transform.position + new Vector3(0, 1, 40));
+        RocketProjectile aiRocket = null;
+        for (int frame = 0; frame < 1000 && aiRocket == null; frame++)
+        {
+            Engine.Frame();
+            aiRocket = Engine.FindAll<RocketProjectile>().FirstOrDefault(p => !p.ShotByPlayer);
+        }
+        Assert.NotNull(aiRocket);
+        Assert.Contains(enemy, control.FromRocketAI.Targets);
+        Assert.Same(enemy, control.FromRocketAI.TargetMain);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
