@@ -21,7 +21,7 @@ public static partial class Scenes
         GameObject cannonShot = Projectile<CannonProjectile>("CannonShot", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.ExplosionShellDmgColPrefab = shellBlast; p.ExplosionCaseShotDmgColPrefab = caseShotBlast; });
         GameObject mortarShell = Projectile<MortarProjectile>("MortarShell", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.Renderer = p.GetComponent<MeshRenderer>(); p.TrailRend = p.GetComponent<TrailRenderer>(); p.ExplosionMortarDmgColPrefab = mortarBlast; });
         GameObject rocket = Projectile<RocketProjectile>("Rocket", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.ProjectileRigidbody.mass = 1f; p.RocketForce = 40f; p.ExplosionShellDmgColPrefab = shellBlast; p.ExplosionCaseShotDmgColPrefab = caseShotBlast; });
-        GameObject bullet = Projectile<MusketProjectile>("GatlingBullet", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.Renderer = p.GetComponent<MeshRenderer>(); p.TrailRenderer = p.GetComponent<TrailRenderer>(); });
+        GameObject bullet = Projectile<MusketProjectile>("GatlingBullet", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.ProjectileRigidbody.mass = 0.05f; p.Renderer = p.GetComponent<MeshRenderer>(); p.TrailRenderer = p.GetComponent<TrailRenderer>(); });
 
         int step = 0;
         Vector3 Next() => ArtilleryPark + new Vector3(15 * step++, 0, 0);

@@ -363,4 +363,49 @@ public class ArtilleryTests : World
         Assert.Same(enemy, control.FromRocketAI.TargetMain);
         Assert.Empty(ArtilleryErrors());
     }
+
+    [Fact]
+    public void PlayerFiresTheGatlingGunAndTowsIt()
+    {
+        Battlefield();
+        GameObject gatling = Engine.Find("GatlingGun");
+        var control = gatling.GetComponent<GatlingGunControl>();
+        // A Union soldier stands 50 units north, inside the gun's detection sphere.
+        GameObject enemy = Soldier("SoldierN", gatling.transform.position + new Vector3(0, 1, 50));
+        WalkTo(gatling);
+        Assert.Contains(enemy, control.RefGatlingGunAI.Targets);
+        Assert.Equal(3, ArtilleryManager.Instance.CannonType);
+        Assert.True(GameMainUI.Instance.GatlingGunUI.activeSelf);
+
+        Engine.Call("GameMainUI", "UseGatlingGun");
+        Assert.True(control.PlayerOperating);
+        Assert.Same(control.BarrelObject.transform, PlayerMotor.Instance.transform.parent);
+        Assert.Equal(new Vector3(0, -1.4f, -1.5f), PlayerMotor.Instance.transform.localPosition);
+
+        // Held down, the crank fires a round every quarter second, spinning the barrels; let go, it stops.
+        Engine.Call("GameMainUI", "GatlingFireButtonDown");
+        Assert.True(control.RefRotatorGenericBarrels.RotationOn && control.SmokeParticles.activeSelf && control.FireParticles.activeSelf);
+        var shots = control.RefGatlingGunAI.GatlingAudioSource.Played;
+        Engine.Run(0.3f);
+        var round = Engine.FindAll<MusketProjectile>().Single();
+        Assert.Equal(17, round.gameObject.layer);
+        Assert.True(round.ProjectileRigidbody.velocity.z > 100);
+        Engine.Run(0.8f);
+        Engine.Call("GameMainUI", "GatlingFireButtonUp");
+        Assert.Equal(4, shots.Count(c => c == SoundClips.Instance.MusketSpringfieldFire));
+        Assert.False(control.RefRotatorGenericBarrels.RotationOn || control.SmokeParticles.activeSelf);
+        Engine.Run(0.5f);
+        Assert.Equal(4, shots.Count(c => c == SoundClips.Instance.MusketSpringfieldFire));
+        // A single round from the manager's fire button.
+        Engine.Call("ArtilleryManager", "FireGatlingGun");
+        Assert.Equal(6, shots.Count(c => c == SoundClips.Instance.MusketSpringfieldFire));
+
+        Engine.Call("GameMainUI", "ExitGatlingGun");
+        Assert.Null(PlayerMotor.Instance.transform.parent);
+        Assert.False(control.PlayerOperating);
+        Engine.Call("GameMainUI", "MoveGatlingGun");
+        Engine.Frame();
+        Assert.Equal(PlayerMotor.Instance.transform.position + PlayerMotor.Instance.transform.forward * 2f, gatling.transform.position);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
