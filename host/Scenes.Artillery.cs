@@ -199,6 +199,8 @@ public static partial class Scenes
         ai.Detection = detection;
         ai.DetectCol = detection.GetComponent<SphereCollider>();
         ai.CannonAudioSource = gun.GetComponent<AudioSource>();
+        // The marker laid on a marked target stands apart from the gun, which turns toward it.
+        ai.TargetMarkPos = new GameObject(name + "TargetMarkPos");
         detect.FromGun42PounderControl = control;
         detect.FromGun42PounderAI = ai;
         Uncrewed(control, ai);

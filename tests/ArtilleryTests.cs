@@ -408,4 +408,55 @@ public class ArtilleryTests : World
         Assert.Equal(PlayerMotor.Instance.transform.position + PlayerMotor.Instance.transform.forward * 2f, gatling.transform.position);
         Assert.Empty(ArtilleryErrors());
     }
+
+    /// <summary>The player stands at a spot facing north.</summary>
+    static void StandAt(Vector3 position)
+    {
+        PlayerMotor.Instance.transform.position = position;
+        PlayerMotor.Instance.transform.rotation = Quaternion.identity;
+        Engine.Frame();
+        PlayerMotor.Instance.transform.rotation = Quaternion.identity;
+    }
+
+    [Fact]
+    public void BarrageAndMarkedTargetFallWhereAsked()
+    {
+        Battlefield();
+        var heavy = Engine.Find("Gun42Pounder").GetComponent<Gun42PounderControl>();
+        heavy.CrewGunner = Soldier("SoldierS", heavy.CrewPosGunner.transform.position);
+        Vector3 spot = heavy.transform.position + new Vector3(5, 1, -3);
+        GameObject enemy = Soldier("SoldierN", spot + new Vector3(0, 0, 50));
+        StandAt(spot);
+
+        // The officer's barrage: 125 units ahead, after 15 s.
+        Engine.Call("GameMainUI", "RequestMorterBarrage");
+        Vector3 target = ArtilleryManager.Instance.PositionToBeBombarded;
+        Assert.Equal(PlayerMotor.Instance.transform.position + Vector3.forward * 125, target);
+        Assert.False(GameMainUI.Instance.OfficerBarrageButton.activeSelf);
+        Assert.True(ArtilleryManager.Instance.BarrageMarker.activeSelf);
+        // The player marks the soldier he looks at for the heavy guns.
+        Engine.Call("GameMainUI", "MarkTarget");
+        Assert.True(ArtilleryManager.Instance.MarkPosActive);
+        Vector3 mark = ArtilleryManager.Instance.MarkPos;
+        Assert.InRange((mark - enemy.transform.position).magnitude, 0f, 1f);
+
+        var impacts = new System.Collections.Generic.List<GameObject>();
+        float fired = -1, aimed = -1;
+        for (int frame = 0; frame < 1100; frame++)
+        {
+            Engine.Frame();
+            impacts.AddRange(Engine.FindAll<CannonShellDmgCol>().Select(d => d.gameObject).Where(d => d.name.StartsWith("ArtilleryShellImpact") && !impacts.Contains(d)));
+            if (Time.time < 15f) Assert.Empty(impacts);
+            if (aimed < 0 && heavy.Opmode == 1) aimed = Time.time;
+            if (fired < 0 && Engine.FindAll<CannonProjectile>().Any(p => (p.transform.position - heavy.transform.position).magnitude < 10)) fired = Time.time;
+        }
+        Assert.False(ArtilleryManager.Instance.BarrageMarker.activeSelf);
+        Assert.NotEmpty(impacts);
+        Assert.All(impacts, i => Assert.True(Mathf.Abs(i.transform.position.x - target.x) <= 50 && Mathf.Abs(i.transform.position.z - target.z) <= 50));
+        // The crewed 42-pounder has laid on the mark and fired a second later.
+        Assert.Same(heavy.FromGun42PounderAI.TargetMarkPos, heavy.FromGun42PounderAI.TargetMain);
+        Assert.Equal(mark, heavy.FromGun42PounderAI.TargetMarkPos.transform.position);
+        Assert.InRange(fired - aimed, 0.98f, 1.06f);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
