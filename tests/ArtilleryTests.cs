@@ -459,4 +459,38 @@ public class ArtilleryTests : World
         Assert.InRange(fired - aimed, 0.98f, 1.06f);
         Assert.Empty(ArtilleryErrors());
     }
+
+    [Fact]
+    public void LeavingTheBattlefieldWarnsThenShellsThePlayerUnlessHeReturns()
+    {
+        Battlefield();
+        var zone = Engine.Find("OutOfBounds");
+        Vector3 inside = zone.transform.position + new Vector3(0, 1, 0), back = Engine.Find("FieldGun").transform.position + new Vector3(5, 1, -3);
+        StandAt(back);
+        TwoSoldiersNear();
+
+        // Out and back within 10 s: nothing falls.
+        StandAt(inside);
+        Assert.Equal("Return to the battlefield!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Engine.Run(5f);
+        StandAt(back);
+        Engine.Run(7f);
+        Assert.NotEqual("Enemy artillery incoming!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Assert.Empty(Engine.FindAll<MortarProjectile>());
+        Assert.Equal(2, SoldierManager.Instance.SoldiersNear.Count);
+
+        // Out and staying: after 10 s the warning, a shell 5 above him a second later, and he falls at 13 s.
+        StandAt(inside);
+        Assert.Equal("Return to the battlefield!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Engine.Run(10f);
+        Assert.Equal("Enemy artillery incoming!", QuickTextUI.Instance.QuickTextDisplay.text);
+        Assert.Empty(SoldierManager.Instance.SoldiersNear);
+        Assert.True(PlayerStats.Instance.Health > 0);
+        Engine.Run(1f);
+        var shell = Engine.FindAll<MortarProjectile>().Single();
+        Assert.InRange((shell.transform.position - (PlayerMotor.Instance.transform.position + Vector3.up * 5)).magnitude, 0f, 0.5f);
+        Engine.Run(2f);
+        Assert.True(PlayerStats.Instance.Health <= 0);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
