@@ -7,7 +7,7 @@ public static partial class Scenes
 {
     /// <summary>Where the park stands, on the ground near the start markers, one gun every 15 units, all facing north.</summary>
     public static readonly Vector3 ArtilleryPark = new Vector3(20, 0, 5);
-    /// <summary>The boot camp's artillery range: its gun, and four dummies 77.5 units north of it.</summary>
+    /// <summary>The boot camp's artillery range: its gun, and four dummies 73 units north of it.</summary>
     public static readonly Vector3 ArtilleryRange = new Vector3(95, 0, 5);
     public static readonly Vector3 ShootingRange = new Vector3(5, 0, 60);
     /// <summary>A restricted zone (RestrictInside): entering it is leaving the battlefield.</summary>
@@ -278,7 +278,7 @@ public static partial class Scenes
         return gun;
     }
 
-    /// <summary>A range: the trigger the player walks into, a marker and four target dummies 73 units north.</summary>
+    /// <summary>A range: the trigger the player walks into, a marker and four target dummies 73 units north, 15 apart.</summary>
     static void Range<T>(string name, Vector3 position, System.Action<T, GameObject, GameObject[]> set) where T : MonoBehaviour
     {
         var range = new GameObject(name);
@@ -292,7 +292,7 @@ public static partial class Scenes
         var dummies = Enumerable.Range(0, 4).Select(i =>
         {
             var dummy = new GameObject(name + "Dummy" + i) { tag = "TargetDummy" };
-            dummy.transform.position = position + new Vector3(15 * i, 1, 77.5f);
+            dummy.transform.position = position + new Vector3(15 * i, 1, 73f);
             dummy.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2f, 0.3f);
             new GameObject("Splinters", typeof(ParticleSystem)).transform.SetParent(dummy.transform, false);
             return dummy;

@@ -493,4 +493,41 @@ public class ArtilleryTests : World
         Assert.True(PlayerStats.Instance.Health <= 0);
         Assert.Empty(ArtilleryErrors());
     }
+
+    [Fact]
+    public void BootCampRangesCountTheTargetsHit()
+    {
+        Battlefield();
+        GameObject gun = Engine.Find("RangeGun");
+        var range = Engine.FindAll<ArtilleryRangeControl>().Single();
+        WalkTo(gun);
+        Assert.True(range.PlayerNear);
+        Assert.True(GameMainUI.Instance.ArtilleryRangeUI.activeSelf);
+        Assert.True(range.TargetDummyMarker.activeSelf);
+        Engine.Run(0.3f);
+        Assert.Equal("Targets Hit: 0/ 4", GameMainUI.Instance.ArtilleryTargetsHit.text);
+
+        // A shell with the shortest fuse bursts beside the first target, 73 units down the range.
+        Engine.Call("GameMainUI", "OperateCannon");
+        Engine.Call("GameMainUI", "FireCannonButtonDown");
+        Engine.Call("GameMainUI", "FireCannonButtonUp");
+        Engine.Run(0.8f);
+        Assert.Equal(1, BootCampManager.Instance.ArtilleryRangeTargetsHit);
+        Assert.Equal(1, range.TargetDummies[0].GetComponentInChildren<ParticleSystem>().Plays);
+        Assert.Equal("Targets Hit: 1/ 4", GameMainUI.Instance.ArtilleryTargetsHit.text);
+        Engine.Call("GameMainUI", "ExitCannon");
+        StandAt(gun.transform.position + new Vector3(0, 1, -20));
+        Assert.False(range.PlayerNear);
+        Assert.False(GameMainUI.Instance.ArtilleryRangeUI.activeSelf);
+        Assert.False(range.TargetDummyMarker.activeSelf);
+
+        // The shooting range shows its own count while the player is there.
+        var shooting = Engine.FindAll<ShootingRangeControl>().Single();
+        StandAt(shooting.transform.position + Vector3.up);
+        Engine.Run(0.3f);
+        Assert.True(GameMainUI.Instance.ShootingRangeUI.activeSelf);
+        Assert.True(shooting.TargetDummyMarker.activeSelf);
+        Assert.Equal("Targets Hit: 0/ 4", GameMainUI.Instance.TargetsHit.text);
+        Assert.Empty(ArtilleryErrors());
+    }
 }
