@@ -1,14 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>The artillery of a sector's battlefield (J17-J24), driven from the HUD's handlers.</summary>
 public class ArtilleryTests : World
 {
-    readonly ITestOutputHelper output;
-    public ArtilleryTests(ITestOutputHelper output) { this.output = output; }
-
     static readonly System.Text.RegularExpressions.Regex ArtilleryCode = new System.Text.RegularExpressions.Regex(
         @" at (ArtilleryManager|Cannon\w*|Gun42Pounder\w*|Mortar\w*|Rocket\w*|Gatling\w*|PlayerDetect|SoldierManager\.ManCannon\w*|AreaRestrictionControl|ShootingRangeControl|ArtilleryRangeControl|BootCampManager|RotatorGeneric|GameMainUI\.(\w*Cannon\w*|\w*Mortar|\w*Rocket|\w*Gatling\w*|MarkTarget))\.");
 
@@ -16,9 +12,9 @@ public class ArtilleryTests : World
     static string[] ArtilleryErrors() => Engine.Errors.Select(e => e.ToString()).Where(e => ArtilleryCode.IsMatch(e)).ToArray();
 
     /// <summary>A new campaign's battlefield, with the sector's force tallies the war map holds; the player stands in sector 1.</summary>
-    void Battlefield(bool union = false)
+    void Battlefield()
     {
-        NewCampaign(1, union);
+        NewCampaign();
         if (WarManager.Instance.ActiveSector == 0) WarManager.Instance.ActiveSector = 1;
         // The player's motor drives the player's own body.
         PlayerMotor.Instance.PlayerRigidbody = PlayerMotor.Instance.GetComponent<Rigidbody>();
@@ -146,7 +142,6 @@ public class ArtilleryTests : World
         Engine.Run(12f);
         Assert.True(heavy.GetComponent<Gun42PounderControl>().PlayerReloaded);
         Assert.True(GameMainUI.Instance.FireCannonButton.activeSelf);
-        foreach (var e in ArtilleryErrors().Distinct().Take(8)) output.WriteLine(string.Join(" / ", e.Split((char)10).Take(3)));
         Assert.Empty(ArtilleryErrors());
     }
 
