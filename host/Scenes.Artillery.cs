@@ -5,13 +5,13 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    /// <summary>Where the park stands, on the ground near the start markers, one gun every 15 units, all facing north.</summary>
-    public static readonly Vector3 ArtilleryPark = new Vector3(20, 0, 5);
-    /// <summary>The boot camp's artillery range: its gun, and four dummies 73 units north of it.</summary>
-    public static readonly Vector3 ArtilleryRange = new Vector3(95, 0, 5);
-    public static readonly Vector3 ShootingRange = new Vector3(5, 0, 60);
-    /// <summary>A restricted zone (RestrictInside): entering it is leaving the battlefield.</summary>
-    public static readonly Vector3 OutOfBounds = new Vector3(50, 0, -60);
+    /// <summary>Where the park stands, south-east of the start on open ground, one gun every 15 units, all facing north.</summary>
+    public static readonly Vector3 ArtilleryPark = new Vector3(25, 0, -90);
+    /// <summary>The boot camp's artillery range west of the park: its gun, and four dummies 73 units north of it.</summary>
+    public static readonly Vector3 ArtilleryRange = new Vector3(-30, 0, -90);
+    public static readonly Vector3 ShootingRange = new Vector3(-70, 0, -90);
+    /// <summary>A restricted zone (RestrictInside) far south, beyond the battlefield: entering it is leaving the battlefield.</summary>
+    public static readonly Vector3 OutOfBounds = new Vector3(0, 0, -1500);
 
     static partial void BuildArtilleryParts(int buildIndex)
     {
@@ -43,7 +43,7 @@ public static partial class Scenes
 
         var zone = new GameObject("OutOfBounds");
         zone.transform.position = OutOfBounds;
-        zone.AddComponent<BoxCollider>().size = new Vector3(100, 100, 50);
+        zone.AddComponent<BoxCollider>().size = new Vector3(200, 100, 200);
         zone.GetComponent<BoxCollider>().isTrigger = true;
         var restriction = zone.AddComponent<AreaRestrictionControl>();
         restriction.RestrictInside = true;
@@ -278,7 +278,7 @@ public static partial class Scenes
         return gun;
     }
 
-    /// <summary>A range: the trigger the player walks into, a marker and four target dummies 73 units north, 15 apart.</summary>
+    /// <summary>A range: the trigger the player walks into, a marker and four target dummies 73 units north, 15 apart, the first just beside the line of fire.</summary>
     static void Range<T>(string name, Vector3 position, System.Action<T, GameObject, GameObject[]> set) where T : MonoBehaviour
     {
         var range = new GameObject(name);
@@ -292,7 +292,7 @@ public static partial class Scenes
         var dummies = Enumerable.Range(0, 4).Select(i =>
         {
             var dummy = new GameObject(name + "Dummy" + i) { tag = "TargetDummy" };
-            dummy.transform.position = position + new Vector3(15 * i, 1, 73f);
+            dummy.transform.position = position + new Vector3(15 * i + 2, 1, 73f);
             dummy.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2f, 0.3f);
             new GameObject("Splinters", typeof(ParticleSystem)).transform.SetParent(dummy.transform, false);
             return dummy;

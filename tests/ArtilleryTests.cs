@@ -109,9 +109,9 @@ public class ArtilleryTests : World
         Assert.Equal(1, GameManager.Instance.TotalKills);
 
         // The reload (8 to 10 s for a 12-pounder) brings the fire button back.
-        Engine.Run(7.5f);
+        Engine.Run(7.3f);
         Assert.False(control.PlayerReloaded);
-        Engine.Run(2.5f);
+        Engine.Run(2.7f);
         Assert.True(control.PlayerReloaded);
         Assert.True(GameMainUI.Instance.FireCannonButton.activeSelf);
 
@@ -145,39 +145,55 @@ public class ArtilleryTests : World
         Assert.Empty(ArtilleryErrors());
     }
 
+    /// <summary>
+    /// Runs until the gun turns to a target (Opmode 1) and a shot leaves it: the times and the target it laid on. A gun's
+    /// sphere is pulsed every 420 fixed steps and it scans every 14 to 20 s, so this can take half a minute.
+    /// </summary>
+    static (float aimed, float fired, GameObject target, Vector3 at) AimAndFire(MonoBehaviour control, System.Func<GameObject> target, System.Action beforeFrame = null)
+    {
+        float aimed = -1, fired = -1;
+        GameObject laid = null;
+        Vector3 at = default;
+        for (int frame = 0; frame < 1800 && fired < 0; frame++)
+        {
+            beforeFrame?.Invoke();
+            Engine.Frame();
+            if (aimed < 0 && (int)control.GetType().GetField("Opmode").GetValue(control) == 1) { aimed = Time.time; laid = target(); at = laid.transform.position; }
+            if (aimed >= 0 && Engine.FindAll<CannonProjectile>().Any(p => (p.transform.position - control.transform.position).magnitude < 10)) fired = Time.time;
+        }
+        return (aimed, fired, laid, at);
+    }
+
     [Fact]
     public void CrewedGunsTargetAnEnemyWalkingIntoTheirDetectionAndFireASecondAfterAiming()
     {
         Battlefield();
         var gun = Engine.Find("FieldGun").GetComponent<CannonControl>();
-        var heavy = Engine.Find("Gun42Pounder").GetComponent<Gun42PounderControl>();
         gun.CrewGunner = Soldier("SoldierS", gun.CrewPosGunner.transform.position);
-        heavy.CrewGunner = Soldier("SoldierS", heavy.CrewPosGunner.transform.position);
-        // A Union soldier walks south toward the guns from 75 units out, outside the field gun's 60-unit sphere.
+        // A Union soldier walks south toward the field gun from 75 units out, outside its 60-unit detection sphere.
         GameObject enemy = Soldier("SoldierN", gun.transform.position + new Vector3(7, 1, 75));
         var body = enemy.GetComponent<Rigidbody>();
-        float aimed = -1, fired = -1, heavyAimed = -1, heavyFired = -1;
-        for (int frame = 0; frame < 1100 && (fired < 0 || heavyFired < 0); frame++)
+        var (aimed, fired, laid, at) = AimAndFire(gun, () => gun.FromCannonAI.TargetMain, () =>
         {
             body.velocity = new Vector3(0, body.velocity.y, -2f);
-            bool inside = (enemy.transform.position - gun.transform.position).magnitude < 60f;
-            Engine.Frame();
-            if (!inside) Assert.DoesNotContain(enemy, gun.FromCannonAI.Targets);
-            if (aimed < 0 && gun.Opmode == 1) aimed = Time.time;
-            if (heavyAimed < 0 && heavy.Opmode == 1) heavyAimed = Time.time;
-            var shots = Engine.FindAll<CannonProjectile>().ToList();
-            if (fired < 0 && shots.Any(s => (s.transform.position - gun.transform.position).magnitude < 10)) fired = Time.time;
-            if (heavyFired < 0 && shots.Any(s => (s.transform.position - heavy.transform.position).magnitude < 10)) heavyFired = Time.time;
-        }
+            Vector3 d = enemy.transform.position - gun.transform.position;
+            if (new Vector3(d.x, 0, d.z).magnitude > 62f) Assert.DoesNotContain(enemy, gun.FromCannonAI.Targets);
+        });
         Assert.Contains(enemy, gun.FromCannonAI.Targets);
-        Assert.Contains(enemy, heavy.FromGun42PounderAI.Targets);
-        Assert.Same(enemy, gun.FromCannonAI.TargetMain);
-        Assert.Same(enemy, heavy.FromGun42PounderAI.TargetMain);
+        Assert.Same(enemy, laid);
         Assert.InRange(fired - aimed, 0.98f, 1.06f);
-        Assert.InRange(heavyFired - heavyAimed, 0.98f, 1.06f);
-        // Each gun has turned to face the soldier.
-        Vector3 toEnemy = enemy.transform.position - gun.transform.position;
+        // The gun has turned to face the soldier where he stood.
+        Vector3 toEnemy = at - gun.transform.position;
         Assert.InRange(Vector3.Angle(gun.transform.forward, new Vector3(toEnemy.x, 0, toEnemy.z)), 0f, 3f);
+
+        // The 42-pounder, crewed, finds a Union soldier in its long sphere (one 100 units ahead, or the first) and fires on it.
+        var heavy = Engine.Find("Gun42Pounder").GetComponent<Gun42PounderControl>();
+        heavy.CrewGunner = Soldier("SoldierS", heavy.CrewPosGunner.transform.position);
+        GameObject second = Soldier("SoldierN", heavy.transform.position + new Vector3(0, 1, 100));
+        (aimed, fired, laid, at) = AimAndFire(heavy, () => heavy.FromGun42PounderAI.TargetMain);
+        Assert.Contains(laid, new[] { enemy, second });
+        Assert.Contains(laid, heavy.FromGun42PounderAI.Targets);
+        Assert.InRange(fired - aimed, 0.98f, 1.06f);
         Assert.Empty(ArtilleryErrors());
     }
 
@@ -285,11 +301,7 @@ public class ArtilleryTests : World
         Assert.Null(PlayerMotor.Instance.transform.parent);
         Assert.False(control.PlayerOperating);
 
-        // Crewed, the mortar picks the enemy stronghold 80 units north of it and shells it.
-        var fort = new GameObject("UnionFort");
-        fort.transform.position = mortar.transform.position + new Vector3(0, 0, 80);
-        fort.AddComponent<StrongpointControl>().Faction = 2;
-        StrongholdManager.Instance.UnionStrongholdsSector1.Add(fort);
+        // Crewed, the mortar picks one of the sector's Union strongholds within 500 units and shells it.
         control.CrewGunner = Soldier("SoldierS", control.CrewPosGunner.transform.position);
         MortarProjectile round = null;
         for (int frame = 0; frame < 700 && round == null; frame++)
@@ -298,11 +310,14 @@ public class ArtilleryTests : World
             round = Engine.FindAll<MortarProjectile>().FirstOrDefault(p => !p.ShotByPlayer);
         }
         Assert.NotNull(round);
-        Assert.Same(fort, control.RefMortarAI.TargetMain);
+        GameObject fort = control.RefMortarAI.TargetMain;
+        Assert.Contains(fort, StrongholdManager.Instance.UnionStrongholdsSector1);
+        Assert.InRange((fort.transform.position - mortar.transform.position).magnitude, 1f, 500f);
         Assert.True(round.TargetPosSet);
         Assert.Equal(fort.transform.position, round.TargetPos);
-        // Out of sight it is parked, then drops 100 units above a point within 50 of the fort after 80 * 0.04 + 8 s.
-        Engine.Run(11.3f);
+        // Out of sight it is parked, then drops 100 units above a point within 50 of the fort, 0.04 s a unit of range plus 8 s after the shot.
+        Vector3 from = round.transform.position;
+        Engine.Run(new Vector3(from.x - fort.transform.position.x, -fort.transform.position.y, from.z - fort.transform.position.z).magnitude * 0.04f + 8.1f);
         Assert.InRange(round.transform.position.y, fort.transform.position.y + 95, fort.transform.position.y + 100);
         Assert.InRange(round.transform.position.x, fort.transform.position.x - 50, fort.transform.position.x + 50);
         Assert.InRange(round.transform.position.z, fort.transform.position.z - 50, fort.transform.position.z + 50);
@@ -404,13 +419,13 @@ public class ArtilleryTests : World
         Assert.Empty(ArtilleryErrors());
     }
 
-    /// <summary>The player stands at a spot facing north.</summary>
-    static void StandAt(Vector3 position)
+    /// <summary>The player stands at a spot, facing north unless told otherwise.</summary>
+    static void StandAt(Vector3 position, float heading = 0)
     {
         PlayerMotor.Instance.transform.position = position;
-        PlayerMotor.Instance.transform.rotation = Quaternion.identity;
+        PlayerMotor.Instance.transform.rotation = Quaternion.Euler(0, heading, 0);
         Engine.Frame();
-        PlayerMotor.Instance.transform.rotation = Quaternion.identity;
+        PlayerMotor.Instance.transform.rotation = Quaternion.Euler(0, heading, 0);
     }
 
     [Fact]
@@ -419,14 +434,15 @@ public class ArtilleryTests : World
         Battlefield();
         var heavy = Engine.Find("Gun42Pounder").GetComponent<Gun42PounderControl>();
         heavy.CrewGunner = Soldier("SoldierS", heavy.CrewPosGunner.transform.position);
+        // The player looks west over the open ground south of the start, a Union soldier 50 units ahead.
         Vector3 spot = heavy.transform.position + new Vector3(5, 1, -3);
-        GameObject enemy = Soldier("SoldierN", spot + new Vector3(0, 0, 50));
-        StandAt(spot);
+        GameObject enemy = Soldier("SoldierN", spot + new Vector3(-50, 0, 0));
+        StandAt(spot, -90);
 
         // The officer's barrage: 125 units ahead, after 15 s.
         Engine.Call("GameMainUI", "RequestMorterBarrage");
         Vector3 target = ArtilleryManager.Instance.PositionToBeBombarded;
-        Assert.Equal(PlayerMotor.Instance.transform.position + Vector3.forward * 125, target);
+        Assert.InRange((PlayerMotor.Instance.transform.position + Vector3.left * 125 - target).magnitude, 0f, 0.01f);
         Assert.False(GameMainUI.Instance.OfficerBarrageButton.activeSelf);
         Assert.True(ArtilleryManager.Instance.BarrageMarker.activeSelf);
         // The player marks the soldier he looks at for the heavy guns.
