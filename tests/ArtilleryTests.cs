@@ -70,8 +70,8 @@ public class ArtilleryTests : World
         GameObject gun = Engine.Find("FieldGun");
         var control = gun.GetComponent<CannonControl>();
         GameObject barrel = control.BarrelObject;
-        // Two Union soldiers where a 0.4 s shell bursts, 73 units down the barrel: one at the burst, one 4 units off.
-        Vector3 burst = barrel.transform.position + barrel.transform.forward * 73f;
+        // Two Union soldiers where a 0.4 s shell bursts, 71 units down the barrel: one at the burst, one 4 units off.
+        Vector3 burst = barrel.transform.position + barrel.transform.forward * 71.3f;
         GameObject near = Soldier("SoldierN", burst + new Vector3(0.5f, 0, 0));
         GameObject far = Soldier("SoldierN", burst + new Vector3(4f, 0, 0));
 
