@@ -5,13 +5,13 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    /// <summary>Where the park stands, south-east of the start on open ground, one gun every 15 units, all facing north.</summary>
-    public static readonly Vector3 ArtilleryPark = new Vector3(25, 0, -90);
+    /// <summary>Where the park stands, on its own ground far east of the start, one gun every 15 units, all facing north.</summary>
+    public static readonly Vector3 ArtilleryPark = new Vector3(560, 0, -60);
     /// <summary>The boot camp's artillery range west of the park: its gun, and four dummies 73 units north of it.</summary>
-    public static readonly Vector3 ArtilleryRange = new Vector3(-30, 0, -90);
-    public static readonly Vector3 ShootingRange = new Vector3(-70, 0, -90);
-    /// <summary>A restricted zone (RestrictInside) far south, beyond the battlefield: entering it is leaving the battlefield.</summary>
-    public static readonly Vector3 OutOfBounds = new Vector3(0, 0, -1500);
+    public static readonly Vector3 ArtilleryRange = new Vector3(500, 0, -60);
+    public static readonly Vector3 ShootingRange = new Vector3(400, 0, -60);
+    /// <summary>A restricted zone (RestrictInside) far beyond the battlefield: entering it is leaving the battlefield.</summary>
+    public static readonly Vector3 OutOfBounds = new Vector3(-1500, 0, -1500);
 
     static partial void BuildArtilleryParts(int buildIndex)
     {
@@ -22,6 +22,15 @@ public static partial class Scenes
         GameObject mortarShell = Projectile<MortarProjectile>("MortarShell", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.Renderer = p.GetComponent<MeshRenderer>(); p.TrailRend = p.GetComponent<TrailRenderer>(); p.ExplosionMortarDmgColPrefab = mortarBlast; });
         GameObject rocket = Projectile<RocketProjectile>("Rocket", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.ProjectileRigidbody.mass = 1f; p.RocketForce = 40f; p.ExplosionShellDmgColPrefab = shellBlast; p.ExplosionCaseShotDmgColPrefab = caseShotBlast; });
         GameObject bullet = Projectile<MusketProjectile>("GatlingBullet", p => { p.ProjectileRigidbody = p.GetComponent<Rigidbody>(); p.ProjectileRigidbody.mass = 0.05f; p.Renderer = p.GetComponent<MeshRenderer>(); p.TrailRenderer = p.GetComponent<TrailRenderer>(); });
+
+        // The flat ground of the park and the ranges, at height 0.
+        var ground = new GameObject("ArtilleryGround").AddComponent<Terrain>();
+        ground.transform.position = new Vector3(380, -1, -160);
+        ground.terrainData.heightmapResolution = 9;
+        ground.terrainData.size = new Vector3(300, 10, 300);
+        var heights = new float[9, 9];
+        for (int y = 0; y < 9; y++) for (int x = 0; x < 9; x++) heights[y, x] = 0.1f;
+        ground.terrainData.SetHeights(0, 0, heights);
 
         int step = 0;
         Vector3 Next() => ArtilleryPark + new Vector3(15 * step++, 0, 0);
@@ -53,11 +62,6 @@ public static partial class Scenes
         Range<ArtilleryRangeControl>("ArtilleryRange", ArtilleryRange, (r, marker, dummies) => { r.TargetDummyMarker = marker; r.TargetDummies.AddRange(dummies); });
         FieldGun("RangeGun", ArtilleryRange, cannonShot).GetComponent<CannonControl>().Faction = GameManager.Instance != null && GameManager.Instance.UnionFaction ? 2 : 1;
         Range<ShootingRangeControl>("ShootingRange", ShootingRange, (r, marker, dummies) => { r.TargetDummyMarker = marker; r.TargetDummies.AddRange(dummies); });
-
-        // The sound bank's voice lists hold clips in the game; the code picks among the first three.
-        var clips = Engine.Objects.Select(o => o.GetComponent<SoundClips>()).First(s => s != null);
-        foreach (var list in typeof(SoundClips).GetFields().Select(f => f.GetValue(clips)).OfType<System.Collections.Generic.List<AudioClip>>().Where(l => l.Count == 0))
-            list.AddRange(Enumerable.Range(0, 3).Select(_ => new AudioClip()));
     }
 
     /// <summary>

@@ -11,15 +11,12 @@ public class ArtilleryTests : World
     /// <summary>The errors thrown through the artillery's own classes (other parts of the battlefield are not this test's).</summary>
     static string[] ArtilleryErrors() => Engine.Errors.Select(e => e.ToString()).Where(e => ArtilleryCode.IsMatch(e)).ToArray();
 
-    /// <summary>A new campaign's battlefield, with the sector's force tallies the war map holds; the player stands in sector 1.</summary>
+    /// <summary>A new campaign's battlefield, sector 1.</summary>
     void Battlefield()
     {
         NewCampaign();
-        if (WarManager.Instance.ActiveSector == 0) WarManager.Instance.ActiveSector = 1;
-        // The player's motor drives the player's own body.
-        PlayerMotor.Instance.PlayerRigidbody = PlayerMotor.Instance.GetComponent<Rigidbody>();
-        foreach (var list in typeof(WarManager).GetFields().Select(f => f.GetValue(WarManager.Instance)).OfType<System.Collections.Generic.List<int>>().Where(l => l.Count == 0))
-            list.AddRange(new int[12]);
+        Assert.Equal(1, WarManager.Instance.ActiveSector);
+        Assert.Same(PlayerMotor.Instance.GetComponent<Rigidbody>(), PlayerMotor.Instance.PlayerRigidbody);
     }
 
     /// <summary>A line infantryman of the given side as the scene holds one: body, capsule, motor, AI, stats.</summary>
