@@ -606,13 +606,12 @@ public class UnionStrategyManager : MonoBehaviour {
 	{
 		ObjectivePrimary=null;
 		ObjectivePlanned=null;
-		// Nothing here starts RetreatTimer, so InRetreat stays true until something else clears
-		// it.
 		InRetreat=true;
 		AttackDuration=0f;
 		// When called from inside AttackTimer, this stops that coroutine right after the current
 		// step.
 		StopCoroutine("AttackTimer");
+		StartCoroutine("RetreatTimer");
 		CancelInvoke("StopAttackAndRetreat");
 		QuickTextUI.Instance.SetHeadlineText("Union attack failed");
 		SoundSources2D.Instance.PlayBugleSound(SoundClips.Instance.BugleInRetreat,0.25f,1f);
