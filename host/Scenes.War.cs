@@ -65,11 +65,12 @@ public static partial class Scenes
             }
         }
 
-        // The fort's reinforcements come from SoldierManager's prefabs: a plain foot soldier where the troops' part left none.
+        // The fort's reinforcements come from SoldierManager's prefabs: the troops' infantryman where the troops' part left none.
         var soldiers = Engine.Objects.Select(o => o.GetComponent<SoldierManager>()).First(s => s != null);
+        GameObject bullet = soldiers.ConfederateSoldierPrefab.GetComponent<SoldierAI>().MusketProjectilePrefab;
         foreach (var field in typeof(SoldierManager).GetFields().Where(f => f.FieldType == typeof(GameObject) && f.Name.EndsWith("Prefab") && !f.Name.StartsWith("Cavalry") && f.Name != "SoldierPrefab"))
             if (field.GetValue(soldiers) == null)
-                field.SetValue(soldiers, Engine.Prefab(Soldier(field.Name.Replace("Prefab", ""), field.Name.Contains("Union") || field.Name.Contains("North") ? 2 : 1)));
+                field.SetValue(soldiers, Engine.Prefab(Infantry(field.Name.Replace("Prefab", ""), field.Name.Contains("Union") || field.Name.Contains("North") ? 2 : 1, bullet)));
 
         // The soldiers' folders SectorManager switches off where they stop appearing in a sector's battle.
         var sectorManager = Engine.Objects.Select(o => o.GetComponent<SectorManager>()).First(m => m != null);
@@ -174,38 +175,6 @@ public static partial class Scenes
             control.DefensePositions.Add(spot);
         }
         return fort;
-    }
-
-    /// <summary>A foot soldier of a faction (1 CSA, 2 USA), as the soldier prefabs hold him.</summary>
-    public static GameObject Soldier(string name, int faction)
-    {
-        var go = new GameObject(name) { tag = faction == 1 ? "SoldierS" : "SoldierN" };
-        var body = go.AddComponent<Rigidbody>();
-        go.AddComponent<CapsuleCollider>();
-        var motor = go.AddComponent<SoldierMotor>();
-        var ai = go.AddComponent<SoldierAI>();
-        var ctrl = go.AddComponent<SoldierCTRL>();
-        go.AddComponent<HumanStats>();
-        motor.HumanRigidBody = body;
-        motor.FromSoldierAI = ai;
-        ai.FromSoldierMotor = ctrl.FromSoldierMotor = motor;
-        ai.FromSoldierCTRL = ctrl;
-        ctrl.FromSoldierAI = ai;
-        ai.Faction = faction;
-        ai.Union = faction == 2;
-        motor.Sector = 1;
-        // His parts and engine components; the scripts he answers to (formation, officer) are his own or none.
-        foreach (Component c in go.GetComponents<MonoBehaviour>())
-            foreach (var f in c.GetType().GetFields().Where(f => (f.GetValue(c) == null || f.GetValue(c).Equals(null)) && !new[] { "TargetMain", "Stronghold", "CannonCrewPos", "FlagBearerNear" }.Contains(f.Name)))
-            {
-                System.Type t = f.FieldType;
-                if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
-                else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name));
-                else if (t == typeof(AudioClip)) f.SetValue(c, new AudioClip());
-                else if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType())) f.SetValue(c, System.Array.CreateInstance(t.GetElementType(), 0));
-                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly != typeof(GameMainUI).Assembly) f.SetValue(c, Child(c, f.Name).gameObject.AddComponent(t));
-            }
-        return go;
     }
 
     /// <summary>StrongholdManager's list for a faction (1 CSA, 2 USA) and a sector.</summary>
