@@ -176,6 +176,9 @@ public static partial class Scenes
         control.BarrelObject = barrel;
         control.CannonShotPrefab = control.CannonCanisterShotPrefab = shot;
         control.FromRotatorGeneric = Wheel(gun, "Wheels");
+        // The crew's posts behind the trail, clear of the trigger the player walks into.
+        control.CrewPosArtillerist = Part(gun, "CrewPosArtillerist", new Vector3(-1, 0, -3.5f));
+        control.CrewPosGunner = Part(gun, "CrewPosGunner", new Vector3(1, 0, -3.5f));
         control.Faction = 1;
         ai.FromCannonControl = control;
         ai.Detection = detection;

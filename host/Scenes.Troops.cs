@@ -1,5 +1,5 @@
 // The troops' part of a sector's battlefield: soldier, officer, cavalry and formation prefabs, the camp panel,
-// the player's command trigger, the soldier panels and, when asked for, a squad of the player's side near the start.
+// the player's command trigger, the soldier panels, and each side's troops by its forts in every sector of the scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,12 +9,6 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>
-    /// How many soldiers of the player's side the battlefield holds beside the start (none unless asked for: the
-    /// player's soldiers come from the camps, and other jobs' worlds stay as their tests build them).
-    /// </summary>
-    public static int StartSquad;
-
     static partial void BuildTroopParts(int buildIndex)
     {
         // The per-sector tallies, one entry per campaign sector.
@@ -81,34 +75,62 @@ public static partial class Scenes
             UnityEngine.Object.Destroy(motor.GetComponent<PlayerDetectCommand>());
         }
 
-        // A squad of the player's side waits a few steps from the start; placed once the scene has woken.
-        var squad = new GameObject("StartSquad").AddComponent<TroopSceneStart>();
-        squad.Prefab = GameManager.Instance.UnionFaction ? sm.UnionSoldierPrefab : sm.ConfederateSoldierPrefab;
-        squad.Count = StartSquad;
+        // Each side's troops by its forts, placed once the scene has woken.
+        new GameObject("Armies").AddComponent<TroopSceneStart>();
     }
+
+    /// <summary>
+    /// What stands before each fort of a side (SoldierManager's prefab fields, "South" or "North" for the side): line
+    /// infantry with an officer, a flag bearer, a musician and a sharpshooter before the first, a gun's crew before the
+    /// second; the cavalry by its camp.
+    /// </summary>
+    static readonly string[][] FortTroops =
+    {
+        new[] { "Soldier", "Soldier", "Soldier", "Soldier", "Soldier", "OfficerSouth", "FlagbearerSouth", "MusicianBanjoSouth", "SharpshooterSouth" },
+        new[] { "Soldier", "Soldier", "Soldier", "ArtilleryOfficerSouth", "ArtilleryPrivateSouth" },
+    };
+    const int Riders = 3;
 
     /// <summary>
     /// Once the scene is built: what the game sets only while it runs (the flag bearer near the player, the
     /// armies' objectives) starts empty, not as the stand-in objects WireAll gave those fields; and the soldiers
-    /// the scene holds are placed, as copies of the prefab, so their unset references stay unset.
+    /// the scene holds are placed, as copies of the prefabs, so their unset references stay unset: in each of the
+    /// scene's sectors, each side's troops in a file before its forts, facing the enemy's, in that sector's folder.
     /// </summary>
     public class TroopSceneStart : MonoBehaviour
     {
-        public GameObject Prefab;
-        public int Count;
-
         void Awake()
         {
             Unwire(PlayerStats.Instance, "FlagBearerNear");
             Unwire(ConfederacyStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
             Unwire(UnionStrategyManager.Instance, "ObjectivePrimary", "ObjectiveSecondary");
-            // In a file a few steps to the left of the start marker the player is put at, facing the way he does.
-            StartManager start = Engine.Find<StartManager>();
-            List<GameObject> markers = GameManager.Instance.UnionFaction ? start.UnionSectorStartLocations : start.ConfederateSectorStartLocations;
-            Transform marker = GameManager.Instance.StartSector < markers.Count ? markers[GameManager.Instance.StartSector].transform : transform;
-            Quaternion facing = Quaternion.Euler(0, marker.eulerAngles.y, 0);
-            for (int i = 0; i < Count; i++)
-                UnityEngine.Object.Instantiate(Prefab, marker.position + facing * new Vector3(-6f, 0f, 1.5f * i - 0.75f * (Count - 1)), facing);
+            SoldierManager sm = SoldierManager.Instance;
+            foreach (SectorControl sector in Engine.FindAll<SectorControl>().ToList())
+                for (int faction = 1; faction <= 2; faction++)
+                {
+                    Transform folder = SectorManager.Instance.SectorSoldiers[sector.SectorNr].transform;
+                    string side = faction == 1 ? "South" : "North";
+                    Quaternion facing = Quaternion.Euler(0, faction == 1 ? 90 : 270, 0);
+                    List<GameObject> forts = ListOf(StrongholdManager.Instance, faction, sector.SectorNr);
+                    for (int f = 0; f < FortTroops.Length; f++)
+                        for (int i = 0; i < FortTroops[f].Length; i++)
+                        {
+                            string name = FortTroops[f][i] == "Soldier" ? (faction == 1 ? "ConfederateSoldier" : "UnionSoldier") : FortTroops[f][i].Replace("South", side);
+                            var prefab = (GameObject)typeof(SoldierManager).GetField(name.StartsWith("Musician") ? name : name + "Prefab").GetValue(sm);
+                            Place(prefab, forts[f].transform.position + facing * new Vector3(2f * i - FortTroops[f].Length, 0, 45), facing, folder, sector.SectorNr);
+                        }
+                    GameObject cavalryCamp = Engine.FindAll<StrongpointControl>().First(c => c.CavalryCamp && c.SectorNr == sector.SectorNr && c.Faction == faction).gameObject;
+                    for (int i = 0; i < Riders; i++)
+                        Place(faction == 1 ? sm.CavalrySouthPrefab : sm.CavalryNorthPrefab, cavalryCamp.transform.position + facing * new Vector3(4f * i - 4f, 0, 30), facing, folder, sector.SectorNr);
+                }
+        }
+
+        static void Place(GameObject prefab, Vector3 position, Quaternion facing, Transform folder, int sector)
+        {
+            var go = UnityEngine.Object.Instantiate(prefab, position, facing);
+            go.transform.SetParent(folder, true);
+            if (go.GetComponent<SoldierMotor>() != null) go.GetComponent<SoldierMotor>().Sector = sector;
+            else go.GetComponentInChildren<CavalryMotor>().Sector = sector;
         }
     }
 
@@ -225,8 +247,8 @@ public static partial class Scenes
         ai.Faction = faction;
         ai.Union = faction == 2;
         ai.Grenades = 0;
-        ai.DisableRange = ctrl.DisableRange = 150f;
-        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 250f;
+        ai.DisableRange = ctrl.DisableRange = 400f;
+        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 600f;
         ai.MusketProjectilePrefab = bullet;
         ai.SoldierDetectCol = Sensor(go, "SoldierDetect", 45f, false);
         ai.SoldierDetect = ai.SoldierDetectCol.gameObject;
@@ -266,8 +288,8 @@ public static partial class Scenes
         ctrl.FromOfficerAI = ai;
         ai.Faction = faction;
         ai.Union = faction == 2;
-        ai.DisableRange = ctrl.DisableRange = 150f;
-        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 250f;
+        ai.DisableRange = ctrl.DisableRange = 400f;
+        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 600f;
         ai.MusketProjectilePrefab = bullet;
         ai.SoldierDetectCol = Sensor(go, "SoldierDetect", 50f, false);
         ai.SoldierDetect = ai.SoldierDetectCol.gameObject;
@@ -304,8 +326,9 @@ public static partial class Scenes
         control.HorseBodyCol.center = new Vector3(0, 1.4f, 0);
         control.HorseBodyCol.radius = 0.6f;
         control.HorseBodyCol.height = 2.8f;
+        // The hooves reach a little below the pivot, so a horse on the ground stands just above the waterline (0).
         control.HorseFeetCol = horse.AddComponent<CapsuleCollider>();
-        control.HorseFeetCol.center = new Vector3(0, 0.5f, 0);
+        control.HorseFeetCol.center = new Vector3(0, 0.45f, 0);
         control.HorseFeetCol.radius = 0.5f;
         control.HorseFeetCol.height = 1f;
         control.Mounted = true;
@@ -340,8 +363,8 @@ public static partial class Scenes
         motor.RightHand = Part(rider, "RightHand", new Vector3(0.3f, 1.2f, 0.2f));
         motor.Pistol = Part(motor.RightHand, "Pistol");
         ai.Faction = faction;
-        ai.DisableRange = ctrl.DisableRange = 300f;
-        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 400f;
+        ai.DisableRange = ctrl.DisableRange = 400f;
+        ai.DisableRangeVisible = ctrl.DisableRangeVisible = 600f;
         ai.MusketProjectilePrefab = bullet;
         ai.SoldierDetectCol = Sensor(rider, "SoldierDetect", 60f, true);
         ai.SoldierDetect = ai.SoldierDetectCol.gameObject;

@@ -40,6 +40,8 @@ public static partial class Scenes
         var markers = game != null && game.UnionFaction ? start.UnionSectorStartLocations : start.ConfederateSectorStartLocations;
         Vector3 origin = first < markers.Count ? markers[first].transform.position : Vector3.zero;
         var strongholds = Engine.Objects.Select(o => o.GetComponent<StrongholdManager>()).First(s => s != null);
+        var camps = Engine.Objects.Select(o => o.GetComponent<CampManager>()).First(c => c != null);
+        GameObject shot = Engine.Objects.Select(o => o.GetComponent<CannonControl>()).First(c => c != null).CannonShotPrefab;
         int n = 0;
         foreach (int sector in sectors.OrderBy(s => s == first ? 0 : 1))
         {
@@ -63,6 +65,23 @@ public static partial class Scenes
                 works.ProductionFactor = 1 + i * 0.5f;
                 ListOf(strongholds, faction, sector).Add(fort);
             }
+            // Each side's land around its forts; behind them its camp, where its recruits gather (CampManager lists
+            // sectors 1 to 5), and its cavalry camp; a field gun at its second fort, uncrewed.
+            for (int faction = 1; faction <= 2; faction++)
+            {
+                float side = faction == 1 ? -1 : 1;
+                string army = faction == 1 ? "CSA" : "USA";
+                var land = new GameObject(army + "Ground" + sector) { tag = "Terrain" }.AddComponent<Terrain>();
+                land.transform.position = centre + new Vector3(faction == 1 ? -430 : 110, 0, -260);
+                land.terrainData.size = new Vector3(320, 10, 520);
+                GameObject camp = Fort(army + " Camp " + sector, sector, faction, centre + new Vector3(side * 360, 0, 0));
+                GameObject cavalryCamp = Fort(army + " Cavalry Camp " + sector, sector, faction, centre + new Vector3(side * 360, 0, 60));
+                camp.GetComponent<StrongpointControl>().CampType = cavalryCamp.GetComponent<StrongpointControl>().CampType = true;
+                cavalryCamp.GetComponent<StrongpointControl>().CavalryCamp = true;
+                if (sector <= 5) ((List<GameObject>)typeof(CampManager).GetField((faction == 1 ? "Confederate" : "Union") + "CampsSector" + sector).GetValue(camps)).AddRange(new[] { camp, cavalryCamp });
+                Transform second = ListOf(strongholds, faction, sector)[1].transform;
+                FieldGun(army + " Fort Gun " + sector, second.position + new Vector3(-side * 30, 0, 0), shot).GetComponent<CannonControl>().Faction = faction;
+            }
         }
 
         // The fort's reinforcements come from SoldierManager's prefabs: the troops' infantryman where the troops' part left none.
@@ -72,9 +91,9 @@ public static partial class Scenes
             if (field.GetValue(soldiers) == null)
                 field.SetValue(soldiers, Engine.Prefab(Infantry(field.Name.Replace("Prefab", ""), field.Name.Contains("Union") || field.Name.Contains("North") ? 2 : 1, bullet)));
 
-        // The soldiers' folders SectorManager switches off where they stop appearing in a sector's battle.
+        // The soldiers' folders SectorManager switches off where they stop appearing in a sector's battle: one a sector, by its number.
         var sectorManager = Engine.Objects.Select(o => o.GetComponent<SectorManager>()).First(m => m != null);
-        while (sectorManager.SectorSoldiers.Count < 6) sectorManager.SectorSoldiers.Add(new GameObject("SectorSoldiers" + sectorManager.SectorSoldiers.Count));
+        while (sectorManager.SectorSoldiers.Count <= 12) sectorManager.SectorSoldiers.Add(new GameObject("SectorSoldiers" + sectorManager.SectorSoldiers.Count));
 
         new GameObject("WinManager", typeof(WinManager));
         new GameObject("WarSlots", typeof(WarSlots));

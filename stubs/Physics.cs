@@ -218,7 +218,7 @@ namespace UnityEngine
         {
             foreach (Rigidbody rb in Live<Rigidbody>().ToList()) Move(rb, dt);
 
-            var colliders = Live<Collider>().Where(c => c.enabled).Select(c => (c, s: c.WorldShape())).ToList();
+            var colliders = Live<Collider>().Where(c => c.enabled).Select(c => (c, s: c.WorldShape(), rb: c.attachedRigidbody)).ToList();
             var bounds = colliders.Select(x => x.s.Bounds()).ToList();
             var order = Enumerable.Range(0, colliders.Count).OrderBy(i => bounds[i].min.x).ToList();
             var now = new HashSet<(Object, Object)>();
@@ -230,20 +230,21 @@ namespace UnityEngine
                     var (bp, bq) = (bounds[p], bounds[q]);
                     if (bp.min.y > bq.max.y || bq.min.y > bp.max.y || bp.min.z > bq.max.z || bq.min.z > bp.max.z) continue;
                     var (c1, c2) = (colliders[p].c, colliders[q].c);
-                    if (c1.attachedRigidbody != null && c1.attachedRigidbody == c2.attachedRigidbody) continue;
+                    if (colliders[p].rb != null && colliders[p].rb == colliders[q].rb) continue;
                     if (!Shape.Overlap(colliders[p].s, colliders[q].s)) continue;
                     var key = Key(c1, c2);
                     now.Add(key);
                     if (!touching.Contains(key)) Enter(c1, c2);
                 }
+            var resting = colliders.Where(x => !x.c.isTrigger && x.rb != null && !x.rb.isKinematic).ToList();
             foreach (Terrain terrain in Live<Terrain>().ToList())
-                foreach (Collider c in colliders.Select(x => x.c))
+                foreach (var (c, start, rb) in resting)
                 {
-                    Rigidbody rb = c.attachedRigidbody;
-                    if (c.isTrigger || rb == null || rb.isKinematic || c.destroyed) continue;
+                    // A lift moves a body only up: whether it is over this terrain is read from where the step began.
+                    float ground = terrain.SampleHeight(start.a);
+                    if (float.IsNaN(ground) || rb.isKinematic || c.destroyed) continue;
                     Shape s = c.WorldShape(); // where the lifts before left the body: it is lifted once, not once per terrain and collider
-                    float ground = terrain.SampleHeight(s.a);
-                    if (float.IsNaN(ground) || s.Bottom() > ground + 0.01f) continue;
+                    if (s.Bottom() > ground + 0.01f) continue;
                     var key = Key(c, terrain);
                     now.Add(key);
                     if (!touching.Contains(key))

@@ -5,12 +5,14 @@ using Xunit;
 /// <summary>The navy (J40-J43): a navy recruit's campaign, his ironclad moored beside the start.</summary>
 public class NavyTests : World
 {
-    /// <summary>A CSA navy recruit's campaign (with a squad of his side beside the start if asked); returns his ironclad, its panel open once he stands near it.</summary>
+    /// <summary>A CSA navy recruit's campaign (with a squad of the scene's soldiers of his side brought beside him if asked); returns his ironclad, its panel open once he stands near it.</summary>
     IroncladControl NavyCampaign(bool union = false, int squad = 0)
     {
-        Scenes.StartSquad = squad;
-        try { NewCampaign(1, union, 4); }
-        finally { Scenes.StartSquad = 0; }
+        NewCampaign(1, union, 4);
+        Transform player = PlayerMotor.Instance.transform;
+        var soldiers = Engine.Objects.Where(o => o.name == "ConfederateSoldier(Clone)" && o.transform.parent == SectorManager.Instance.SectorSoldiers[1].transform).Take(squad).ToList();
+        for (int i = 0; i < soldiers.Count; i++)
+            soldiers[i].transform.position = new Vector3(player.position.x, 0.1f, player.position.z) + Quaternion.Euler(0, player.eulerAngles.y, 0) * new Vector3(-6f, 0f, 1.5f * i - 0.75f * (squad - 1));
         Engine.Run(1.2f);
         return IroncladManager.Instance.ActiveIroncladControl;
     }

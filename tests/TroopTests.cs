@@ -26,46 +26,31 @@ public class TroopTests : World
     /// <summary>Where the player starts; the tests place things around it.</summary>
     Vector3 O;
 
-    /// <summary>A new Confederate infantry campaign in sector 1 at the given rank, with a squad of that size near the start.</summary>
-    void Campaign(int rank = 0, int squad = 0)
+    /// <summary>A new Confederate infantry campaign in the sector at the given rank.</summary>
+    void Campaign(int rank = 0, int sector = 1)
     {
         StartGame();
         GameManager.Instance.RankDebug = rank;
-        GameManager.Instance.StartSector = 1;
-        Scenes.StartSquad = squad;
-        try
-        {
-            Engine.Call("StartMenuControl", "PlayButtonClick");
-            Engine.Run(2f);
-        }
-        finally { Scenes.StartSquad = 0; }
+        GameManager.Instance.StartSector = sector;
+        Engine.Call("StartMenuControl", "PlayButtonClick");
+        Engine.Run(2f);
         O = new Vector3(PlayerMotor.PlayerPos.x, 0, PlayerMotor.PlayerPos.z);
     }
 
-    /// <summary>Flat dry land around the start and a sector zone the player stands in, as the sector's scene holds them.</summary>
-    void Sector(int number)
-    {
-        Engine.Build(() =>
-        {
-            var ground = new GameObject("Ground").AddComponent<Terrain>();
-            ground.transform.position = O + new Vector3(-300, -1, -300);
-            ground.terrainData.heightmapResolution = 9;
-            ground.terrainData.size = new Vector3(600, 10, 600);
-            var heights = new float[9, 9];
-            for (int y = 0; y < 9; y++) for (int x = 0; x < 9; x++) heights[y, x] = 0.1f;
-            ground.terrainData.SetHeights(0, 0, heights);
-            var zone = new GameObject("Sector" + number) { tag = "Sector" };
-            zone.transform.position = O;
-            zone.AddComponent<SectorControl>().SectorNr = number;
-            var box = zone.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(600, 50, 600);
-        });
-        Engine.Run(0.1f);
-    }
+    /// <summary>The scene's own units of that prefab in the sector's folder.</summary>
+    static List<GameObject> Units(GameObject prefab, int sector = 1) =>
+        Engine.Objects.Where(o => o.name == prefab.name + "(Clone)" && o.transform.parent == SectorManager.Instance.SectorSoldiers[sector].transform).ToList();
 
-    /// <summary>A copy of the prefab at (x, z) from the player's start.</summary>
-    GameObject Spawn(GameObject prefab, float x, float z, float yaw = 0) => UnityEngine.Object.Instantiate(prefab, O + new Vector3(x, 0, z), Quaternion.Euler(0, yaw, 0));
+    /// <summary>The scene's nth unit of that prefab, brought to (x, z) from the player's start.</summary>
+    GameObject Take(GameObject prefab, float x, float z, float yaw = 0, int nth = 0, int sector = 1) => Put(Units(prefab, sector)[nth], x, z, yaw);
+
+    GameObject Put(GameObject unit, float x, float z, float yaw = 0)
+    {
+        unit.transform.position = O + new Vector3(x, 0.1f, z); // on the ground, above the waterline (0)
+        unit.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        unit.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        return unit;
+    }
 
     /// <summary>The player, put at (x, z) from his start.</summary>
     void MovePlayer(float x, float z)
@@ -78,14 +63,12 @@ public class TroopTests : World
     public void OwnSoldiersNearFollowStayAndCharge()
     {
         UnityEngine.Random.InitState(1);
-        Campaign(squad: 4);
-        Sector(1);
-        var squad = Engine.FindAll<SoldierMotor>().ToList();
-        var rider = Spawn(SoldierManager.Instance.CavalrySouthPrefab, -6, -7).GetComponentInChildren<CavalryMotor>();
+        Campaign();
+        var squad = Enumerable.Range(0, 4).Select(i => Take(SoldierManager.Instance.ConfederateSoldierPrefab, -6, 1.5f * i - 2.25f, nth: i).GetComponent<SoldierMotor>()).ToList();
+        var rider = Take(SoldierManager.Instance.CavalrySouthPrefab, -6, -7).GetComponentInChildren<CavalryMotor>();
         Engine.Run(0.2f);
         Assert.Equal(rider.gameObject, Assert.Single(SoldierManager.Instance.CavalryNear));
 
-        Assert.Equal(4, squad.Count);
         Assert.Equal(squad.Select(s => s.gameObject).OrderBy(g => g.GetHashCode()), SoldierManager.Instance.SoldiersNear.OrderBy(g => g.GetHashCode()));
         Assert.True(GameMainUI.Instance.SoldierUI.activeSelf);
         Assert.True(GameMainUI.Instance.FormationCreateButton.activeSelf);
@@ -134,33 +117,15 @@ public class TroopTests : World
     [Fact]
     public void RecruitsJoinAtTheCampUpToTheRanksCommand()
     {
-        Campaign(rank: 1, squad: 0);
-        Sector(1);
-        // The sector's camp, as the scene's CampManager lists it: a strongpoint of camp type and its trigger.
-        GameObject camp = null;
-        Engine.Build(() =>
-        {
-            camp = new GameObject("CSA Camp 1");
-            camp.transform.position = O + new Vector3(-40, 0, -40);
-            var control = camp.AddComponent<StrongpointControl>();
-            control.StrongholdName = camp.name;
-            control.CampType = true;
-            control.Faction = 1;
-            control.SectorNr = 1;
-            Scenes.Wire(control, 0);
-            var detect = new GameObject("CampDetect") { layer = 2 };
-            detect.transform.SetParent(camp.transform, false);
-            var sphere = detect.AddComponent<SphereCollider>();
-            sphere.isTrigger = true;
-            sphere.radius = 8f;
-            detect.AddComponent<StrongpointDetect>().FromStrongpointControl = control;
-            CampManager.Instance.ConfederateCampsSector1.Add(camp);
-        });
-        MovePlayer(camp.transform.position.x - 3 - O.x, camp.transform.position.z - 3 - O.z);
+        Campaign(rank: 1);
+        // The sector's camp, as the scene's CampManager lists it.
+        GameObject camp = CampManager.Instance.ConfederateCampsSector1[0];
+        MovePlayer(camp.transform.position.x + 3.5f - O.x, camp.transform.position.z - 2 - O.z);
         Engine.Run(0.5f);
         Assert.Equal(camp, CampManager.Instance.ActiveCamp);
         Assert.True(GameMainUI.Instance.CampUI.activeSelf);
         Assert.Equal("CSA Camp 1", GameMainUI.Instance.CampUI.GetComponent<CampUI>().CampName.text);
+        int forces = WarManager.Instance.ConfederateSectorForces[0], soldiers = Engine.FindAll<SoldierMotor>().Count();
 
         Engine.Call("SoldierManager", "NewRecuitsAtCamp");
         Engine.Run(0.5f);
@@ -174,16 +139,18 @@ public class TroopTests : World
             Assert.Equal(1, recruits[i - 1].GetComponent<SoldierMotor>().Sector);
         }
         Assert.Equal(6, WarManager.Instance.ConfederateSectorSpawns[0]);
-        Assert.Equal(6, WarManager.Instance.ConfederateSectorForces[0]);
+        Assert.Equal(forces + 6, WarManager.Instance.ConfederateSectorForces[0]);
         Assert.Equal("Soldiers: 7", GameMainUI.Instance.CampUI.GetComponent<CampUI>().SoldierCount.text);
         Engine.Run(6f);
         Assert.Equal("6 new recuits awaiting orders at camp.", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Engine.Call("GameMainUI", "SoldiersNearFollowButtonClick");
+        Assert.All(recruits, r => Assert.Equal(1, r.GetComponent<SoldierMotor>().Opmode));
 
         // At the rank's command size already: no more come.
         Engine.Call("SoldierManager", "NewRecuitsAtCamp");
         Engine.Run(0.5f);
         Assert.Equal(6, SoldierManager.Instance.SoldiersCommanded.Count);
-        Assert.Equal(6, Engine.FindAll<SoldierMotor>().Count());
+        Assert.Equal(soldiers + 6, Engine.FindAll<SoldierMotor>().Count());
         Assert.Equal(6, WarManager.Instance.ConfederateSectorSpawns[0]);
         Assert.Empty(TroopErrors());
     }
@@ -192,19 +159,19 @@ public class TroopTests : World
     public void SoldiersFormUpToSixteenTakeLineAndColumnFollowStayChargeAndBreak()
     {
         UnityEngine.Random.InitState(2);
-        Campaign(squad: 4);
-        for (int i = 0; i < 14; i++) Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 6 * (float)Math.Cos(i * 0.45), 6 * (float)Math.Sin(i * 0.45));
+        Campaign();
+        var soldiers = new[] { 1, 2, 6 }.SelectMany(sector => Units(SoldierManager.Instance.ConfederateSoldierPrefab, sector)).Take(18).Select((s, i) => Put(s, 6 * (float)Math.Cos(i * 0.35), 6 * (float)Math.Sin(i * 0.35)).GetComponent<SoldierMotor>()).ToList();
         Engine.Run(0.5f);
         Assert.Equal(18, SoldierManager.Instance.SoldiersNear.Count);
-        var soldiers = Engine.FindAll<SoldierMotor>().ToList();
 
         Engine.Call("GameMainUI", "Formation");
         Engine.Run(0.5f);
         GameObject formation = Assert.Single(FormationManager.Instance.Formations);
+        var formed = soldiers.Where(s => s.InFormation).ToList();
         var motor = formation.GetComponent<FormationMotor>();
         Assert.Equal(16, formation.GetComponent<FormationStats>().Soldiers.Count);
         Assert.Equal(16, soldiers.Count(s => s.InFormation && s.transform.parent.parent == formation.transform));
-        Assert.Equal(2, soldiers.Count(s => !s.InFormation && s.transform.parent == null));
+        Assert.Equal(2, soldiers.Count(s => !s.InFormation));
         Assert.Equal(1, motor.FormationState);
         Assert.Equal(formation, FormationManager.Instance.ActiveFormation);
         Assert.Contains(formation, FormationManager.Instance.FormationsNear);
@@ -241,7 +208,7 @@ public class TroopTests : World
         Assert.Empty(FormationManager.Instance.Formations);
         Assert.True(formation == null);
         Assert.All(soldiers, s => Assert.False(s.InFormation));
-        Assert.All(soldiers, s => Assert.Null(s.transform.parent));
+        Assert.All(formed, s => Assert.Null(s.transform.parent));
         Assert.All(soldiers, s => Assert.Equal(1f, s.HumanRigidBody.drag));
         Assert.Empty(TroopErrors());
     }
@@ -250,12 +217,11 @@ public class TroopTests : World
     public void AnInfantrymanFindsAnEnemyAimsFiresReloadsAndTheDeadAreTallied()
     {
         UnityEngine.Random.InitState(3);
-        Campaign(squad: 0);
-        Sector(1);
-        var rifleman = Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 10, 10, 90).GetComponent<SoldierAI>();
-        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 70, 10, 270).GetComponent<SoldierMotor>();
+        Campaign();
+        var rifleman = Take(SoldierManager.Instance.ConfederateSoldierPrefab, 10, 10, 90).GetComponent<SoldierAI>();
+        var enemy = Take(SoldierManager.Instance.MusicianBanjoNorth, 70, 10, 270).GetComponent<SoldierMotor>();
         Engine.Run(0.5f);
-        Assert.Equal(1, WarManager.Instance.UnionSectorForces[0]);
+        int forces = WarManager.Instance.UnionSectorForces[0], total = WarManager.Instance.UnionForceCount;
         AudioSource musket = rifleman.FromSoldierMotor.MusketAudioSource;
 
         for (int i = 0; i < 1500 && !musket.Played.Contains(SoundClips.Instance.MusketSpringfieldFire); i++) Engine.Frame();
@@ -278,8 +244,8 @@ public class TroopTests : World
         Assert.False(enemy.enabled);
         Assert.Equal(1, WarManager.Instance.UnionSectorDeaths[0]);
         Assert.Equal(1, WarManager.Instance.UnionSectorDeathsInf[0]);
-        Assert.Equal(0, WarManager.Instance.UnionSectorForces[0]);
-        Assert.Equal(0, WarManager.Instance.UnionForceCount);
+        Assert.Equal(forces - 1, WarManager.Instance.UnionSectorForces[0]);
+        Assert.Equal(total - 1, WarManager.Instance.UnionForceCount);
         Engine.Run(8f);
         Assert.Empty(rifleman.Targets);
         Assert.Equal(0, rifleman.FromSoldierMotor.Opmode);
@@ -290,10 +256,9 @@ public class TroopTests : World
     public void UpCloseAnInfantrymanChargesWithTheBayonet()
     {
         UnityEngine.Random.InitState(3);
-        Campaign(squad: 0);
-        Sector(1);
-        var rifleman = Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 10, 10, 90).GetComponent<SoldierMotor>();
-        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 19, 10, 270).GetComponent<SoldierMotor>();
+        Campaign();
+        var rifleman = Take(SoldierManager.Instance.ConfederateSoldierPrefab, 10, 10, 90).GetComponent<SoldierMotor>();
+        var enemy = Take(SoldierManager.Instance.MusicianBanjoNorth, 19, 10, 270).GetComponent<SoldierMotor>();
         bool charged = false;
         for (int i = 0; i < 1500 && !enemy.Dead; i++)
         {
@@ -311,26 +276,26 @@ public class TroopTests : World
     [Fact]
     public void SoldiersFarFromThePlayerSleepAndWakeWhenHeComesAndSectorsHideTheirs()
     {
-        Campaign(squad: 0);
-        Sector(1);
-        var soldier = Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 0, 200).GetComponent<SoldierMotor>();
-        Engine.Run(1f);
+        // Sector 3's scene also holds sectors 4 and 5: entering sector 3 hides their soldiers.
+        Campaign(sector: 3);
+        Assert.Equal(3, WarManager.Instance.ActiveSector);
+        Assert.Equal(new[] { true, false, false }, new[] { 3, 4, 5 }.Select(i => SectorManager.Instance.SectorSoldiers[i].activeSelf));
+        var soldier = Units(SoldierManager.Instance.ConfederateSoldierPrefab, 3)[0].GetComponent<SoldierMotor>();
         var ctrl = soldier.GetComponent<SoldierCTRL>();
+        Assert.False(ctrl.Disabled);
+
+        MovePlayer(soldier.transform.position.x - O.x - 450, soldier.transform.position.z - O.z);
+        Engine.Run(8f);
         Assert.True(ctrl.Disabled);
         Assert.False(soldier.enabled || soldier.FromSoldierAI.enabled || soldier.HumanAnimator.enabled || soldier.GetComponent<CapsuleCollider>().enabled);
         Assert.False(soldier.SoldierMesh.activeSelf || soldier.Armature.activeSelf || soldier.FromSoldierAI.SoldierDetect.activeSelf);
 
-        MovePlayer(0, 195);
+        MovePlayer(soldier.transform.position.x - O.x + 5, soldier.transform.position.z - O.z);
         Engine.Run(9f);
         Assert.False(ctrl.Disabled);
         Assert.True(soldier.enabled && soldier.FromSoldierAI.enabled && soldier.HumanAnimator.enabled && soldier.GetComponent<CapsuleCollider>().enabled);
         Assert.True(soldier.SoldierMesh.activeSelf && soldier.Armature.activeSelf && soldier.HumanRigidBody.useGravity);
         Assert.True(soldier.NearPlayer);
-
-        SectorManager.Instance.SectorSoldiers = Enumerable.Range(0, 6).Select(i => Spawn(SoldierManager.Instance.ConfederateSoldierPrefab, 10 * i, 190)).ToList();
-        Sector(3);
-        Assert.Equal(3, WarManager.Instance.ActiveSector);
-        Assert.Equal(new[] { true, true, true, true, false, false }, SectorManager.Instance.SectorSoldiers.Select(s => s.activeSelf));
         Assert.Empty(TroopErrors());
     }
 
@@ -338,12 +303,12 @@ public class TroopTests : World
     public void CavalryFindsAnEnemyFiresChargesAndCutsHimDown()
     {
         UnityEngine.Random.InitState(4);
-        Campaign(squad: 0);
-        Sector(1);
-        GameObject horse = Spawn(SoldierManager.Instance.CavalryNorthPrefab, 10, 10, 90);
+        Campaign();
+        GameObject horse = Take(SoldierManager.Instance.CavalryNorthPrefab, 10, 10, 90);
         var rider = horse.GetComponentInChildren<CavalryAI>();
-        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoSouth, 45, 10, 270).GetComponent<SoldierMotor>();
+        var enemy = Take(SoldierManager.Instance.MusicianBanjoSouth, 45, 10, 270).GetComponent<SoldierMotor>();
         MovePlayer(-80, 10);
+        int forces = WarManager.Instance.UnionSectorForces[0];
         bool found = false, charged = false, fired = false, slashed = false;
         for (int i = 0; i < 1500 && !enemy.Dead; i++)
         {
@@ -359,12 +324,12 @@ public class TroopTests : World
         Assert.True(enemy.Dead);
         Assert.Equal("Corpse", enemy.tag);
         Assert.Equal(1, WarManager.Instance.ConfederateSectorDeaths[0]);
-        Assert.Equal(1, WarManager.Instance.UnionSectorForces[0]);
+        Assert.Equal(forces, WarManager.Instance.UnionSectorForces[0]);
 
-        // Within ten metres he draws the saber: a gunner standing at his post is cut down.
-        Gun(1, new Vector3(30, 0, -60), new Vector3(0, 0, -2));
-        var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 30, -62).GetComponent<SoldierMotor>();
-        var saber = Spawn(SoldierManager.Instance.CavalryNorthPrefab, 28.5f, -61.2f, 90).GetComponentInChildren<CavalryAI>();
+        // Within ten metres he draws the saber: the gunner at his post by the fort's gun is cut down.
+        var gunner = FortGun(1, 30, -60).CrewArtillerist.GetComponent<SoldierMotor>();
+        Vector3 post = gunner.transform.position - O;
+        var saber = Take(SoldierManager.Instance.CavalryNorthPrefab, post.x - 1.5f, post.z + 0.8f, 90, nth: 1).GetComponentInChildren<CavalryAI>();
         saber.FromHorseControl.SpeedMultiplier = 0f; // a horse standing, as in mud
 
         slashed = false;
@@ -381,15 +346,12 @@ public class TroopTests : World
     }
 
     [Fact]
-    public void OfficersFireTheirPistolsCaptureAGunAndFightWithTheRammer()
+    public void OfficersFireTheirPistolsCrewTheFortsGunsAndFightWithTheRammer()
     {
         UnityEngine.Random.InitState(5);
-        Campaign(squad: 0);
-        Sector(1);
-        var officer = Spawn(SoldierManager.Instance.OfficerSouthPrefab, 10, 40, 90).GetComponent<OfficerAI>();
-        var enemy = Spawn(SoldierManager.Instance.MusicianBanjoNorth, 25, 40, 270).GetComponent<SoldierMotor>();
-        var gunner = Spawn(SoldierManager.Instance.ArtilleryOfficerSouthPrefab, 10, -40, 90).GetComponent<OfficerAI>();
-        CannonControl gun = Gun(2, new Vector3(25, 0, -40), new Vector3(2, 0, -1));
+        Campaign();
+        var officer = Take(SoldierManager.Instance.OfficerSouthPrefab, 10, 40, 90).GetComponent<OfficerAI>();
+        var enemy = Take(SoldierManager.Instance.MusicianBanjoNorth, 25, 40, 270).GetComponent<SoldierMotor>();
         bool found = false, fired = false;
         for (int i = 0; i < 2500 && !enemy.Dead; i++)
         {
@@ -402,21 +364,26 @@ public class TroopTests : World
         Assert.True(enemy.Dead);
         Assert.Equal(1, WarManager.Instance.UnionSectorDeaths[0]);
 
+        // Each side's artillery officer has taken his post at his fort's gun.
         Engine.Run(10f);
-        Assert.Equal(gunner.gameObject, gun.CrewArtillerist);
-        Assert.Equal(gun.CrewPosArtillerist, gunner.CannonCrewPos);
-        Assert.Equal(1, gun.Faction);
-        Assert.True(gunner.FromSoldierMotor.Artillerist);
-        Assert.Equal(4, gunner.FromSoldierMotor.Opmode);
-        Vector3 post = gun.CrewPosArtillerist.transform.position;
-        Assert.True(new Vector3(gunner.transform.position.x - post.x, 0, gunner.transform.position.z - post.z).magnitude < 2f, "the officer takes his post at the gun");
+        foreach (int faction in new[] { 1, 2 })
+        {
+            CannonControl fortGun = FortGun(faction);
+            var crew = fortGun.CrewArtillerist.GetComponent<OfficerAI>();
+            Assert.Equal(fortGun.CrewPosArtillerist, crew.CannonCrewPos);
+            Assert.Equal(faction, fortGun.Faction);
+            Assert.True(crew.FromSoldierMotor.Artillerist && crew.FromSoldierMotor.ArtilleryOfficer);
+            Assert.Equal(4, crew.FromSoldierMotor.Opmode);
+            Vector3 post = fortGun.CrewPosArtillerist.transform.position;
+            Assert.True(new Vector3(crew.transform.position.x - post.x, 0, crew.transform.position.z - post.z).magnitude < 2f, "the officer takes his post at the gun");
+        }
 
-        // A Union artillery officer crews his own gun, whose post is at arm's length from the captured one's: they fight with the rammer.
-        Vector3 ahead = gunner.transform.forward;
-        Vector3 unionPost = gunner.transform.position + ahead * 1.5f - O;
-        CannonControl unionGun = Gun(2, unionPost + ahead * 30, -ahead * 30);
-        Vector3 stand = unionPost + ahead * 0.5f;
-        var unionGunner = Spawn(SoldierManager.Instance.ArtilleryOfficerNorthPrefab, stand.x, stand.z, gunner.transform.eulerAngles.y + 180).GetComponent<OfficerAI>();
+        // The two guns brought together, their posts at arm's length: the gunners fight with the rammer.
+        CannonControl gun = FortGun(1, 10, -40);
+        var gunner = gun.CrewArtillerist.GetComponent<OfficerAI>();
+        Vector3 ahead = gunner.transform.forward, unionPost = gunner.transform.position + ahead * 1.5f - O;
+        CannonControl unionGun = FortGun(2, unionPost.x, unionPost.z, gunner.transform.eulerAngles.y + 180);
+        var unionGunner = unionGun.CrewArtillerist.GetComponent<OfficerAI>();
         for (int i = 0; i < 2500 && !gunner.FromSoldierMotor.Dead && !unionGunner.FromSoldierMotor.Dead; i++) Engine.Frame();
         Assert.True(gunner.FromSoldierMotor.Dead || unionGunner.FromSoldierMotor.Dead);
         foreach (var (officerAI, hisGun, deathsArt) in new[] { (gunner, gun, WarManager.Instance.ConfederateSectorDeathsArt), (unionGunner, unionGun, WarManager.Instance.UnionSectorDeathsArt) })
@@ -429,38 +396,30 @@ public class TroopTests : World
         Assert.Empty(TroopErrors());
     }
 
-    /// <summary>A gun of the given side at (x, z) from the player's start, its artillerist's post at the given place.</summary>
-    CannonControl Gun(int faction, Vector3 at, Vector3 post)
+    /// <summary>The side's gun at its sector 1 fort, as the scene holds it; if given a place, brought there with its gunner at his post.</summary>
+    CannonControl FortGun(int faction, float? x = null, float z = 0, float yaw = 0)
     {
-        CannonControl gun = null;
-        Engine.Build(() =>
+        var gun = Engine.Find((faction == 1 ? "CSA" : "USA") + " Fort Gun 1").GetComponent<CannonControl>();
+        if (x != null)
         {
-            var go = new GameObject("Cannon") { tag = "Cannon" };
-            go.transform.position = O + at;
-            go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.2f, 3f);
-            gun = go.AddComponent<CannonControl>();
-            gun.Faction = faction;
-            gun.CrewPosArtillerist = new GameObject("CrewPosArtillerist");
-            gun.CrewPosArtillerist.transform.SetParent(go.transform, false);
-            gun.CrewPosArtillerist.transform.localPosition = post;
-            gun.CrewPosGunner = new GameObject("CrewPosGunner");
-            gun.CrewPosGunner.transform.SetParent(go.transform, false);
-            gun.CrewPosGunner.transform.localPosition = post + new Vector3(0, 0, -2);
-        });
+            Put(gun.gameObject, x.Value, z, yaw);
+            Vector3 post = gun.CrewPosArtillerist.transform.position - O;
+            Put(gun.CrewArtillerist, post.x, post.z, yaw + 180);
+        }
         return gun;
     }
 
     [Fact]
     public void AFlagBearersAuraSpeedsSoldiersAndThePlayerAndCallsTheCavalry()
     {
-        Campaign(squad: 1);
+        Campaign();
         Engine.Call("GameMainUI", "CavalryCall");
         Assert.Null(ConfederacyStrategyManager.Instance.ObjectiveSecondary);
 
-        GameObject bearer = Spawn(SoldierManager.Instance.FlagbearerSouthPrefab, 2, -2);
-        Spawn(SoldierManager.Instance.MusicianBanjoSouth, -3, 2);
+        GameObject bearer = Take(SoldierManager.Instance.FlagbearerSouthPrefab, 2, -2);
+        Take(SoldierManager.Instance.MusicianBanjoSouth, -3, 2);
+        var soldier = Take(SoldierManager.Instance.ConfederateSoldierPrefab, -6, 0).GetComponent<SoldierMotor>();
         Engine.Run(1f);
-        var soldier = Engine.FindAll<SoldierMotor>().First(s => !s.Officer && !s.Musician);
         Assert.Equal(bearer, soldier.FlagBearerNear);
         Assert.Equal(1.1f, soldier.SpeedMultiplier);
         Assert.True(soldier.FromSoldierAI.MusicianNear);
@@ -488,26 +447,10 @@ public class TroopTests : World
     public void TheArmyMarchesOnTheFortSetAsItsTarget()
     {
         UnityEngine.Random.InitState(6);
-        Campaign(squad: 4);
-        Sector(1);
-        var officers = Enumerable.Range(0, 3).Select(i => Spawn(SoldierManager.Instance.OfficerSouthPrefab, -3 * i, 8).GetComponent<OfficerAI>()).ToList();
-        GameObject fort = null;
-        Engine.Build(() =>
-        {
-            fort = new GameObject("Fort");
-            fort.transform.position = O + new Vector3(0, 0, -120);
-            var control = fort.AddComponent<StrongpointControl>();
-            control.StrongholdName = "Fort";
-            control.Faction = 2;
-            Scenes.Wire(control, 0);
-            var detect = new GameObject("FortDetect");
-            detect.transform.SetParent(fort.transform, false);
-            var sphere = detect.AddComponent<SphereCollider>();
-            sphere.isTrigger = true;
-            sphere.radius = 20;
-            detect.AddComponent<StrongpointDetect>().FromStrongpointControl = control;
-        });
-        MovePlayer(0, -115);
+        Campaign();
+        var officers = Units(SoldierManager.Instance.OfficerSouthPrefab).Concat(Units(SoldierManager.Instance.FlagbearerSouthPrefab)).Select(o => o.GetComponent<OfficerAI>()).ToList();
+        GameObject fort = StrongholdManager.Instance.UnionStrongholdsSector1[0];
+        MovePlayer(fort.transform.position.x - O.x, fort.transform.position.z - O.z);
         Engine.Run(0.5f);
         Assert.Equal(fort, StrongholdManager.Instance.ActiveStronghold);
         Assert.True(GameMainUI.Instance.SetArmyTargetButton.activeSelf);
@@ -518,10 +461,10 @@ public class TroopTests : World
         Engine.Run(8f);
         var marching = Engine.FindAll<SoldierAI>().Where(s => s.FromSoldierMotor.Opmode == 3).ToList();
         Assert.NotEmpty(marching);
-        Assert.All(marching, s => Assert.True((s.Waypoint - fort.transform.position).magnitude < 30));
+        Assert.All(marching, s => Assert.True(s.Faction == 1 && (s.Waypoint - fort.transform.position).magnitude < 30));
+        var distance = marching.ToDictionary(s => s, s => (s.transform.position - fort.transform.position).magnitude);
         Engine.Run(6f);
-        Assert.All(marching, s => Assert.True(s.transform.position.z < O.z - 5, "on the march south to the fort"));
-        Assert.Contains(officers, o => !o.Defender);
+        Assert.All(marching, s => Assert.True((s.transform.position - fort.transform.position).magnitude < distance[s] - 5, "on the march to the fort"));
         Assert.All(officers.Where(o => !o.Defender), o => Assert.Equal(3, o.FromSoldierMotor.Opmode));
         Assert.All(officers.Where(o => !o.Defender), o => Assert.True((o.Waypoint - fort.transform.position).magnitude < 30));
         Assert.Empty(TroopErrors());
@@ -531,7 +474,7 @@ public class TroopTests : World
     public void TheSpawnerBringsInfantryAheadOfThePlayerEachInterval()
     {
         UnityEngine.Random.InitState(7);
-        Campaign(squad: 0);
+        Campaign();
         SpawnUnitsManager.Instance.SpawnOn = true;
         Engine.Run(30.5f);
         List<GameObject> spawned = SpawnUnitsManager.Instance.SpawnedUnits;

@@ -90,7 +90,7 @@ public class WarTests : World
         UnityEngine.Random.InitState(3);
         NewCampaign(sector: 2, union: true);
         var usa = UnionStrategyManager.Instance;
-        for (int s = 0; s < 900 && !(usa.ObjectivePlanned != null && OrdersManager.Instance.OrderType == 1); s++) Engine.Run(1f);
+        for (int s = 0; s < 9000 && !(usa.ObjectivePlanned != null && OrdersManager.Instance.OrderType == 1); s++) Engine.Run(0.1f);
         var target = usa.ObjectivePlanned;
         var control = target.GetComponent<StrongpointControl>();
         Assert.Contains(target, StrongholdManager.Instance.ConfederateStrongholdsSector2);
