@@ -130,6 +130,7 @@ public class LoadManager : MonoBehaviour {
         TimeManager.Instance.GameDays = PlayerPrefs.GetInt("CGameDays");
         TimeManager.Instance.GameHours = PlayerPrefs.GetInt("CGameHours");
         TimeManager.Instance.GameMinutes = PlayerPrefs.GetInt("CGameMinutes");
+        TimeManager.Instance.GoOnFromLoadedTime();
     }
 
     /// <summary>
@@ -188,6 +189,7 @@ public class LoadManager : MonoBehaviour {
         TimeManager.Instance.GameDays = PlayerPrefs.GetInt("UGameDays");
         TimeManager.Instance.GameHours = PlayerPrefs.GetInt("UGameHours");
         TimeManager.Instance.GameMinutes = PlayerPrefs.GetInt("UGameMinutes");
+        TimeManager.Instance.GoOnFromLoadedTime();
     }
 
     /// <summary>

@@ -11,6 +11,8 @@ public class TimeManager : MonoBehaviour
     public static TimeManager Instance;
 
     public int StartHour = 0;
+    // Game seconds a loaded clock is set on by, so it goes on from the saved time.
+    public float LoadedTime = 0;
 
     public int GameSeconds = 0;
     public int GameMinutes = 0;
@@ -38,7 +40,7 @@ public class TimeManager : MonoBehaviour
     void TimeUpdate()
     {
         //General Time Setting
-        float delta = (Time.time * TimeFactor + StartHour * 3600);
+        float delta = (Time.time * TimeFactor + StartHour * 3600 + LoadedTime);
         GameSeconds = (int)(delta % 60);
         GameMinutes = (int)(delta / 60 % 60);
         GameHours = (int)(delta / 3600 % 24);
@@ -49,6 +51,15 @@ public class TimeManager : MonoBehaviour
         TimeOfDay = ((GameMinutes + (GameHours * 60) + (GameSeconds + Time.deltaTime) / 60.0f)) / 1440.0f;
         // Light rises 0 to 1 from midnight to noon and falls back, e.g. 0.25 gives 0.5.
         LightOfDay = Mathf.PingPong(TimeOfDay, 0.5f) * 2;
+    }
+
+    /// <summary>
+    /// A load writes the saved clock into GameMonths..GameMinutes; this sets LoadedTime so the next
+    /// TimeUpdate yields that time instead of the clock derived afresh.
+    /// </summary>
+    public void GoOnFromLoadedTime()
+    {
+        LoadedTime = (((GameMonths * 30 + GameDays) * 24 + GameHours) * 60 + GameMinutes) * 60 - Time.time * TimeFactor - StartHour * 3600;
     }
 
     IEnumerator MainTimer()

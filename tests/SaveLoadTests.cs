@@ -21,7 +21,11 @@ public class SaveLoadTests : MenuWorld
         SkillManager.Instance.Musket = 12.5f;
         ResManager.Instance.Wood = 61;
         ResManager.Instance.Coal = 4;
+        TimeManager.Instance.StartHour = 15; // apart from a fresh sector's 08:00
+        Engine.Frame();
         int hours = TimeManager.Instance.GameHours, days = TimeManager.Instance.GameDays;
+        int Clock() => (TimeManager.Instance.GameDays * 24 + TimeManager.Instance.GameHours) * 60 + TimeManager.Instance.GameMinutes;
+        int saved = Clock();
 
         Program.Command("GameMainUI.QuitToMenuButtonClick");
         Assert.Equal(1, PlayerPrefs.GetInt(union ? "GameSavedUSA" : "GameSavedCSA"));
@@ -58,6 +62,7 @@ public class SaveLoadTests : MenuWorld
             Assert.Equal(61, ResManager.Instance.Wood);
             Assert.Equal(25, ResManager.Instance.Iron);
             Assert.Equal(4, ResManager.Instance.Coal);
+            Assert.InRange(Clock(), saved, saved + 1); // the clock goes on from the saved time
             Assert.Empty(StartPathErrors());
         }
         AllBack();
