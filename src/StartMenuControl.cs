@@ -149,6 +149,8 @@ public class StartMenuControl : MonoBehaviour
 
     public void PlayButtonClick()
     {
+        // The chosen sector starts at its marker, also on a transfer after a loaded campaign.
+        LoadManager.Instance.LoadingGame = false;
         LoadingIntroScreen.SetActive(true);
         NewGameMenu.SetActive(false);
         LoadScreenTipText.gameObject.SetActive(false);

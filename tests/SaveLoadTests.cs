@@ -73,5 +73,17 @@ public class SaveLoadTests : MenuWorld
         Press("RetryButtonCLick", "WinUI");
         WaitForScene("Sector7");
         AllBack();
+
+        // A transfer from the loaded campaign starts the new sector at its marker.
+        Program.Command("OfficersQuarterUI.TransferButtonClick");
+        WaitForScene("TransferMenu");
+        Press("StartSectorUpClick");
+        Press("PlayButtonClick");
+        WaitForScene("Sector7");
+        Vector3 marker = Scenes.StartMarkerPos(union, 2);
+        Assert.Equal(marker.x, PlayerMotor.Instance.transform.position.x, 2);
+        Assert.Equal(marker.z, PlayerMotor.Instance.transform.position.z, 2);
+        Assert.Equal(4, SkillManager.Instance.Rank);
+        Assert.Empty(StartPathErrors());
     }
 }
