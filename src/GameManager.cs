@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class GameManager : MonoBehaviour {
@@ -111,5 +112,24 @@ public class GameManager : MonoBehaviour {
 	void Start () {
 		// Frame rate is capped at 30.
 		Application.targetFrameRate = 30;
+		StartCoroutine("PlayTimer");
+	}
+
+	/// <summary>
+	/// Counts the time played a minute at a time; minutes roll into hours and hours into days.
+	/// </summary>
+	IEnumerator PlayTimer () {
+		while (true) {
+			yield return new WaitForSeconds(60);
+			TotalPlayTimeMinutes++;
+			if (TotalPlayTimeMinutes >= 60) {
+				TotalPlayTimeMinutes = 0;
+				TotalPlayTimeHours++;
+			}
+			if (TotalPlayTimeHours >= 24) {
+				TotalPlayTimeHours = 0;
+				TotalPlayTimeDays++;
+			}
+		}
 	}
 }

@@ -69,6 +69,7 @@ public class HospitalManager : MonoBehaviour {
         // Counted on every trip here, including a revive, because this runs before the
         // PlayerRevive check.
         PlayerStats.Instance.Deaths++;
+        GameManager.Instance.TotalDeaths++;
         if (PlayerStats.Instance.KillStreak > GameManager.Instance.TopKillStreak) {
             GameManager.Instance.TopKillStreak = PlayerStats.Instance.KillStreak;
         }

@@ -95,6 +95,9 @@ public class SaveManager : MonoBehaviour
             PlayerPrefs.SetInt("TopKillStreak", GameManager.Instance.TopKillStreak);
             PlayerPrefs.SetInt("TotalFriendlyKills", GameManager.Instance.TotalFriendlyKills);
             PlayerPrefs.SetInt("TotalDeaths", GameManager.Instance.TotalDeaths);
+            PlayerPrefs.SetInt("TotalPlayTimeDays", GameManager.Instance.TotalPlayTimeDays);
+            PlayerPrefs.SetInt("TotalPlayTimeHours", GameManager.Instance.TotalPlayTimeHours);
+            PlayerPrefs.SetInt("TotalPlayTimeMinutes", GameManager.Instance.TotalPlayTimeMinutes);
         }
         else
         {
@@ -170,6 +173,9 @@ public class SaveManager : MonoBehaviour
             PlayerPrefs.SetInt("TopKillStreak", GameManager.Instance.TopKillStreak);
             PlayerPrefs.SetInt("TotalFriendlyKills", GameManager.Instance.TotalFriendlyKills);
             PlayerPrefs.SetInt("TotalDeaths", GameManager.Instance.TotalDeaths);
+            PlayerPrefs.SetInt("TotalPlayTimeDays", GameManager.Instance.TotalPlayTimeDays);
+            PlayerPrefs.SetInt("TotalPlayTimeHours", GameManager.Instance.TotalPlayTimeHours);
+            PlayerPrefs.SetInt("TotalPlayTimeMinutes", GameManager.Instance.TotalPlayTimeMinutes);
         }
         
 

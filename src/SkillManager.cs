@@ -385,6 +385,10 @@ public class SkillManager : MonoBehaviour
         if (NewRank != 0 && Rank != NewRank)
         {
             Rank = NewRank;
+            if (Rank > GameManager.Instance.TopRank)
+            {
+                GameManager.Instance.TopRank = Rank;
+            }
 
             UpdateRank();
 

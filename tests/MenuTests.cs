@@ -267,6 +267,34 @@ public class MenuTests : MenuWorld
     }
 
     [Fact]
+    public void TheHallOfFameCountsTheTopRankHospitalTripsAndPlayTime()
+    {
+        PlayerPrefs.SetInt("TopRank", 3);
+        PlayerPrefs.SetInt("TotalPlayTimeHours", 23);
+        PlayerPrefs.SetInt("TotalPlayTimeMinutes", 59);
+        StartGame();
+        JoinInfantry(false);
+
+        // A promotion below the career's top rank leaves it; one above raises it.
+        SkillManager.Instance.Xp = 110;
+        SkillManager.Instance.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal((2, 3), (SkillManager.Instance.Rank, GameManager.Instance.TopRank));
+        SkillManager.Instance.Xp = 1190;
+        SkillManager.Instance.HighRankOfficerMusketSkillGainDelayed();
+        Program.Command("GameMainUI.RespawnPlayer"); // unconscious, to the field hospital
+        Engine.Run(60f);
+        Program.Command("GameMainUI.QuitToMenuButtonClick");
+        WaitForScene("StartMenu");
+
+        Restart();
+        Press("HoFButtonClick");
+        Assert.Equal("Highest Rank: 5", Menu.HoFHighestRank.text);
+        Assert.Equal("Hospital admissions: 1", Menu.HoFHospitalAdmissions.text);
+        Assert.Equal("Play Time: 01:00:00", Menu.HoFTimePlayed.text); // a minute on from 00:23:59
+        Assert.Empty(StartPathErrors());
+    }
+
+    [Fact]
     public void TheOfficersQuartersTransferToAnotherSectorWithTheStockReloaded()
     {
         StartGame();
