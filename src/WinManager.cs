@@ -26,6 +26,7 @@ public class WinManager : MonoBehaviour
     public float MaxValue = 0.75f;
 
     public bool SectorWon = false;
+    public bool SectorLost = false;
 
     float StrongholdCountCSA = 0;
     float StrongholdCountUnion = 0;
@@ -39,9 +40,8 @@ public class WinManager : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(1.0f);
-			// Only victory sets SectorWon. A loss leaves it false, so the loss path runs again
-			// every second while the value stays past the threshold.
-			if(SectorWon == false)
+			// A victory sets SectorWon and a loss SectorLost, so each is handled once.
+			if(SectorWon == false && SectorLost == false)
 			{
 				UpdateWinLooseBar();
 				WinConditionCheck();
@@ -188,8 +188,7 @@ public class WinManager : MonoBehaviour
     }
 
     /// <summary>
-    /// This has no SectorWon guard, so it repeats every tick while the loss condition holds,
-    /// replaying the retreat bugle and re-invoking the screen.
+    /// SectorLost stops the timer's checks, so the loss is handled once, as a victory is.
     /// </summary>
     void ConfederateLoss()
     {
@@ -198,6 +197,7 @@ public class WinManager : MonoBehaviour
 		WinUI.Instance.LossScreenCSA.SetActive(true);
 		GameMainUI.Instance.GameUI.SetActive(false);
 		SoundSources2D.Instance.PlaySound(SoundClips.Instance.BugleInRetreat, 0.7f, 1.00f); 
+		SectorLost = true;
     }
 
     void UnionLoss()
@@ -207,6 +207,7 @@ public class WinManager : MonoBehaviour
 		WinUI.Instance.LossScreenUnion.SetActive(true);
 		GameMainUI.Instance.GameUI.SetActive(false);
 		SoundSources2D.Instance.PlaySound(SoundClips.Instance.BugleInRetreat, 0.7f, 1.00f); 
+		SectorLost = true;
     }
 
     void WinLossScreenOnCSA()

@@ -181,6 +181,8 @@ public class WarCampaignTests : World
         Engine.Run(2.1f);
         Assert.True(WinUI.Instance.LossScreenCSA.activeSelf && WinUI.Instance.WinLossScreenCSA.activeSelf);
         Assert.False(GameMainUI.Instance.GameUI.activeSelf || win.SectorWon);
+        Engine.Run(3f);
+        Assert.Single(SkillManager.Instance.Medals); // the loss is handled once
         Engine.Call("WinUI", "RetryButtonCLick");
         Engine.Run(0.5f);
         Assert.Equal("Sector7", Engine.ActiveScene);
