@@ -121,7 +121,8 @@ public class MusketToolControl : MonoBehaviour
     public void FireMusket()
     {
 
-        if (ReadyToFire)
+        // An empty repeater stays ready but does not fire until reloaded.
+        if (ReadyToFire && !(PlayerTools.Instance.ActiveTool == 8 && RepeaterAmmunition <= 0))
         {
             PlayerMotor.Instance.MusketAudioSource.PlayOneShot(SoundClips.Instance.MusketSpringfieldFire);
             Invoke("ReloadSkillGainChance", 1);

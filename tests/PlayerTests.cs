@@ -300,6 +300,8 @@ public class PlayerTests : World
         Assert.Equal("0 / 7", RepeaterUI.Instance.AmmunitionLeft.text);
         Assert.False(Hud.MusketFireButton.gameObject.activeSelf);
         Assert.True(Hud.MusketReloadButton.gameObject.activeSelf);
+        FireWithSpace(); // empty: the space key fires nothing until the reload
+        Assert.Equal(0, MusketToolControl.Instance.RepeaterAmmunition);
         Tap("r");
         Engine.Run(4.8f);
         Assert.Equal(0, MusketToolControl.Instance.RepeaterAmmunition);
