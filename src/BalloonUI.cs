@@ -16,6 +16,8 @@ public class BalloonUI : MonoBehaviour
     public void FlyBalloon()
     {
         BalloonManager.Instance.ActiveBalloon.GetComponent<BalloonControl>().PlayerBoarded(); //Stops the balloon sinking
+        // A jump on the ground leaves FlyBack set; cleared, the new flight climbs.
+        BalloonManager.Instance.ActiveBalloon.GetComponent<BalloonControl>().FlyBack = false;
         NearBalloonUI.SetActive(false);
         OperateBalloonUI.SetActive(true);
     }

@@ -660,6 +660,20 @@ public class PlayerTests : World
         Assert.Equal(start, balloon.transform.position); // back down, empty
         Assert.True(balloon.OnGround && !balloon.FlyBalloon);
         Assert.InRange(Player.transform.position.y, 0.95f, 1.05f); // landed
+
+
+        // Brought down with the player aboard, who jumps off on the ground: the next flight climbs again.
+        Engine.SetAxis("Vertical", -0.8f);
+        Assert.True(RunUntil(() => Hud.BalloonUI.activeSelf, 15f));
+        Engine.SetAxis("Vertical", 0f);
+        Engine.Call("BalloonUI", "FlyBalloon");
+        Engine.Run(4f);
+        Engine.Call("BalloonUI", "DownBalloon");
+        Assert.True(RunUntil(() => balloon.OnGround, 10f));
+        Engine.Call("BalloonUI", "JumpBalloon");
+        Engine.Call("BalloonUI", "FlyBalloon");
+        Engine.Run(4f);
+        Assert.True(balloon.FlyBalloon && balloon.transform.position.y > start.y + 0.5f);
         AssertNoErrorsIn(typeof(BalloonControl), typeof(BalloonUI), typeof(BalloonManager), typeof(PlayerMotor));
     }
 
