@@ -279,7 +279,7 @@ namespace UnityEngine
                 Deliver(c1, "OnTriggerEnter", c2);
                 Deliver(c2, "OnTriggerEnter", c1);
             }
-            else if (c1.attachedRigidbody != null || c2.attachedRigidbody != null)
+            else if (c1.attachedRigidbody is { isKinematic: false } || c2.attachedRigidbody is { isKinematic: false })
             {
                 Deliver(c1, "OnCollisionEnter", new Collision { gameObject = Owner(c2), collider = c2 });
                 Deliver(c2, "OnCollisionEnter", new Collision { gameObject = Owner(c1), collider = c1 });

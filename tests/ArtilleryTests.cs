@@ -523,6 +523,10 @@ public class ArtilleryTests : World
         Assert.Equal(1, BootCampManager.Instance.ArtilleryRangeTargetsHit);
         Assert.Equal(1, range.TargetDummies[0].GetComponentInChildren<ParticleSystem>().Plays);
         Assert.Equal("Targets Hit: 1/ 4", GameMainUI.Instance.ArtilleryTargetsHit.text);
+        // The burst shell, kinematic now, rests inside the target: no collision of its own, the hit counts once.
+        Engine.Objects.First(o => o.name == "CannonShot(Clone)").transform.position = range.TargetDummies[0].transform.position;
+        Engine.Run(0.1f);
+        Assert.Equal(1, BootCampManager.Instance.ArtilleryRangeTargetsHit);
         Engine.Call("GameMainUI", "ExitCannon");
         StandAt(gun.transform.position + new Vector3(0, 1, -20));
         Assert.False(range.PlayerNear);
