@@ -44,7 +44,7 @@ public static class Program
             default:
                 string[] call = words[0].Split('.');
                 if (call.Length != 2) throw new ArgumentException("unknown command: " + words[0]);
-                MethodInfo m = Type.GetType(call[0] + ", Game")?.GetMethod(call[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo m = Type.GetType(call[0] + ", Game")?.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(x => x.Name == call[1] && x.GetParameters().Length == words.Length - 1);
                 object[] values = m == null ? new object[0] : m.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
                 Engine.Call(call[0], call[1], values);
                 break;

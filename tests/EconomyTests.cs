@@ -314,7 +314,7 @@ public class EconomyTests : World
         Assert.All(Enumerable.Range(0, 128), i => Assert.Equal(0, sown[127, i]));
         Assert.DoesNotContain(land.terrainData.GetDetailLayer(0, 0, 128, 128, 0).Cast<int>(), n => n > 0);
 
-        Engine.Call("TerrainAutoGenDetail", "SetTerrainWindClick");
+        Program.Command("TerrainAutoGenDetail.SetTerrainWindClick"); // typed: the handler, not its one-terrain overload
         Assert.Equal((0.4f, 0.3f, 0.5f), (land.terrainData.wavingGrassSpeed, land.terrainData.wavingGrassAmount, land.terrainData.wavingGrassStrength));
         Assert.Empty(Engine.Errors);
     }
