@@ -26,6 +26,7 @@ public static class Program
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
             Console.WriteLine(Show());
         }
+        PlayerPrefs.Save(); // as Unity writes the preferences when the application quits
     }
 
     /// <summary>

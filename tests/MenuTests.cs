@@ -267,6 +267,20 @@ public class MenuTests : MenuWorld
     }
 
     [Fact]
+    public void SavesDeletedBeforeTheProgramQuitsStayDeletedAtTheNextStart()
+    {
+        PlayerPrefs.SetInt("GameSavedCSA", 1);
+        PlayerPrefs.Save();
+        System.Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
+        System.Console.SetIn(new System.IO.StringReader("StartMenuControl.DeleteAllSaveGames\nquit\n"));
+        Program.Main(new string[0]);
+        System.Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", null);
+
+        Restart();
+        Assert.False(PlayerPrefs.HasKey("GameSavedCSA"));
+    }
+
+    [Fact]
     public void TheOfficersQuartersTransferToAnotherSectorWithTheStockReloaded()
     {
         StartGame();
