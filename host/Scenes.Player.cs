@@ -28,6 +28,9 @@ public static partial class Scenes
         motor.CommandDetectCol.isTrigger = true;
         stats.FromPlayerMotor = motor;
         stats.Health = 100;
+        // A skill gain is a point (a "Revolver skill point" in RevolverToolControl), at the odds of SkillManager's SkillGainFraction 0.2.
+        var skills = Engine.Find<SkillManager>();
+        skills.SkillGain = 1f; skills.SkillGainFraction = 0.2f;
 
         // The head and its camera, the main camera; the map camera looks down from above.
         motor.Head = PlayerPart(player, "Head", new Vector3(0, 0.7f, 0));

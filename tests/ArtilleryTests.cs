@@ -246,7 +246,8 @@ public class ArtilleryTests : World
         enemyGun.CrewGunner = Soldier("SoldierN", enemyGun.CrewPosGunner.transform.position);
         WalkTo(enemyGun.gameObject);
         TwoSoldiersNear();
-        float xp = SkillManager.Instance.Xp;
+        var skills = SkillManager.Instance;
+        float xp = skills.Xp, standing = skills.Leadership + skills.Patriotism + skills.Reputation;
         Engine.Call("RocketUI", "SoldiersManMortar");
         Assert.Equal(2, enemyGun.Faction);
         Assert.Null(enemyGun.CrewArtillerist);
@@ -260,6 +261,7 @@ public class ArtilleryTests : World
         Assert.Contains(enemyGun.CrewGunner, SoldierManager.Instance.SoldiersNear);
         Assert.Contains(enemyGun.CrewArtillerist, SoldierManager.Instance.SoldiersNear);
         Assert.Equal(xp + 40, SkillManager.Instance.Xp);
+        Assert.Equal(standing + 1, skills.Leadership + skills.Patriotism + skills.Reputation); // a point of one of them
         Assert.Empty(ArtilleryErrors());
     }
 

@@ -347,7 +347,7 @@ public class PlayerTests : World
         Assert.True(Dead(enemy));
         Assert.Equal(1, PlayerStats.Instance.Kills);
         Assert.Equal("Range: " + Mathf.RoundToInt((enemy.transform.position - Player.transform.position).magnitude), QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
-        Assert.Equal(sharpshooter + SkillManager.Instance.SkillGainFraction, SkillManager.Instance.Sharpshooter, 4);
+        Assert.Equal(sharpshooter + 0.2f, SkillManager.Instance.Sharpshooter, 4);
         Engine.Run(1f);
         Assert.False(Hud.ScopeTexMalcolm.activeSelf);
         Assert.Equal(60f, head.fieldOfView);

@@ -223,6 +223,7 @@ public class WarCampaignTests : World
         Assert.False(GameMainUI.Instance.OfficerWeaponsButton.interactable);
         skills.Xp = 110;
         skills.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal(1, skills.Reputation);
         Assert.Equal((2, "2. Lieutenant", 12), (skills.Rank, skills.RankName, SoldierManager.Instance.MaxSoldierCommanded));
         Assert.Equal("Congratulations! \n You've been promoted!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
         Assert.True(GameMainUI.Instance.OfficerWeaponsButton.interactable);
