@@ -140,6 +140,10 @@ public static partial class Scenes
         ui.RevolverTextsUnion = PlayerPart(ui.OfficerUI, "RevolverTextsUnion", Vector3.zero);
         ui.StatsText = PlayerPart(ui.StatsUI, "StatsText", Vector3.zero).AddComponent<Text>();
         ui.StatsSkills = PlayerPart(ui.StatsUI, "StatsSkills", Vector3.zero).AddComponent<Text>();
+        // The weapons a rank or a branch unlocks: locked until then.
+        foreach (string name in new[] { "OfficerWeaponsButton", "RepeaterButton", "SniperButton" })
+            typeof(GameMainUI).GetField(name).SetValue(ui, PlayerPart(ui.gameObject, name, Vector3.zero).AddComponent<Button>());
+        ui.OfficerWeaponsButton.interactable = ui.RepeaterButton.interactable = ui.SniperButton.interactable = false;
         ui.FadeToBlack = PlayerPart(ui.gameObject, "FadeToBlack", Vector3.zero, false);
         ui.FadeToBlack.AddComponent<RawImage>();
         ui.FadeToBlack.AddComponent<FadeBlack>();

@@ -54,6 +54,7 @@ public class SaveLoadTests : MenuWorld
             Assert.Equal(9, PlayerStats.Instance.Kills);
             Assert.Equal(700, SkillManager.Instance.Xp);
             Assert.Equal(4, SkillManager.Instance.Rank);
+            Assert.True(GameMainUI.Instance.RepeaterButton.interactable && !GameMainUI.Instance.SniperButton.interactable);
             Assert.Equal(12.5f, SkillManager.Instance.Musket);
             Assert.Equal(61, ResManager.Instance.Wood);
             Assert.Equal(25, ResManager.Instance.Iron);

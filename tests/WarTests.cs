@@ -220,7 +220,7 @@ public class WarCampaignTests : World
     {
         NewCampaign(sector: 2);
         var skills = SkillManager.Instance;
-        Assert.False(GameMainUI.Instance.OfficerWeaponsButton.interactable);
+        Assert.False(GameMainUI.Instance.OfficerWeaponsButton.interactable || GameMainUI.Instance.RepeaterButton.interactable || GameMainUI.Instance.SniperButton.interactable);
         skills.Xp = 110;
         skills.HighRankOfficerMusketSkillGainDelayed();
         Assert.Equal(1, skills.Reputation);
