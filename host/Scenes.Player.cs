@@ -32,17 +32,19 @@ public static partial class Scenes
         var skills = Engine.Find<SkillManager>();
         skills.SkillGain = 1f; skills.SkillGainFraction = 0.2f;
 
-        // The head and its camera, the main camera; the map camera looks down from above.
+        // The head and its camera, the main camera (CameraMainControl's object); the map camera looks down from above.
         motor.Head = PlayerPart(player, "Head", new Vector3(0, 0.7f, 0));
         motor.HeadAnimator = motor.Head.AddComponent<Animator>();
-        var headCamera = PlayerPart(motor.Head, "HeadCamera", Vector3.zero).AddComponent<Camera>();
+        var mainControl = Engine.Find<CameraMainControl>();
+        mainControl.name = "HeadCamera";
+        mainControl.transform.SetParent(motor.Head.transform, false);
+        var headCamera = mainControl.gameObject.AddComponent<Camera>();
         var cameras = Engine.Find<CameraManager>();
         cameras.CameraMain = cameras.CameraActive = headCamera;
         var mapCamera = Engine.Find<CameraMapControl>().gameObject;
         cameras.CameraMap = mapCamera.AddComponent<Camera>();
         cameras.CameraMap.orthographicSize = 700f;
         mapCamera.SetActive(false);
-        var mainControl = Engine.Find<CameraMainControl>();
         mainControl.CameraMain = headCamera;
         mainControl.FarClipPlane = 1000f; mainControl.BinocularsFarClipPlane = 2000f;
         mainControl.FarClipPlaneQL.AddRange(new[] { 400f, 500f, 600f, 800f, 1200f });

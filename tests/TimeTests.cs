@@ -77,8 +77,8 @@ public class TimeTests : World
         Assert.InRange(river.transform.position.y, -0.31f, 0.01f);
         Assert.Equal(dy * 0.1f, water.mainTextureOffset.x - offset, 0.0001f);
 
-        // The station's sign faces the camera and grows with its distance.
-        Vector3 fromCamera = sign.position - CameraMainControl.Instance.transform.position;
+        // The station's sign faces the player's view, the main camera, and grows with its distance.
+        Vector3 fromCamera = sign.position - CameraManager.Instance.CameraMain.transform.position;
         Assert.True(Vector3.Angle(fromCamera, sign.forward) < 0.5f);
         Assert.Equal(Mathf.Clamp(fromCamera.magnitude * 0.075f, 1f, 500f), sign.localScale.x, 0.01f);
 
