@@ -98,6 +98,7 @@ public static partial class Scenes
         engine.ReverseNavCol = behind;
         engine.TrainAnimator = train.AddComponent<Animator>();
         engine.SteamPuffAudioSource = train.AddComponent<AudioSource>();
+        engine.SteamPuffAudioSource.clip = new AudioClip(); // the puffing that SoundUpdate plays while the train runs
         engine.SteamSmokeParticles = RailPart<ParticleSystem>(train, "SteamSmokeParticles", new Vector3(0, 4, 4));
         engine.DestroyedBlastParticles = RailPart<ParticleSystem>(train, "DestroyedBlastParticles", Vector3.zero).gameObject;
         engine.DestroyedParticles = RailPart<ParticleSystem>(train, "DestroyedParticles", Vector3.zero).gameObject;

@@ -27,7 +27,12 @@ public static partial class Scenes
         gameManager.StartSector = 1;
         Make<LoadManager>("LoadManager");
         Make<SaveManager>("SaveManager");
-        Make<MusicManager>("MusicManager");
+        // The music source holds its tune and plays it from the start (play on awake, looped).
+        var music = Make<MusicManager>("MusicManager");
+        music.MusicAudioSource = music.gameObject.AddComponent<AudioSource>();
+        music.MusicAudioSource.clip = new AudioClip();
+        music.MusicAudioSource.loop = true;
+        music.MusicAudioSource.Play();
         Make<SplashScreenControl>("SplashScreen");
         WireAll();
     }

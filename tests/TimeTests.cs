@@ -84,6 +84,7 @@ public class TimeTests : World
 
         // The music has faded, a tenth every half second.
         Assert.InRange(MusicManager.Instance.MusicAudioSource.volume, 0.001f, 0.05f);
+        Assert.True(MusicManager.Instance.MusicAudioSource.isPlaying && MusicManager.Instance.MusicAudioSource.clip != null);
         Assert.Empty(TrainTests.ErrorsIn("TimeManager", "DayNightCycle", "WaterTextureAnim", "Text3dRotToCam", "MusicManager"));
     }
 

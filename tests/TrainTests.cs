@@ -74,6 +74,7 @@ public class TrainTests : World
         Engine.Run(3f);
         Assert.InRange(engine.SpeedCurrent, 2.8f, 3f);
         Assert.True(train.transform.position.x > x0 + 4f);
+        Assert.True(engine.SteamPuffAudioSource.isPlaying && engine.SteamPuffAudioSource.Played[0] != null);
         Assert.Equal(135f - 18f * engine.SpeedCurrent, TrainUI.Instance.SteamGaugeArrow.transform.eulerAngles.z, 0.5f);
 
         // Reverse power: the train stops and runs back, the car with it.
