@@ -9,10 +9,15 @@ public static partial class Scenes
 {
     /// <summary>Where the railroads run: along x, north of the start, a Confederate line and a Union line.</summary>
     public const float RailroadZ = 35f, RailroadUnionZ = 95f, RailSpacing = 50f;
+    /// <summary>
+    /// How high an engine's origin stands above the ground: its deck, where the player stands aboard. TrainEngine
+    /// takes a player lower than its origin + 0.5 off the train, as one standing on the ground (his centre 1 above it).
+    /// </summary>
+    public const float DeckHeight = 1f;
 
     static partial void BuildTrainParts(int buildIndex)
     {
-        // The flat ground along the railroads; the player stands on it, also on a train's deck.
+        // The flat ground along the railroads.
         var ground = new GameObject("RailroadGround").AddComponent<Terrain>();
         ground.terrainData.size = new Vector3(1400, 100, RailroadUnionZ - RailroadZ + 20);
         ground.transform.position = new Vector3(-1050, 0, RailroadZ - 10);
@@ -33,7 +38,7 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Rail navigation points at rail level every 50 m along x from west to east, each knowing its neighbours (NE towards +x),
+    /// Rail navigation points at the engines' height every 50 m along x from west to east, each knowing its neighbours (NE towards +x),
     /// an end bumper 10 m beyond each end, and the faction's train on it: the engine at engineX facing east,
     /// with one car behind it.
     /// </summary>
@@ -46,7 +51,7 @@ public static partial class Scenes
         {
             var point = new GameObject("RailNavCol" + i, typeof(RailroadNavCol)) { tag = "RailNavCol" };
             point.transform.SetParent(railroad.transform, false);
-            point.transform.position = new Vector3(west + i * RailSpacing, 0, z);
+            point.transform.position = new Vector3(west + i * RailSpacing, DeckHeight, z);
             var col = point.AddComponent<SphereCollider>();
             col.isTrigger = true;
             col.radius = 1.5f;
@@ -56,7 +61,7 @@ public static partial class Scenes
         {
             var bumper = new GameObject("RailroadEndBumper" + end, typeof(RailroadEndBumper)) { tag = "TrainBumper" };
             bumper.transform.SetParent(railroad.transform, false);
-            bumper.transform.position = new Vector3(x, 0, z);
+            bumper.transform.position = new Vector3(x, DeckHeight, z);
             var col = bumper.AddComponent<BoxCollider>();
             col.isTrigger = true;
             col.center = new Vector3(0, 1, 0);
@@ -72,7 +77,7 @@ public static partial class Scenes
         }
         var line = points.Prepend(bumperSW).Append(bumperNE).ToList();
         int ahead = line.FindIndex(p => p.transform.position.x > engineX);
-        return BuildTrain(faction == 1 ? "TrainCSA" : "TrainUSA", faction, new Vector3(engineX, 0, z), line[ahead - 1], line[ahead]);
+        return BuildTrain(faction == 1 ? "TrainCSA" : "TrainUSA", faction, new Vector3(engineX, DeckHeight, z), line[ahead - 1], line[ahead]);
     }
 
     static GameObject RailNode(GameObject parent, string name, Vector3 localPosition)
@@ -126,6 +131,10 @@ public static partial class Scenes
         body.size = new Vector3(6, 4, 16);
         body.gameObject.tag = "TrainEngine";
         body.gameObject.AddComponent<TrainEngineCol>().RefTrainEngine = engine;
+        // Its deck, 16 long and 4 wide at the origin's height: a flat terrain (the stand-in's ground that holds a body up) riding along.
+        var deck = RailPart<Terrain>(train, "Deck", Vector3.zero);
+        deck.terrainData.size = new Vector3(16, 1, 4);
+        deck.transform.position = position + new Vector3(-8, 0, -2);
         var detect = RailPart<SphereCollider>(train, "NavColDetect", new Vector3(0, 0.5f, 0));
         detect.isTrigger = true;
         var engineDetect = detect.gameObject.AddComponent<TrainNavColDetect>();

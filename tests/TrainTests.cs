@@ -127,6 +127,12 @@ public class TrainTests : World
         Assert.Equal(0f, engine.SpeedCurrent);
         Assert.False(engine.Destroyed || engine.DestroyedParticles.activeSelf);
         Assert.DoesNotContain(SoundClips.Instance.TrainCollision, engine.SteamPuffAudioSource.Played);
+
+        // The player steps off beside the engine onto the ground: he no longer drives it.
+        PlayerMotor.Instance.transform.position += new Vector3(0, 0, 3f);
+        Engine.Run(0.5f);
+        Assert.False(engine.PlayerDriving || PlayerMotor.Instance.OnTrain || TrainUI.Instance.OperateTrainUI.activeSelf);
+        Assert.Null(PlayerMotor.Instance.transform.parent);
         Assert.Empty(ErrorsIn(TrainClasses));
     }
 
