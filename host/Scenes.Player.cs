@@ -28,18 +28,23 @@ public static partial class Scenes
         motor.CommandDetectCol.isTrigger = true;
         stats.FromPlayerMotor = motor;
         stats.Health = 100;
+        // A skill gain is a point (a "Revolver skill point" in RevolverToolControl), at the odds of SkillManager's SkillGainFraction 0.2.
+        var skills = Engine.Find<SkillManager>();
+        skills.SkillGain = 1f; skills.SkillGainFraction = 0.2f;
 
-        // The head and its camera, the main camera; the map camera looks down from above.
+        // The head and its camera, the main camera (CameraMainControl's object); the map camera looks down from above.
         motor.Head = PlayerPart(player, "Head", new Vector3(0, 0.7f, 0));
         motor.HeadAnimator = motor.Head.AddComponent<Animator>();
-        var headCamera = PlayerPart(motor.Head, "HeadCamera", Vector3.zero).AddComponent<Camera>();
+        var mainControl = Engine.Find<CameraMainControl>();
+        mainControl.name = "HeadCamera";
+        mainControl.transform.SetParent(motor.Head.transform, false);
+        var headCamera = mainControl.gameObject.AddComponent<Camera>();
         var cameras = Engine.Find<CameraManager>();
         cameras.CameraMain = cameras.CameraActive = headCamera;
         var mapCamera = Engine.Find<CameraMapControl>().gameObject;
         cameras.CameraMap = mapCamera.AddComponent<Camera>();
         cameras.CameraMap.orthographicSize = 700f;
         mapCamera.SetActive(false);
-        var mainControl = Engine.Find<CameraMainControl>();
         mainControl.CameraMain = headCamera;
         mainControl.FarClipPlane = 1000f; mainControl.BinocularsFarClipPlane = 2000f;
         mainControl.FarClipPlaneQL.AddRange(new[] { 400f, 500f, 600f, 800f, 1200f });
@@ -137,6 +142,10 @@ public static partial class Scenes
         ui.RevolverTextsUnion = PlayerPart(ui.OfficerUI, "RevolverTextsUnion", Vector3.zero);
         ui.StatsText = PlayerPart(ui.StatsUI, "StatsText", Vector3.zero).AddComponent<Text>();
         ui.StatsSkills = PlayerPart(ui.StatsUI, "StatsSkills", Vector3.zero).AddComponent<Text>();
+        // The weapons a rank or a branch unlocks: locked until then.
+        foreach (string name in new[] { "OfficerWeaponsButton", "RepeaterButton", "SniperButton" })
+            typeof(GameMainUI).GetField(name).SetValue(ui, PlayerPart(ui.gameObject, name, Vector3.zero).AddComponent<Button>());
+        ui.OfficerWeaponsButton.interactable = ui.RepeaterButton.interactable = ui.SniperButton.interactable = false;
         ui.FadeToBlack = PlayerPart(ui.gameObject, "FadeToBlack", Vector3.zero, false);
         ui.FadeToBlack.AddComponent<RawImage>();
         ui.FadeToBlack.AddComponent<FadeBlack>();

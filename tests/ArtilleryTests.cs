@@ -246,7 +246,8 @@ public class ArtilleryTests : World
         enemyGun.CrewGunner = Soldier("SoldierN", enemyGun.CrewPosGunner.transform.position);
         WalkTo(enemyGun.gameObject);
         TwoSoldiersNear();
-        float xp = SkillManager.Instance.Xp;
+        var skills = SkillManager.Instance;
+        float xp = skills.Xp, standing = skills.Leadership + skills.Patriotism + skills.Reputation;
         Engine.Call("RocketUI", "SoldiersManMortar");
         Assert.Equal(2, enemyGun.Faction);
         Assert.Null(enemyGun.CrewArtillerist);
@@ -260,6 +261,7 @@ public class ArtilleryTests : World
         Assert.Contains(enemyGun.CrewGunner, SoldierManager.Instance.SoldiersNear);
         Assert.Contains(enemyGun.CrewArtillerist, SoldierManager.Instance.SoldiersNear);
         Assert.Equal(xp + 40, SkillManager.Instance.Xp);
+        Assert.Equal(standing + 1, skills.Leadership + skills.Patriotism + skills.Reputation); // a point of one of them
         Assert.Empty(ArtilleryErrors());
     }
 
@@ -523,6 +525,10 @@ public class ArtilleryTests : World
         Assert.Equal(1, BootCampManager.Instance.ArtilleryRangeTargetsHit);
         Assert.Equal(1, range.TargetDummies[0].GetComponentInChildren<ParticleSystem>().Plays);
         Assert.Equal("Targets Hit: 1/ 4", GameMainUI.Instance.ArtilleryTargetsHit.text);
+        // The burst shell, kinematic now, rests inside the target: no collision of its own, the hit counts once.
+        Engine.Objects.First(o => o.name == "CannonShot(Clone)").transform.position = range.TargetDummies[0].transform.position;
+        Engine.Run(0.1f);
+        Assert.Equal(1, BootCampManager.Instance.ArtilleryRangeTargetsHit);
         Engine.Call("GameMainUI", "ExitCannon");
         StandAt(gun.transform.position + new Vector3(0, 1, -20));
         Assert.False(range.PlayerNear);

@@ -77,13 +77,14 @@ public class TimeTests : World
         Assert.InRange(river.transform.position.y, -0.31f, 0.01f);
         Assert.Equal(dy * 0.1f, water.mainTextureOffset.x - offset, 0.0001f);
 
-        // The station's sign faces the camera and grows with its distance.
-        Vector3 fromCamera = sign.position - CameraMainControl.Instance.transform.position;
+        // The station's sign faces the player's view, the main camera, and grows with its distance.
+        Vector3 fromCamera = sign.position - CameraManager.Instance.CameraMain.transform.position;
         Assert.True(Vector3.Angle(fromCamera, sign.forward) < 0.5f);
         Assert.Equal(Mathf.Clamp(fromCamera.magnitude * 0.075f, 1f, 500f), sign.localScale.x, 0.01f);
 
         // The music has faded, a tenth every half second.
         Assert.InRange(MusicManager.Instance.MusicAudioSource.volume, 0.001f, 0.05f);
+        Assert.True(MusicManager.Instance.MusicAudioSource.isPlaying && MusicManager.Instance.MusicAudioSource.clip != null);
         Assert.Empty(TrainTests.ErrorsIn("TimeManager", "DayNightCycle", "WaterTextureAnim", "Text3dRotToCam", "MusicManager"));
     }
 

@@ -74,6 +74,7 @@ public class TrainTests : World
         Engine.Run(3f);
         Assert.InRange(engine.SpeedCurrent, 2.8f, 3f);
         Assert.True(train.transform.position.x > x0 + 4f);
+        Assert.True(engine.SteamPuffAudioSource.isPlaying && engine.SteamPuffAudioSource.Played[0] != null);
         Assert.Equal(135f - 18f * engine.SpeedCurrent, TrainUI.Instance.SteamGaugeArrow.transform.eulerAngles.z, 0.5f);
 
         // Reverse power: the train stops and runs back, the car with it.
@@ -126,6 +127,12 @@ public class TrainTests : World
         Assert.Equal(0f, engine.SpeedCurrent);
         Assert.False(engine.Destroyed || engine.DestroyedParticles.activeSelf);
         Assert.DoesNotContain(SoundClips.Instance.TrainCollision, engine.SteamPuffAudioSource.Played);
+
+        // The player steps off beside the engine onto the ground: he no longer drives it.
+        PlayerMotor.Instance.transform.position += new Vector3(0, 0, 3f);
+        Engine.Run(0.5f);
+        Assert.False(engine.PlayerDriving || PlayerMotor.Instance.OnTrain || TrainUI.Instance.OperateTrainUI.activeSelf);
+        Assert.Null(PlayerMotor.Instance.transform.parent);
         Assert.Empty(ErrorsIn(TrainClasses));
     }
 

@@ -222,9 +222,10 @@ public class WarCampaignTests : World
     {
         NewCampaign(sector: 2);
         var skills = SkillManager.Instance;
-        Assert.False(GameMainUI.Instance.OfficerWeaponsButton.interactable);
+        Assert.False(GameMainUI.Instance.OfficerWeaponsButton.interactable || GameMainUI.Instance.RepeaterButton.interactable || GameMainUI.Instance.SniperButton.interactable);
         skills.Xp = 110;
         skills.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal(1, skills.Reputation);
         Assert.Equal((2, "2. Lieutenant", 12), (skills.Rank, skills.RankName, SoldierManager.Instance.MaxSoldierCommanded));
         Assert.Equal("Congratulations! \n You've been promoted!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
         Assert.True(GameMainUI.Instance.OfficerWeaponsButton.interactable);
