@@ -9,7 +9,7 @@ public class DockDetect : MonoBehaviour {
 		// Only colliders carrying IroncladControl on the same object count; child colliders of a
 		// ship are ignored.
 		if (target.GetComponent<IroncladControl> () != null) {
-			target.GetComponent<IroncladControl>().NearDockTrue();
+			target.GetComponent<IroncladControl>().NearDockTrue(RefDockControl.Faction);
 		}
 	}
 

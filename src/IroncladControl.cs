@@ -1098,11 +1098,17 @@ public class IroncladControl : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The player's ship at a dock of its own side opens the dock menu (repairs, resupply, building).
 	/// Docking while towing a destroyed hull salvages it. Towing a barge that is still intact does
 	/// nothing here.
 	/// </summary>
-	public void NearDockTrue()
+	public void NearDockTrue(int dockFaction)
 	{
+		if (PlayerSailing && dockFaction == Faction)
+		{
+			DockUI.Instance.DockMainUI.SetActive(true);
+			DockUI.Instance.DockMainMenuUI.SetActive(true);
+		}
 		if (PlayerSailing && BargeTowed != null && BargeTowed.GetComponent<IroncladControl>().Destroyed)
 		{
 			SalvageComplete();
