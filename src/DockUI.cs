@@ -188,10 +188,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.IroncladCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.IroncladCostWood;
             ConfederacyNavyManager.Instance.SpawnIroncladAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.IroncladCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.IroncladCostWood;
             UnionNavyManager.Instance.SpawnIroncladAtDock();
         }
     }
@@ -200,10 +204,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.SteamerGunboatCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.SteamerGunboatCostWood;
             ConfederacyNavyManager.Instance.SpawnSteamerGunboatAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.SteamerGunboatCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.SteamerGunboatCostWood;
             UnionNavyManager.Instance.SpawnSteamerGunboatAtDock();
         }
     }
@@ -212,10 +220,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.SteamerCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.SteamerCostWood;
             ConfederacyNavyManager.Instance.SpawnSteamerAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.SteamerCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.SteamerCostWood;
             UnionNavyManager.Instance.SpawnSteamerAtDock();
         }
     }
@@ -224,10 +236,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.MortarBargeCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.MortarBargeCostWood;
             ConfederacyNavyManager.Instance.SpawnMortarBargeAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.MortarBargeCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.MortarBargeCostWood;
             UnionNavyManager.Instance.SpawnMortarBargeAtDock();
         }
     }
