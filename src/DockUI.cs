@@ -156,7 +156,8 @@ public class DockUI : MonoBehaviour
 
     public void ResupplyMines()
     {
-
+        // The mines top up to the count the ship set out with.
+        IroncladManager.Instance.PlayersIronclad.GetComponent<IroncladControl>().Mines = IroncladManager.Instance.PlayersIronclad.GetComponent<IroncladControl>().MaxMines;
     }
 
     public void RepairResupplyBackButton()

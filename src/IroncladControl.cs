@@ -134,7 +134,7 @@ public class IroncladControl : MonoBehaviour
 
 	public int Mines;
 
-	private int MaxMines;
+	public int MaxMines;
 
 	private GameObject TorpedoMine;
 
