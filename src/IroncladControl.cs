@@ -1125,9 +1125,9 @@ public class IroncladControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Removes the wreck from the player's own side's fleet list by type, then destroys it. Type 3
-	/// is kept in the Ironclads list. Other types leave the lists unchanged but the wreck is still
-	/// destroyed.
+	/// Removes the wreck from the player's own side's fleet list by type, adds the iron it names, then
+	/// destroys it. Type 3 is kept in the Ironclads list. Other types leave the lists and the iron
+	/// unchanged but the wreck is still destroyed. The panels go back as they were before the tow.
 	/// </summary>
 	private void SalvageComplete()
 	{
@@ -1137,21 +1137,25 @@ public class IroncladControl : MonoBehaviour
 			{
 				ConfederacyNavyManager.Instance.Ironclads.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +100 Iron");
+				ResManager.Instance.Iron += 100;
 			}
 			else if (BargeTowed.GetComponent<IroncladControl>().ShipType == 2)
 			{
 				ConfederacyNavyManager.Instance.SteamerGunboats.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +40 Iron");
+				ResManager.Instance.Iron += 40;
 			}
 			else if (BargeTowed.GetComponent<IroncladControl>().ShipType == 3)
 			{
 				ConfederacyNavyManager.Instance.Ironclads.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +80 Iron");
+				ResManager.Instance.Iron += 80;
 			}
 			else if (BargeTowed.GetComponent<IroncladControl>().ShipType == 4)
 			{
 				ConfederacyNavyManager.Instance.MortarBarges.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +50 Iron");
+				ResManager.Instance.Iron += 50;
 			}
 		}
 		else
@@ -1160,24 +1164,30 @@ public class IroncladControl : MonoBehaviour
 			{
 				UnionNavyManager.Instance.Ironclads.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +100 Iron");
+				ResManager.Instance.Iron += 100;
 			}
 			else if (BargeTowed.GetComponent<IroncladControl>().ShipType == 2)
 			{
 				UnionNavyManager.Instance.SteamerGunboats.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +40 Iron");
+				ResManager.Instance.Iron += 40;
 			}
 			else if (BargeTowed.GetComponent<IroncladControl>().ShipType == 3)
 			{
 				UnionNavyManager.Instance.Ironclads.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +80 Iron");
+				ResManager.Instance.Iron += 80;
 			}
 			else if (BargeTowed.GetComponent<IroncladControl>().ShipType == 4)
 			{
 				UnionNavyManager.Instance.MortarBarges.Remove(BargeTowed);
 				QuickTextUI.Instance.SetHeadlineText("Wreck salvaged! +50 Iron");
+				ResManager.Instance.Iron += 50;
 			}
 		}
 		ShipUI.Instance.DetachBargeButton.SetActive(false);
+		ShipUI.Instance.MortarBargeUI.SetActive(false);
+		ShipUI.Instance.MineButton.SetActive(true);
 		Object.Destroy(BargeTowed);
 		BargeTowed = null;
 	}
