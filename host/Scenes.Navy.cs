@@ -1,6 +1,6 @@
 // The navy's part of a sector's battlefield: the ship and dock panels as the scene holds them (hidden), the
 // ship, mine, rubble and sailor prefabs, the fleet managers' prefabs, costs and docks, on the naval map the
-// harbours and flagships, and for a navy recruit his side's ironclad beside the start.
+// river, the harbours and flagships, and for a navy recruit his side's ironclad beside the start.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -60,18 +60,22 @@ public static partial class Scenes
         (csn.IroncladCostIron, csn.IroncladCostWood, csn.SteamerGunboatCostIron, csn.SteamerGunboatCostWood) = (usn.IroncladCostIron, usn.IroncladCostWood, usn.SteamerGunboatCostIron, usn.SteamerGunboatCostWood) = (200, 150, 120, 100);
         (csn.SteamerCostIron, csn.SteamerCostWood, csn.MortarBargeCostIron, csn.MortarBargeCostWood) = (usn.SteamerCostIron, usn.SteamerCostWood, usn.MortarBargeCostIron, usn.MortarBargeCostWood) = (100, 100, 80, 80);
 
-        // A dock for each side by its start, where new ships are launched: the Confederate one ahead, the Union one astern.
+        // A dock for each side by its start, where new ships are launched: 60 m behind the start, facing away from it,
+        // dead ahead of the side's ship moored beside the start.
         var start = NavyFind<StartManager>();
         int startSector = GameManager.Instance != null ? Math.Clamp(GameManager.Instance.StartSector, 0, 11) : 1;
         Transform csaStart = start.ConfederateSectorStartLocations[startSector].transform, usaStart = start.UnionSectorStartLocations[startSector].transform;
-        GameObject dockCSA = NavyDock("DockCSA", 1, csaStart.position + csaStart.right * 16f + csaStart.forward * 60f, csaStart.rotation);
+        GameObject dockCSA = NavyDock("DockCSA", 1, csaStart.position + csaStart.right * 16f - csaStart.forward * 60f, csaStart.rotation * Quaternion.Euler(0, 180, 0));
         GameObject dockUSA = NavyDock("DockUSA", 2, usaStart.position + usaStart.right * 16f - usaStart.forward * 60f, usaStart.rotation * Quaternion.Euler(0, 180, 0));
         navy.DocksCSN.Add(dockCSA); csn.DocksInSector.Add(dockCSA);
         navy.DocksUnion.Add(dockUSA); usn.DocksInSector.Add(dockUSA);
-        // The naval map (sector 1) holds each side's harbour, a naval stronghold beyond its dock, and each fleet's flagship
-        // at anchor far down the river: the ships its attacks are aimed at.
+        // The naval map (sector 1) holds each side's river, cut into the land from its ship past its dock, each side's
+        // harbour, a naval stronghold beyond its dock, and each fleet's flagship at anchor far down the river: the ships
+        // its attacks are aimed at.
         if (GameManager.Instance != null && GameManager.Instance.StartSector == 1)
         {
+            NavyRiver(NavyFind<Terrain>(), dockCSA.transform);
+            NavyRiver(NavyFind<Terrain>(), dockUSA.transform);
             NavyHarbour("Harbour CSA", 1, dockCSA.transform);
             NavyHarbour("Harbour USA", 2, dockUSA.transform);
             GameObject hartford = NavyShip("USS Hartford", "Sloop of War", 2, 1, shot);
@@ -84,12 +88,12 @@ public static partial class Scenes
             navy.ListIroncladsCSN.Add(flagshipCSA); navy.IroncladsCSN++;
         }
 
-        // A navy recruit starts beside his side's ironclad, moored and waiting for him.
+        // A navy recruit starts beside his side's ironclad, moored facing down the river to the dock and waiting for him.
         if (GameManager.Instance != null && GameManager.Instance.ArmyBranchType == 4)
         {
             bool union = GameManager.Instance.UnionFaction;
             Transform marker = union ? usaStart : csaStart;
-            GameObject ship = UnityEngine.Object.Instantiate(union ? navy.IroncladUnionPrefab : navy.IroncladCSNPrefab, marker.position + marker.right * 16f, marker.rotation);
+            GameObject ship = UnityEngine.Object.Instantiate(union ? navy.IroncladUnionPrefab : navy.IroncladCSNPrefab, marker.position + marker.right * 16f, marker.rotation * Quaternion.Euler(0, 180, 0));
             ship.GetComponent<IroncladControl>().PassiveShip = true;
             if (union) navy.IroncladsUnion++; else navy.IroncladsCSN++;
         }
@@ -307,6 +311,25 @@ public static partial class Scenes
         GameObject space = NavyPart(dock, "DockSpaceDetect", new Vector3(0, 0, 20));
         space.AddComponent<DockSpaceDetect>().RefDockControl = control;
         return dock;
+    }
+
+    /// <summary>
+    /// A river on the land (the sector's first terrain): its ground cut to the land's foot, below the water line, 24 m
+    /// wide, from 72 m astern of the dock (astern of the ship moored beside the start) along the dock's heading to the
+    /// land's edge; the land either side stands as its banks.
+    /// </summary>
+    static void NavyRiver(Terrain land, Transform dock)
+    {
+        TerrainData data = land.terrainData;
+        int res = data.heightmapResolution;
+        float[,] heights = data.GetHeights(0, 0, res, res);
+        for (int z = 0; z < res; z++)
+            for (int x = 0; x < res; x++)
+            {
+                Vector3 local = dock.InverseTransformPoint(land.transform.position + Vector3.Scale(new Vector3(x, 0, z), data.heightmapScale));
+                if (Math.Abs(local.x) < 12f && local.z > -72f) heights[z, x] = 0f;
+            }
+        data.SetHeights(0, 0, heights);
     }
 
     /// <summary>A naval stronghold beyond its dock: its waters (a trigger) and its three flags, its side's flag flying.</summary>

@@ -94,14 +94,14 @@ public class NavyTests : World
         float afloat = enemy.transform.position.y;
 
         // Full steam ahead, rudder to starboard: she gathers way, turns and draws down her steam.
-        Vector3 moored = ship.transform.position;
+        (Vector3 moored, float heading) = (ship.transform.position, ship.transform.eulerAngles.y);
         Engine.SetAxis("Vertical", 1f);
         Engine.SetAxis("Horizontal", 0.5f);
         Engine.Run(3f);
         Engine.SetAxis("Vertical", 0f);
         Engine.SetAxis("Horizontal", 0f);
         Assert.True(Vector3.Dot(ship.transform.position - moored, ship.transform.forward) > 5f);
-        Assert.InRange(ship.transform.eulerAngles.y, 1f, 90f);
+        Assert.InRange(ship.transform.eulerAngles.y - heading, 1f, 60f);
         Assert.InRange(ship.SteamPressure, 55f, 59.9f);
         Engine.Run(0.02f);
         Assert.Equal(Quaternion.Euler(0, 0, 135f - ship.SteamPressure * 2.7f).eulerAngles.z, ui.SteamGaugeArrow.transform.eulerAngles.z, 0);
@@ -238,14 +238,15 @@ public class NavyTests : World
         ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
         Vector3 dock = navy.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
 
-        // A Union torpedo boat astern of the moored ironclad, a shoal on its port bow.
-        GameObject boat = Launch(NavyManager.Instance.TorpedoboatUnionPrefab, ours.transform.position - ours.transform.forward * 80f);
+        // A Union torpedo boat 40 m down the river from the moored ironclad, a shoal on its port bow.
+        GameObject boat = Launch(NavyManager.Instance.TorpedoboatUnionPrefab, ours.transform.position + ours.transform.forward * 40f);
         IroncladAI boatAI = boat.GetComponent<IroncladAI>();
         var shoal = new GameObject("Shoal") { tag = "Terrain" };
         shoal.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
         shoal.transform.position = boatAI.NavColL.transform.position;
-        // A Union gunboat up the river, a Confederate sailor on the bank dead ahead of her; another far out.
-        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-250, 0, 0));
+        // A Union gunboat up the river, out of sight of the Confederate dock, a Confederate sailor on the bank dead ahead
+        // of her; another far out.
+        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-350, 0, 0));
         IroncladControl gunboatControl = gunboat.GetComponent<IroncladControl>();
         GameObject sailor = Launch(SoldierManager.Instance.SailorSouthPrefab, gunboat.transform.position + new Vector3(0, 1, 100));
         GameObject farShip = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-1100, 0, 0));
@@ -286,7 +287,7 @@ public class NavyTests : World
         Assert.Equal(1, navy.IroncladsCSN);
 
         // At the minute the lost ironclad is replaced at the nearest dock.
-        Engine.Run(62f - Time.time);
+        Engine.Run(64f - Time.time);
         Assert.Equal(2, navy.IroncladsCSN);
         // The Confederate ironclad bought at the dock has found the torpedo boat and hit her with her bow gun.
         Assert.Same(boat, bought.GetComponent<IroncladAI>().TargetMain);
