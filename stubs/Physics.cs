@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: rigid bodies, colliders, the trigger and collision messages, raycasts.
 // Plain physics: bodies move by velocity, force, gravity and drag; overlapping shapes send messages;
-// non-kinematic bodies rest on a terrain's surface. Bodies do not push each other apart.
+// non-kinematic bodies rest on a terrain's surface, and a body's triggers that reach it meet its collider.
+// Bodies do not push each other apart.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,6 +61,9 @@ namespace UnityEngine
             return new Shape { a = p, b = p, r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) };
         }
     }
+
+    /// <summary>A terrain's collider: its shape is the surface of the Terrain it belongs to (Terrain.Collider).</summary>
+    public class TerrainCollider : Collider { }
 
     public class CapsuleCollider : Collider
     {
@@ -240,10 +244,18 @@ namespace UnityEngine
                 foreach (Collider c in colliders.Select(x => x.c))
                 {
                     Rigidbody rb = c.attachedRigidbody;
-                    if (c.isTrigger || rb == null || rb.isKinematic || c.destroyed) continue;
+                    if (rb == null || c.destroyed || !c.isTrigger && rb.isKinematic) continue;
                     Shape s = c.WorldShape(); // where the lifts before left the body: it is lifted once, not once per terrain and collider
                     float ground = terrain.SampleHeight(s.a);
                     if (float.IsNaN(ground) || s.Bottom() > ground + 0.01f) continue;
+                    if (c.isTrigger)
+                    {
+                        // A body's trigger that reaches the surface meets the terrain's collider, as in Unity.
+                        var contact = Key(c, terrain.Collider);
+                        now.Add(contact);
+                        if (!touching.Contains(contact)) Enter(c, terrain.Collider);
+                        continue;
+                    }
                     var key = Key(c, terrain);
                     now.Add(key);
                     if (!touching.Contains(key))

@@ -125,6 +125,10 @@ namespace UnityEngine
         public TerrainData terrainData = new TerrainData();
         public float basemapDistance = 1000f, detailObjectDensity = 1f, detailObjectDistance = 80f, heightmapPixelError = 5f,
                      treeBillboardDistance = 50f, treeDistance = 5000f;
+        TerrainCollider collider;
+
+        /// <summary>The terrain's collider beside it, as a trigger that touches the surface meets it in Unity.</summary>
+        internal TerrainCollider Collider => collider ??= new TerrainCollider { gameObject = gameObject };
 
         /// <summary>The surface's world height under a point, or NaN off the terrain.</summary>
         public float SampleHeight(Vector3 worldPosition)

@@ -238,12 +238,9 @@ public class NavyTests : World
         ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
         Vector3 dock = navy.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
 
-        // A Union torpedo boat 40 m down the river from the moored ironclad, a shoal on its port bow.
+        // A Union torpedo boat 40 m down the river from the moored ironclad, heading north: her port bow over the bank.
         GameObject boat = Launch(NavyManager.Instance.TorpedoboatUnionPrefab, ours.transform.position + ours.transform.forward * 40f);
         IroncladAI boatAI = boat.GetComponent<IroncladAI>();
-        var shoal = new GameObject("Shoal") { tag = "Terrain" };
-        shoal.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
-        shoal.transform.position = boatAI.NavColL.transform.position;
         // A Union gunboat up the river, out of sight of the Confederate dock, a Confederate sailor on the bank dead ahead
         // of her; another far out.
         GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-350, 0, 0));
