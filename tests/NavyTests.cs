@@ -294,7 +294,7 @@ public class NavyTests : World
     }
 
     [Fact]
-    public void J43_TheDockMenuRepairsResuppliesAndBuilds_AndAWreckTowedInIsSalvaged()
+    public void J43_TheDockMenuOpensAtTheDockRepairsResuppliesAndBuilds_AndAWreckTowedInIsSalvaged()
     {
         IroncladControl ship = NavyCampaign();
         BoardAndOperate();
@@ -302,23 +302,27 @@ public class NavyTests : World
         ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
         Vector3 launch = NavyManager.Instance.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
 
-        // A battered ship in want of coal and shells.
+        // A battered ship in want of coal, shells and the mine she dropped.
         (ship.HP, ship.Coal, ship.CannonShells, ResManager.Instance.Coal) = (40f, 35f, 10, 100f);
+        Engine.Call("ShipUI", "TorpedoMine");
         Engine.Call("DockUI", "ResupplyAndRepair");
         Assert.True(dock.RepairResupplyMenuUI.activeSelf);
         Engine.Call("DockUI", "RepairShip");
         Engine.Call("DockUI", "ResupplyCoal");
         Engine.Call("DockUI", "ResupplyCannonShells");
+        Engine.Call("DockUI", "ResupplyMines");
         Assert.Equal(100f, ship.HP);
         Assert.Equal(100f, ship.Coal);
         Assert.Equal(35f, ResManager.Instance.Coal);
         Assert.Equal(80, ship.CannonShells);
+        Assert.Equal(4, ship.Mines);
         Engine.Call("DockUI", "RepairResupplyBackButton");
         Assert.False(dock.RepairResupplyMenuUI.activeSelf);
         Engine.Run(0.1f);
         Assert.Equal("100 HP", ShipUI.Instance.ShipHP.text);
+        Assert.Equal("4", ShipUI.Instance.MinesLeft.text);
 
-        // Iron 40 and wood 40 build nothing; 300 of each build any ship.
+        // Iron 40 and wood 40 build nothing; 300 of each build any ship, each paying its cost.
         Engine.Call("DockUI", "BuildShips");
         Assert.True(!dock.DockMainButtons.activeSelf && dock.BuildShipButtonsCSA.activeSelf && !dock.BuildShipButtonsUnion.activeSelf);
         Assert.All(new[] { dock.BuildIroncladButtonCSA, dock.BuildSteamerGunboatButtonCSA, dock.BuildSteamerButtonCSA, dock.BuildMortarBargeButtonCSA }, b => Assert.False(b.interactable));
@@ -335,8 +339,10 @@ public class NavyTests : World
         Engine.Call("DockUI", "BuildMortarBarge");
         GameObject barge = Assert.Single(csn.MortarBarges);
         Assert.Equal(launch, barge.transform.position);
+        Assert.Equal((300f - 200f - 80f, 300f - 150f - 80f), (ResManager.Instance.Iron, ResManager.Instance.Wood));
 
-        // The barge, dead ahead at the dock, is wrecked by the bow gun; she steams up to it and takes it in tow.
+        // The barge, dead ahead at the dock, is wrecked by the bow gun; she steams up to it, into the dock's waters where the
+        // dock menu opens, and takes it in tow.
         Engine.Call("ShipUI", "CannonsFront");
         Engine.Call("ShipUI", "CannonsFire");
         Engine.Run(1f);
@@ -346,6 +352,7 @@ public class NavyTests : World
         Engine.SetAxis("Vertical", 1f);
         for (int i = 0; i < 500 && (barge.transform.position - ship.transform.position).magnitude > 15f; i++) Engine.Frame();
         Engine.SetAxis("Vertical", 0f);
+        Assert.True(dock.DockMainUI.activeSelf && dock.DockMainMenuUI.activeSelf);
         Assert.True(ShipUI.Instance.TowBargeButton.activeSelf);
         Engine.Call("ShipUI", "TowBarge");
         Assert.Same(barge, ship.BargeTowed);
@@ -354,6 +361,7 @@ public class NavyTests : World
         Engine.SetAxis("Vertical", -1f);
         for (int i = 0; i < 1000 && (launch - ship.transform.position).magnitude < 40f; i++) Engine.Frame();
         Assert.Same(barge, ship.BargeTowed);
+        Assert.False(dock.DockMainUI.activeSelf);
         Engine.SetAxis("Vertical", 1f);
         for (int i = 0; i < 1000 && ship.BargeTowed != null; i++) Engine.Frame();
         Engine.SetAxis("Vertical", 0f);
@@ -361,9 +369,22 @@ public class NavyTests : World
         Assert.InRange((launch - ship.transform.position).magnitude, 30f, 36.5f);
         Assert.Empty(csn.MortarBarges);
         Assert.Equal("Wreck salvaged! +50 Iron", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.Equal(20f + 50f, ResManager.Instance.Iron);
+        Assert.True(!ShipUI.Instance.MortarBargeUI.activeSelf && ShipUI.Instance.MineButton.activeSelf);
         Engine.Run(0.1f);
         Assert.True(barge == null);
         Assert.False(wreck.Sinking);
+        Assert.Empty(NavyErrors());
+    }
+
+    [Fact]
+    public void J43_TheOtherSidesDockOpensNoDockMenu()
+    {
+        IroncladControl ship = NavyCampaign();
+        BoardAndOperate();
+        ship.transform.position = NavyManager.Instance.DocksUnion[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
+        Engine.Run(0.5f);
+        Assert.False(DockUI.Instance.DockMainUI.activeSelf || DockUI.Instance.DockMainMenuUI.activeSelf);
         Assert.Empty(NavyErrors());
     }
 
