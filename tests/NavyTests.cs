@@ -378,6 +378,22 @@ public class NavyTests : World
     }
 
     [Fact]
+    public void J42_AnAIShipHeadedOntoTheRiversBankTurnsAwayFromIt()
+    {
+        NewCampaign();
+        // A gunboat launched at the Confederate dock heading north: her port bow over the river's bank.
+        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatCSNPrefab, NavyManager.Instance.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position);
+        IroncladAI ai = gunboat.GetComponent<IroncladAI>();
+        Engine.Run(2f);
+        Assert.True(ai.LeftCollision && !ai.RightCollision);
+        // Under way after 30 s, she turns to starboard, off the bank.
+        Engine.Run(31f);
+        Assert.False(ai.LeftCollision);
+        Assert.InRange(gunboat.transform.eulerAngles.y, 10f, 90f);
+        Assert.Empty(NavyErrors());
+    }
+
+    [Fact]
     public void J43_TheOtherSidesDockOpensNoDockMenu()
     {
         IroncladControl ship = NavyCampaign();
