@@ -21,6 +21,8 @@ public static partial class Scenes
         Wire(dockUI, 0);
         foreach (GameObject panel in new[] { dockUI.DockMainUI, dockUI.DockMainMenuUI, dockUI.RepairResupplyMenuUI, dockUI.BuildShipButtonsCSA, dockUI.BuildShipButtonsUnion })
             panel.SetActive(false);
+        // The dock's panels are named as the program's screen lists them.
+        (dockUI.DockMainUI.name, dockUI.DockMainMenuUI.name, dockUI.RepairResupplyMenuUI.name) = ("DockPanel", "DockMainMenu", "RepairResupplyMenu");
 
         // Sailors crew the ships (the soldiers are the troops' prefabs); each sector keeps a count of the forces they join.
         var soldiers = NavyFind<SoldierManager>();
