@@ -156,7 +156,8 @@ public class DockUI : MonoBehaviour
 
     public void ResupplyMines()
     {
-
+        // The mines top up to the count the ship set out with.
+        IroncladManager.Instance.PlayersIronclad.GetComponent<IroncladControl>().Mines = IroncladManager.Instance.PlayersIronclad.GetComponent<IroncladControl>().MaxMines;
     }
 
     public void RepairResupplyBackButton()
@@ -188,10 +189,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.IroncladCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.IroncladCostWood;
             ConfederacyNavyManager.Instance.SpawnIroncladAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.IroncladCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.IroncladCostWood;
             UnionNavyManager.Instance.SpawnIroncladAtDock();
         }
     }
@@ -200,10 +205,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.SteamerGunboatCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.SteamerGunboatCostWood;
             ConfederacyNavyManager.Instance.SpawnSteamerGunboatAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.SteamerGunboatCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.SteamerGunboatCostWood;
             UnionNavyManager.Instance.SpawnSteamerGunboatAtDock();
         }
     }
@@ -212,10 +221,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.SteamerCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.SteamerCostWood;
             ConfederacyNavyManager.Instance.SpawnSteamerAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.SteamerCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.SteamerCostWood;
             UnionNavyManager.Instance.SpawnSteamerAtDock();
         }
     }
@@ -224,10 +237,14 @@ public class DockUI : MonoBehaviour
     {
         if (GameManager.Instance.UnionFaction == false)
         {
+            ResManager.Instance.Iron -= ConfederacyNavyManager.Instance.MortarBargeCostIron;
+            ResManager.Instance.Wood -= ConfederacyNavyManager.Instance.MortarBargeCostWood;
             ConfederacyNavyManager.Instance.SpawnMortarBargeAtDock();
         }
         else
         {
+            ResManager.Instance.Iron -= UnionNavyManager.Instance.MortarBargeCostIron;
+            ResManager.Instance.Wood -= UnionNavyManager.Instance.MortarBargeCostWood;
             UnionNavyManager.Instance.SpawnMortarBargeAtDock();
         }
     }

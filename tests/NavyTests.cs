@@ -96,14 +96,14 @@ public class NavyTests : World
         float afloat = enemy.transform.position.y;
 
         // Full steam ahead, rudder to starboard: she gathers way, turns and draws down her steam.
-        Vector3 moored = ship.transform.position;
+        (Vector3 moored, float heading) = (ship.transform.position, ship.transform.eulerAngles.y);
         Engine.SetAxis("Vertical", 1f);
         Engine.SetAxis("Horizontal", 0.5f);
         Engine.Run(3f);
         Engine.SetAxis("Vertical", 0f);
         Engine.SetAxis("Horizontal", 0f);
         Assert.True(Vector3.Dot(ship.transform.position - moored, ship.transform.forward) > 5f);
-        Assert.InRange(ship.transform.eulerAngles.y, 1f, 90f);
+        Assert.InRange(ship.transform.eulerAngles.y - heading, 1f, 60f);
         Assert.InRange(ship.SteamPressure, 55f, 59.9f);
         Engine.Run(0.02f);
         Assert.Equal(Quaternion.Euler(0, 0, 135f - ship.SteamPressure * 2.7f).eulerAngles.z, ui.SteamGaugeArrow.transform.eulerAngles.z, 0);
@@ -240,14 +240,12 @@ public class NavyTests : World
         ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
         Vector3 dock = navy.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
 
-        // A Union torpedo boat astern of the moored ironclad, a shoal on its port bow.
-        GameObject boat = Launch(NavyManager.Instance.TorpedoboatUnionPrefab, ours.transform.position - ours.transform.forward * 80f);
+        // A Union torpedo boat 40 m down the river from the moored ironclad, heading north: her port bow over the bank.
+        GameObject boat = Launch(NavyManager.Instance.TorpedoboatUnionPrefab, ours.transform.position + ours.transform.forward * 40f);
         IroncladAI boatAI = boat.GetComponent<IroncladAI>();
-        var shoal = new GameObject("Shoal") { tag = "Terrain" };
-        shoal.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
-        shoal.transform.position = boatAI.NavColL.transform.position;
-        // A Union gunboat up the river, a Confederate sailor on the bank dead ahead of her; another far out.
-        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-250, 0, 0));
+        // A Union gunboat up the river, out of sight of the Confederate dock, a Confederate sailor on the bank dead ahead
+        // of her; another far out.
+        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-350, 0, 0));
         IroncladControl gunboatControl = gunboat.GetComponent<IroncladControl>();
         GameObject sailor = Launch(SoldierManager.Instance.SailorSouthPrefab, gunboat.transform.position + new Vector3(0, 1, 100));
         GameObject farShip = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-1100, 0, 0));
@@ -288,7 +286,7 @@ public class NavyTests : World
         Assert.Equal(1, navy.IroncladsCSN);
 
         // At the minute the lost ironclad is replaced at the nearest dock.
-        Engine.Run(62f - Time.time);
+        Engine.Run(64f - Time.time);
         Assert.Equal(2, navy.IroncladsCSN);
         // The Confederate ironclad bought at the dock has found the torpedo boat and hit her with her bow gun.
         Assert.Same(boat, bought.GetComponent<IroncladAI>().TargetMain);
@@ -298,7 +296,7 @@ public class NavyTests : World
     }
 
     [Fact]
-    public void J43_TheDockMenuRepairsResuppliesAndBuilds_AndAWreckTowedInIsSalvaged()
+    public void J43_TheDockMenuOpensAtTheDockRepairsResuppliesAndBuilds_AndAWreckTowedInIsSalvaged()
     {
         IroncladControl ship = NavyCampaign();
         BoardAndOperate();
@@ -306,23 +304,27 @@ public class NavyTests : World
         ConfederacyNavyManager csn = ConfederacyNavyManager.Instance;
         Vector3 launch = NavyManager.Instance.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
 
-        // A battered ship in want of coal and shells.
+        // A battered ship in want of coal, shells and the mine she dropped.
         (ship.HP, ship.Coal, ship.CannonShells, ResManager.Instance.Coal) = (40f, 35f, 10, 100f);
+        Engine.Call("ShipUI", "TorpedoMine");
         Engine.Call("DockUI", "ResupplyAndRepair");
         Assert.True(dock.RepairResupplyMenuUI.activeSelf);
         Engine.Call("DockUI", "RepairShip");
         Engine.Call("DockUI", "ResupplyCoal");
         Engine.Call("DockUI", "ResupplyCannonShells");
+        Engine.Call("DockUI", "ResupplyMines");
         Assert.Equal(100f, ship.HP);
         Assert.Equal(100f, ship.Coal);
         Assert.Equal(35f, ResManager.Instance.Coal);
         Assert.Equal(80, ship.CannonShells);
+        Assert.Equal(4, ship.Mines);
         Engine.Call("DockUI", "RepairResupplyBackButton");
         Assert.False(dock.RepairResupplyMenuUI.activeSelf);
         Engine.Run(0.1f);
         Assert.Equal("100 HP", ShipUI.Instance.ShipHP.text);
+        Assert.Equal("4", ShipUI.Instance.MinesLeft.text);
 
-        // Iron 40 and wood 40 build nothing; 300 of each build any ship.
+        // Iron 40 and wood 40 build nothing; 300 of each build any ship, each paying its cost.
         Engine.Call("DockUI", "BuildShips");
         Assert.True(!dock.DockMainButtons.activeSelf && dock.BuildShipButtonsCSA.activeSelf && !dock.BuildShipButtonsUnion.activeSelf);
         Assert.All(new[] { dock.BuildIroncladButtonCSA, dock.BuildSteamerGunboatButtonCSA, dock.BuildSteamerButtonCSA, dock.BuildMortarBargeButtonCSA }, b => Assert.False(b.interactable));
@@ -339,8 +341,10 @@ public class NavyTests : World
         Engine.Call("DockUI", "BuildMortarBarge");
         GameObject barge = Assert.Single(csn.MortarBarges);
         Assert.Equal(launch, barge.transform.position);
+        Assert.Equal((300f - 200f - 80f, 300f - 150f - 80f), (ResManager.Instance.Iron, ResManager.Instance.Wood));
 
-        // The barge, dead ahead at the dock, is wrecked by the bow gun; she steams up to it and takes it in tow.
+        // The barge, dead ahead at the dock, is wrecked by the bow gun; she steams up to it, into the dock's waters where the
+        // dock menu opens, and takes it in tow.
         Engine.Call("ShipUI", "CannonsFront");
         Engine.Call("ShipUI", "CannonsFire");
         Engine.Run(1f);
@@ -350,6 +354,7 @@ public class NavyTests : World
         Engine.SetAxis("Vertical", 1f);
         for (int i = 0; i < 500 && (barge.transform.position - ship.transform.position).magnitude > 15f; i++) Engine.Frame();
         Engine.SetAxis("Vertical", 0f);
+        Assert.True(dock.DockMainUI.activeSelf && dock.DockMainMenuUI.activeSelf);
         Assert.True(ShipUI.Instance.TowBargeButton.activeSelf);
         Engine.Call("ShipUI", "TowBarge");
         Assert.Same(barge, ship.BargeTowed);
@@ -358,6 +363,7 @@ public class NavyTests : World
         Engine.SetAxis("Vertical", -1f);
         for (int i = 0; i < 1000 && (launch - ship.transform.position).magnitude < 40f; i++) Engine.Frame();
         Assert.Same(barge, ship.BargeTowed);
+        Assert.False(dock.DockMainUI.activeSelf);
         Engine.SetAxis("Vertical", 1f);
         for (int i = 0; i < 1000 && ship.BargeTowed != null; i++) Engine.Frame();
         Engine.SetAxis("Vertical", 0f);
@@ -365,9 +371,38 @@ public class NavyTests : World
         Assert.InRange((launch - ship.transform.position).magnitude, 30f, 36.5f);
         Assert.Empty(csn.MortarBarges);
         Assert.Equal("Wreck salvaged! +50 Iron", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.Equal(20f + 50f, ResManager.Instance.Iron);
+        Assert.True(!ShipUI.Instance.MortarBargeUI.activeSelf && ShipUI.Instance.MineButton.activeSelf);
         Engine.Run(0.1f);
         Assert.True(barge == null);
         Assert.False(wreck.Sinking);
+        Assert.Empty(NavyErrors());
+    }
+
+    [Fact]
+    public void J42_AnAIShipHeadedOntoTheRiversBankTurnsAwayFromIt()
+    {
+        NewCampaign();
+        // A gunboat launched at the Confederate dock heading north: her port bow over the river's bank.
+        GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatCSNPrefab, NavyManager.Instance.DocksCSN[0].GetComponent<DockControl>().ShipSpawnPos.transform.position);
+        IroncladAI ai = gunboat.GetComponent<IroncladAI>();
+        Engine.Run(2f);
+        Assert.True(ai.LeftCollision && !ai.RightCollision);
+        // Under way after 30 s, she turns to starboard, off the bank.
+        Engine.Run(31f);
+        Assert.False(ai.LeftCollision);
+        Assert.InRange(gunboat.transform.eulerAngles.y, 10f, 90f);
+        Assert.Empty(NavyErrors());
+    }
+
+    [Fact]
+    public void J43_TheOtherSidesDockOpensNoDockMenu()
+    {
+        IroncladControl ship = NavyCampaign();
+        BoardAndOperate();
+        ship.transform.position = NavyManager.Instance.DocksUnion[0].GetComponent<DockControl>().ShipSpawnPos.transform.position;
+        Engine.Run(0.5f);
+        Assert.False(DockUI.Instance.DockMainUI.activeSelf || DockUI.Instance.DockMainMenuUI.activeSelf);
         Assert.Empty(NavyErrors());
     }
 
