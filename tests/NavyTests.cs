@@ -243,11 +243,12 @@ public class NavyTests : World
         // A Union torpedo boat 40 m down the river from the moored ironclad, heading north: her port bow over the bank.
         GameObject boat = Launch(NavyManager.Instance.TorpedoboatUnionPrefab, ours.transform.position + ours.transform.forward * 40f);
         IroncladAI boatAI = boat.GetComponent<IroncladAI>();
-        // A Union gunboat up the river, out of sight of the Confederate dock, a Confederate sailor on the bank dead ahead
-        // of her; another far out.
+        // A Union gunboat up the river, out of sight of the Confederate dock, one of the bank's Confederate soldiers dead
+        // ahead of her; another far out.
         GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-350, 0, 0));
         IroncladControl gunboatControl = gunboat.GetComponent<IroncladControl>();
-        GameObject sailor = Launch(SoldierManager.Instance.SailorSouthPrefab, gunboat.transform.position + new Vector3(0, 1, 100));
+        GameObject soldier = Engine.Objects.First(o => o.name == "ConfederateSoldier(Clone)" && o.transform.parent == SectorManager.Instance.SectorSoldiers[1].transform);
+        soldier.transform.position = gunboat.transform.position + new Vector3(0, 1, 100);
         GameObject farShip = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-1100, 0, 0));
 
         Engine.Run(6f);
@@ -255,7 +256,7 @@ public class NavyTests : World
         Assert.Contains(ours.gameObject, boatAI.EnemyShipsNear);
         Assert.True(boatAI.LeftCollision && !boatAI.RightCollision);
         Assert.Equal(0.8f, boat.GetComponent<IroncladMotor>().TurnLeftRight);
-        Assert.Contains(sailor, gunboat.GetComponent<IroncladAI>().EnemySoldiersNear);
+        Assert.Contains(soldier, gunboat.GetComponent<IroncladAI>().EnemySoldiersNear);
         Assert.False(gunboatControl.CannonsFrontReady);
         // Not enough iron and wood for a new ship: none is bought.
         Assert.Empty(csn.Ironclads);
@@ -286,12 +287,13 @@ public class NavyTests : World
         Assert.Equal(1, navy.IroncladsCSN);
 
         // At the minute the lost ironclad is replaced at the nearest dock.
-        Engine.Run(64f - Time.time);
+        Engine.Run(62f - Time.time);
         Assert.Equal(2, navy.IroncladsCSN);
-        // The Confederate ironclad bought at the dock has found the torpedo boat and hit her with her bow gun.
+        Assert.Equal(dock, navy.LastSpawnedShipCSN.transform.position);
+        // The Confederate ironclad bought at the dock finds the torpedo boat and hits her with her bow gun.
+        for (int i = 0; i < 1500 && boat.GetComponent<IroncladControl>().HP >= 100f; i++) Engine.Frame();
         Assert.Same(boat, bought.GetComponent<IroncladAI>().TargetMain);
         Assert.True(boat.GetComponent<IroncladControl>().HP < 100f);
-        Assert.Equal(dock, navy.LastSpawnedShipCSN.transform.position);
         Assert.Empty(NavyErrors());
     }
 

@@ -38,38 +38,17 @@ public class PlayerTests : World
     }
 
     /// <summary>
-    /// An infantryman as the soldier prefab holds him: motor, AI, sleep control and stats on a body with a capsule;
-    /// Confederates ("SoldierS") are faction 1, Union ("SoldierN") faction 2; the player stands in sector 1.
+    /// One of the scene's line infantrymen of that side (Confederates "SoldierS", Union "SoldierN") from his file in
+    /// sector 1, where the player stands, brought out of it to the given place, facing south.
     /// </summary>
     protected static GameObject Soldier(string tag, Vector3 at)
     {
         InSector1();
-        GameObject soldier = null;
-        Engine.Build(() =>
-        {
-            soldier = new GameObject(tag) { tag = tag };
-            soldier.transform.position = at;
-            soldier.transform.rotation = Quaternion.Euler(0, 180, 0);
-            var body = soldier.AddComponent<Rigidbody>();
-            body.mass = 70f; body.drag = 3f; body.constraints = RigidbodyConstraints.FreezeRotation;
-            var capsule = soldier.AddComponent<CapsuleCollider>();
-            capsule.center = new Vector3(0, 0.9f, 0); capsule.height = 1.8f; capsule.radius = 0.3f;
-            var motor = soldier.AddComponent<SoldierMotor>();
-            var ai = soldier.AddComponent<SoldierAI>();
-            var ctrl = soldier.AddComponent<SoldierCTRL>();
-            soldier.AddComponent<HumanStats>();
-            motor.FromSoldierAI = ai; motor.HumanRigidBody = body; motor.HumanAnimator = soldier.AddComponent<Animator>(); motor.Sector = 1;
-            ai.FromSoldierMotor = motor; ai.FromSoldierCTRL = ctrl; ai.Faction = tag == "SoldierS" ? 1 : 2; ai.Union = tag == "SoldierN";
-            ai.DisableRange = ai.DisableRangeVisible = ctrl.DisableRange = ctrl.DisableRangeVisible = 500f;
-            ctrl.FromSoldierAI = ai; ctrl.FromSoldierMotor = motor;
-            ai.SoldierDetect = new GameObject("SoldierDetect");
-            ai.SoldierDetect.transform.SetParent(soldier.transform, false);
-            ai.SoldierDetect.AddComponent<SoldierDetect>().FromSoldierAI = ai;
-            ai.SoldierDetectCol = ai.SoldierDetect.AddComponent<SphereCollider>();
-            ai.SoldierDetectCol.isTrigger = true;
-            ai.SoldierDetect.SetActive(false);
-            foreach (Component c in new Component[] { motor, ai, ctrl }) Scenes.Wire(c, 0);
-        });
+        string name = (tag == "SoldierS" ? "ConfederateSoldier" : "UnionSoldier") + "(Clone)";
+        GameObject soldier = Engine.Objects.First(o => o.name == name && o.transform.parent == SectorManager.Instance.SectorSoldiers[1].transform);
+        soldier.transform.SetParent(null);
+        soldier.transform.position = at;
+        soldier.transform.rotation = Quaternion.Euler(0, 180, 0);
         return soldier;
     }
 

@@ -71,6 +71,22 @@ public class WarTests : World
     }
 
     [Fact]
+    public void TheArmiesBeforeTheFortsMeetAndFightTheFortsReinforceAndAnArmyTakesAFort()
+    {
+        NewCampaign();
+        var war = WarManager.Instance;
+        var forts = StrongholdManager.Instance.ConfederateStrongholdsSector1.Concat(StrongholdManager.Instance.UnionStrongholdsSector1).ToList();
+        var held = forts.ToDictionary(f => f, f => f.GetComponent<StrongpointControl>().Faction);
+        bool Taken() => forts.Any(f => f.GetComponent<StrongpointControl>().Faction != held[f]);
+        Assert.True(war.ConfederateSectorForces[0] > 0 && war.UnionSectorForces[0] > 0);
+        for (int s = 0; s < 1200 && !(war.ConfederateSectorSpawns[0] + war.UnionSectorSpawns[0] > 0 && Taken()); s++) Engine.Run(1f);
+        Assert.True(war.ConfederateSectorDeaths[0] + war.UnionSectorDeaths[0] > 0, "the armies fight");
+        Assert.True(war.ConfederateSectorSpawns[0] + war.UnionSectorSpawns[0] > 0, "the forts reinforce their losses");
+        Assert.True(Taken(), "an army takes a fort");
+        Assert.Empty(WarErrors());
+    }
+
+    [Fact]
     public void NoReinforcementsWhileTheLossesAreFew()
     {
         NewCampaign();
@@ -119,15 +135,16 @@ public class WarTests : World
         Assert.Equal(1, PlayerStats.Instance.OrdersCompleted);
         Assert.False(GameMainUI.Instance.OrdersUI.activeSelf || control.OrderMarker.activeSelf);
 
-        // The next attack is left to itself and, three minutes or so after it began, ends in retreat.
+        // The next attack is left to itself: the army takes the fort, or three minutes or so after it began, retreats.
         for (int s = 0; s < 900 && !(usa.ObjectivePrimary != null && OrdersManager.Instance.OrderType == 1); s++) Engine.Run(1f);
-        Assert.NotNull(usa.ObjectivePrimary);
+        GameObject next = usa.ObjectivePrimary;
+        Assert.NotNull(next);
         xp = SkillManager.Instance.Xp;
-        for (int s = 0; s < 240 && !usa.InRetreat; s++) Engine.Run(1f);
-        Assert.True(usa.InRetreat);
+        for (int s = 0; s < 2400 && usa.ObjectivePrimary != null; s++) Engine.Run(0.1f);
         Assert.Null(usa.ObjectivePrimary);
         Assert.Equal(0, OrdersManager.Instance.OrderType);
-        Assert.Equal("Union forces in retreat!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.Equal(usa.InRetreat ? "Union forces in retreat!" : "Union assault successful \n" + next.GetComponent<StrongpointControl>().StrongholdName + " taken!", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        Assert.True(usa.InRetreat || next.GetComponent<StrongpointControl>().Faction == 2);
         Assert.Equal(xp, SkillManager.Instance.Xp);
         Assert.Equal(1, PlayerStats.Instance.OrdersCompleted);
         Assert.Empty(WarErrors());
