@@ -247,6 +247,7 @@ public static partial class Scenes
         ai.Faction = faction;
         ai.Union = faction == 2;
         ai.Grenades = 0;
+        // Awake within 400 m of the player: the troops before the forts, some 300 m from the start, are in play from it.
         ai.DisableRange = ctrl.DisableRange = 400f;
         ai.DisableRangeVisible = ctrl.DisableRangeVisible = 600f;
         ai.MusketProjectilePrefab = bullet;

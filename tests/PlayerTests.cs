@@ -606,6 +606,26 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void J15_HisMenNearbyMayPatchTheFallenPlayerUpWhereHeLies()
+    {
+        Battlefield();
+        Vector3 hospital = HospitalManager.Instance.ConfederateFieldHospitals1[0].transform.position, fell = Player.transform.position;
+        for (int i = 0; i < 3; i++) Soldier("SoldierS", Ahead(3f, 1.5f * i - 1.5f));
+        Engine.Run(0.3f);
+        Assert.Equal(3, SoldierManager.Instance.SoldiersNear.Count);
+
+        Hud.RespawnPlayer();
+        Engine.Run(5.1f);
+        Assert.Equal(1, PlayerStats.Instance.Deaths);
+        // Each man near gives a chance in five; whichever way it falls, he wakes where the draw says.
+        Vector3 wakes = PlayerStats.Instance.PlayerRevive ? fell : hospital;
+        Assert.Equal(new Vector3(wakes.x, 0, wakes.z), new Vector3(Player.transform.position.x, 0, Player.transform.position.z));
+        Engine.Run(3.1f);
+        Assert.Equal(PlayerStats.Instance.PlayerRevive ? "...You're patched up and given morphine by your men." : "...You're discharged from the fieldhospital.", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        AssertNoErrorsIn(typeof(PlayerStats), typeof(HospitalManager), typeof(GameMainUI));
+    }
+
+    [Fact]
     public void J16_BalloonClimbs32AboveItsStartComesDownAndThePlayerJumpsOff()
     {
         Battlefield();

@@ -214,6 +214,32 @@ public class TroopTests : World
     }
 
     [Fact]
+    public void AFormationFindsAnEnemyAndItsSoldiersShootHimDown()
+    {
+        UnityEngine.Random.InitState(8);
+        Campaign();
+        var soldiers = Units(SoldierManager.Instance.ConfederateSoldierPrefab).Take(6).Select((s, i) => Put(s, 1.5f * i - 4, -3).GetComponent<SoldierAI>()).ToList();
+        Engine.Run(0.5f);
+        Engine.Call("GameMainUI", "Formation");
+        Engine.Run(0.5f);
+        var formation = Assert.Single(FormationManager.Instance.Formations).GetComponent<FormationAI>();
+        Vector3 ahead = formation.transform.position + formation.transform.forward * 30 - O;
+        var enemy = Take(SoldierManager.Instance.UnionSoldierPrefab, ahead.x, ahead.z, formation.transform.eulerAngles.y + 180).GetComponent<SoldierMotor>();
+        bool found = false, shared = false;
+        for (int i = 0; i < 3000 && !enemy.Dead; i++)
+        {
+            Engine.Frame();
+            found |= formation.Targets.Contains(enemy.gameObject);
+            shared |= soldiers.All(s => s.Targets == formation.Targets);
+        }
+        Assert.True(found);
+        Assert.True(shared, "the formation hands its targets to its soldiers");
+        Assert.True(enemy.Dead);
+        Assert.Equal(1, WarManager.Instance.UnionSectorDeaths[0]);
+        Assert.Empty(TroopErrors());
+    }
+
+    [Fact]
     public void AnInfantrymanFindsAnEnemyAimsFiresReloadsAndTheDeadAreTallied()
     {
         UnityEngine.Random.InitState(3);
