@@ -10,7 +10,7 @@ public class NavyTests : World
     {
         NewCampaign(1, union, 4);
         Transform player = PlayerMotor.Instance.transform;
-        var soldiers = Engine.Objects.Where(o => o.name == "ConfederateSoldier(Clone)" && o.transform.parent == SectorManager.Instance.SectorSoldiers[1].transform).Take(squad).ToList();
+        var soldiers = SceneUnits("ConfederateSoldier").Take(squad).ToList();
         for (int i = 0; i < soldiers.Count; i++)
             soldiers[i].transform.position = new Vector3(player.position.x, 0.1f, player.position.z) + Quaternion.Euler(0, player.eulerAngles.y, 0) * new Vector3(-6f, 0f, 1.5f * i - 0.75f * (squad - 1));
         Engine.Run(1.2f);
@@ -247,7 +247,7 @@ public class NavyTests : World
         // ahead of her; another far out.
         GameObject gunboat = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-350, 0, 0));
         IroncladControl gunboatControl = gunboat.GetComponent<IroncladControl>();
-        GameObject soldier = Engine.Objects.First(o => o.name == "ConfederateSoldier(Clone)" && o.transform.parent == SectorManager.Instance.SectorSoldiers[1].transform);
+        GameObject soldier = SceneUnits("ConfederateSoldier").First();
         soldier.transform.position = gunboat.transform.position + new Vector3(0, 1, 100);
         GameObject farShip = Launch(NavyManager.Instance.SteamerGunboatUnionPrefab, PlayerMotor.Instance.transform.position + new Vector3(-1100, 0, 0));
 

@@ -44,8 +44,7 @@ public class PlayerTests : World
     protected static GameObject Soldier(string tag, Vector3 at)
     {
         InSector1();
-        string name = (tag == "SoldierS" ? "ConfederateSoldier" : "UnionSoldier") + "(Clone)";
-        GameObject soldier = Engine.Objects.First(o => o.name == name && o.transform.parent == SectorManager.Instance.SectorSoldiers[1].transform);
+        GameObject soldier = SceneUnits(tag == "SoldierS" ? "ConfederateSoldier" : "UnionSoldier").First();
         soldier.transform.SetParent(null);
         soldier.transform.position = at;
         soldier.transform.rotation = Quaternion.Euler(0, 180, 0);

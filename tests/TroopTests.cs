@@ -39,7 +39,7 @@ public class TroopTests : World
 
     /// <summary>The scene's own units of that prefab in the sector's folder.</summary>
     static List<GameObject> Units(GameObject prefab, int sector = 1) =>
-        Engine.Objects.Where(o => o.name == prefab.name + "(Clone)" && o.transform.parent == SectorManager.Instance.SectorSoldiers[sector].transform).ToList();
+        SceneUnits(prefab.name, sector).ToList();
 
     /// <summary>The scene's nth unit of that prefab, brought to (x, z) from the player's start.</summary>
     GameObject Take(GameObject prefab, float x, float z, float yaw = 0, int nth = 0, int sector = 1) => Put(Units(prefab, sector)[nth], x, z, yaw);

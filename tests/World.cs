@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +25,10 @@ public abstract class World
         Engine.LoadScene(Scenes.Splash);
         Engine.Run(0.2f);
     }
+
+    /// <summary>The scene's own units of that prefab (by its name) in a sector's folder of soldiers.</summary>
+    protected static IEnumerable<GameObject> SceneUnits(string prefab, int sector = 1) =>
+        Engine.Objects.Where(o => o.name == prefab + "(Clone)" && o.transform.parent == SectorManager.Instance.SectorSoldiers[sector].transform);
 
     /// <summary>A new campaign from the start menu's Play button: the sector's battlefield, loaded and started.</summary>
     protected void NewCampaign(int sector = 1, bool union = false, int branch = 1)
