@@ -25,6 +25,8 @@ public static partial class Scenes
         var sm = Engine.Find<SoldierManager>();
         sm.ConfederateSoldierPrefab = sm.ConfederateSoldierPrefab ?? Engine.Prefab(Infantry("ConfederateSoldier", 1, bullet));
         sm.UnionSoldierPrefab = sm.UnionSoldierPrefab ?? Engine.Prefab(Infantry("UnionSoldier", 2, bullet));
+        sm.SharpshooterSouthPrefab = sm.SharpshooterSouthPrefab ?? Engine.Prefab(Infantry("SharpshooterSouth", 1, bullet, sharpshooter: true));
+        sm.SharpshooterNorthPrefab = sm.SharpshooterNorthPrefab ?? Engine.Prefab(Infantry("SharpshooterNorth", 2, bullet, sharpshooter: true));
         sm.OfficerSouthPrefab = sm.OfficerSouthPrefab ?? Engine.Prefab(Officer("OfficerSouth", 1, bullet));
         sm.OfficerNorthPrefab = sm.OfficerNorthPrefab ?? Engine.Prefab(Officer("OfficerNorth", 2, bullet));
         sm.FlagbearerSouthPrefab = sm.FlagbearerSouthPrefab ?? Engine.Prefab(Officer("FlagbearerSouth", 1, bullet, flag: true));
@@ -35,6 +37,7 @@ public static partial class Scenes
         sm.MusicianBanjoNorth = sm.MusicianBanjoNorth ?? Engine.Prefab(Infantry("MusicianBanjoNorth", 2, bullet, musician: true));
         sm.CavalrySouthPrefab = sm.CavalrySouthPrefab ?? Engine.Prefab(Cavalry("CavalrySouth", 1, bullet, sm.ConfederateSoldierPrefab));
         sm.CavalryNorthPrefab = sm.CavalryNorthPrefab ?? Engine.Prefab(Cavalry("CavalryNorth", 2, bullet, sm.UnionSoldierPrefab));
+        sm.CavalrySouthBlackPrefab = sm.CavalrySouthBlackPrefab ?? Engine.Prefab(Cavalry("CavalrySouthBlack", 1, bullet, sm.ConfederateSoldierPrefab));
 
         var formations = Engine.Find<FormationManager>();
         formations.FormationSPrefab = formations.FormationSPrefab ?? Engine.Prefab(Formation("FormationS", 1));
@@ -233,11 +236,12 @@ public static partial class Scenes
         return motor;
     }
 
-    static GameObject Infantry(string name, int faction, GameObject bullet, bool musician = false)
+    static GameObject Infantry(string name, int faction, GameObject bullet, bool musician = false, bool sharpshooter = false)
     {
         var go = new GameObject(name);
         SoldierMotor motor = Body(go, faction);
         motor.Musician = musician;
+        motor.Sharpshooter = sharpshooter;
         var ai = go.AddComponent<SoldierAI>();
         var ctrl = go.AddComponent<SoldierCTRL>();
         motor.FromSoldierAI = ai;
