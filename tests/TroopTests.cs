@@ -279,6 +279,21 @@ public class TroopTests : World
     }
 
     [Fact]
+    public void TheScenesSharpshooterTakesAnEnemyBeyondTheRiflemansRange()
+    {
+        UnityEngine.Random.InitState(3);
+        Campaign();
+        var sharpshooter = Take(SoldierManager.Instance.SharpshooterSouthPrefab, 10, 10, 90).GetComponent<SoldierAI>();
+        var rifleman = Take(SoldierManager.Instance.ConfederateSoldierPrefab, 10, 14, 90).GetComponent<SoldierAI>();
+        var enemy = Take(SoldierManager.Instance.MusicianBanjoNorth, 120, 12, 270);
+        Assert.InRange(sharpshooter.MaxTargetDistance, 130f, 161f);
+        for (int i = 0; i < 1500 && sharpshooter.TargetMain != enemy; i++) Engine.Frame();
+        Assert.Equal(enemy, sharpshooter.TargetMain);
+        Assert.DoesNotContain(enemy, rifleman.Targets);
+        Assert.Empty(TroopErrors());
+    }
+
+    [Fact]
     public void UpCloseAnInfantrymanChargesWithTheBayonet()
     {
         UnityEngine.Random.InitState(3);

@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>The war (J30-J35) on a sector's battlefield, as host builds it.</summary>
 public class WarTests : World
 {
-    static readonly string[] WarClasses = { "Strongpoint", "Stronghold", "WarManager", "StrategyManager", "Orders", "WinManager", "WinUI", "SkillManager", "SectorManager", "MapManager", "CameraMapControl", "GameMainUI", "FadeBlack" };
+    static readonly string[] WarClasses = { "StrongpointControl", "StrongpointDetect", "StrongholdManager", "StrongholdUI", "FortUI", "WarManager", "StrategyManager", "OrdersManager", "OrdersUI", "WinManager", "WinUI", "SkillManager", "SectorManager", "MapManager", "CameraMapControl", "GameMainUI", "FadeBlack" };
 
     /// <summary>What the war's own scripts threw (other parts of the battlefield are not this issue's).</summary>
     internal static List<Exception> WarErrors() => Engine.Errors.Where(e => WarClasses.Any(c => e.StackTrace?.Contains(c + ".") == true)).ToList();
@@ -83,6 +83,31 @@ public class WarTests : World
         Assert.True(war.ConfederateSectorDeaths[0] + war.UnionSectorDeaths[0] > 0, "the armies fight");
         Assert.True(war.ConfederateSectorSpawns[0] + war.UnionSectorSpawns[0] > 0, "the forts reinforce their losses");
         Assert.True(Taken(), "an army takes a fort");
+        Assert.Empty(WarErrors());
+    }
+
+    [Fact]
+    public void TheConfederateCavalryCampSendsBlackHorseRidersWhoFight()
+    {
+        NewCampaign();
+        var camp = CampManager.Instance.ConfederateCampsSector1.Select(c => c.GetComponent<StrongpointControl>()).First(c => c.CavalryCamp);
+        for (int i = 0; i < 20 && Engine.Find("CavalrySouthBlack(Clone)") == null; i++)
+        {
+            camp.Invoke("SpawnConfederateReinforcementsAtCamp", 0f);
+            Engine.Frame();
+        }
+        Assert.Empty(WarErrors());
+        GameObject horse = Engine.Find("CavalrySouthBlack(Clone)");
+        var rider = horse.GetComponentInChildren<CavalryAI>();
+        Assert.Equal(1, rider.FromCavalryMotor.Sector);
+
+        Vector3 start = new Vector3(PlayerMotor.PlayerPos.x, 0.1f, PlayerMotor.PlayerPos.z);
+        horse.transform.position = start + new Vector3(10, 0, 10);
+        horse.transform.rotation = Quaternion.Euler(0, 90, 0);
+        var enemy = SceneUnits("MusicianBanjoNorth").First().GetComponent<SoldierMotor>();
+        enemy.transform.position = start + new Vector3(45, 0, 10);
+        for (int i = 0; i < 1500 && !enemy.Dead; i++) Engine.Frame();
+        Assert.True(enemy.Dead);
         Assert.Empty(WarErrors());
     }
 
