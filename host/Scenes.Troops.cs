@@ -33,6 +33,8 @@ public static partial class Scenes
         sm.FlagbearerNorthPrefab = sm.FlagbearerNorthPrefab ?? Engine.Prefab(Officer("FlagbearerNorth", 2, bullet, flag: true));
         sm.ArtilleryOfficerSouthPrefab = sm.ArtilleryOfficerSouthPrefab ?? Engine.Prefab(Officer("ArtilleryOfficerSouth", 1, bullet, artillery: true));
         sm.ArtilleryOfficerNorthPrefab = sm.ArtilleryOfficerNorthPrefab ?? Engine.Prefab(Officer("ArtilleryOfficerNorth", 2, bullet, artillery: true));
+        sm.ArtilleryPrivateSouthPrefab = sm.ArtilleryPrivateSouthPrefab ?? Engine.Prefab(Officer("ArtilleryPrivateSouth", 1, bullet, artillerist: true));
+        sm.ArtilleryPrivateNorthPrefab = sm.ArtilleryPrivateNorthPrefab ?? Engine.Prefab(Officer("ArtilleryPrivateNorth", 2, bullet, artillerist: true));
         sm.MusicianBanjoSouth = sm.MusicianBanjoSouth ?? Engine.Prefab(Infantry("MusicianBanjoSouth", 1, bullet, musician: true));
         sm.MusicianBanjoNorth = sm.MusicianBanjoNorth ?? Engine.Prefab(Infantry("MusicianBanjoNorth", 2, bullet, musician: true));
         sm.CavalrySouthPrefab = sm.CavalrySouthPrefab ?? Engine.Prefab(Cavalry("CavalrySouth", 1, bullet, sm.ConfederateSoldierPrefab));
@@ -275,7 +277,7 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject Officer(string name, int faction, GameObject bullet, bool flag = false, bool artillery = false)
+    static GameObject Officer(string name, int faction, GameObject bullet, bool flag = false, bool artillery = false, bool artillerist = false)
     {
         var go = new GameObject(name);
         SoldierMotor motor = Body(go, faction);
@@ -284,6 +286,7 @@ public static partial class Scenes
         motor.Pistol.transform.SetParent(go.transform, false);
         motor.Pistol.transform.localPosition = new Vector3(0, 1.35f, 0.3f);
         motor.ArtilleryOfficer = artillery;
+        motor.Artillerist = artillerist;
         go.AddComponent<OfficerMotor>();
         var ai = go.AddComponent<OfficerAI>();
         var ctrl = go.AddComponent<SoldierCTRL>();

@@ -238,6 +238,20 @@ public class ArtilleryTests : World
     }
 
     [Fact]
+    public void TheScenesArtilleryPrivateTakesTheFreePostOfHisFortGun()
+    {
+        NewCampaign(branch: 3);
+        Engine.Run(20f);
+        foreach (var (army, side) in new[] { ("CSA", "South"), ("USA", "North") })
+        {
+            var gun = Engine.Find(army + " Fort Gun 1").GetComponent<CannonControl>();
+            GameObject officer = SceneUnits("ArtilleryOfficer" + side).Single(), gunner = SceneUnits("ArtilleryPrivate" + side).Single();
+            Assert.Equal(new[] { officer, gunner }.ToHashSet(), new[] { gun.CrewArtillerist, gun.CrewGunner }.ToHashSet());
+        }
+        Assert.Empty(ArtilleryErrors());
+    }
+
+    [Fact]
     public void AnEnemyGunIsTakenOnlyWhenNobodyCrewsIt()
     {
         Battlefield();
