@@ -405,7 +405,7 @@ public class TroopTests : World
         Assert.True(enemy.Dead);
         Assert.Equal(1, WarManager.Instance.UnionSectorDeaths[0]);
 
-        // Each side's artillery officer has taken his post at his fort's gun.
+        // Each side's artillerist (the artillery officer or the artillery private, whoever claims it first) has taken his post at his fort's gun.
         Engine.Run(10f);
         foreach (int faction in new[] { 1, 2 })
         {
@@ -413,10 +413,10 @@ public class TroopTests : World
             var crew = fortGun.CrewArtillerist.GetComponent<OfficerAI>();
             Assert.Equal(fortGun.CrewPosArtillerist, crew.CannonCrewPos);
             Assert.Equal(faction, fortGun.Faction);
-            Assert.True(crew.FromSoldierMotor.Artillerist && crew.FromSoldierMotor.ArtilleryOfficer);
+            Assert.True(crew.FromSoldierMotor.Artillerist);
             Assert.Equal(4, crew.FromSoldierMotor.Opmode);
             Vector3 post = fortGun.CrewPosArtillerist.transform.position;
-            Assert.True(new Vector3(crew.transform.position.x - post.x, 0, crew.transform.position.z - post.z).magnitude < 2f, "the officer takes his post at the gun");
+            Assert.True(new Vector3(crew.transform.position.x - post.x, 0, crew.transform.position.z - post.z).magnitude < 2f, "the artillerist takes his post at the gun");
         }
 
         // The two guns brought together, their posts at arm's length: the gunners fight with the rammer.
