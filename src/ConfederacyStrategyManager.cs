@@ -505,6 +505,7 @@ public class ConfederacyStrategyManager : MonoBehaviour
 
 		AttackDuration = 0;
 		StopCoroutine ("AttackTimer");
+		CancelInvoke ("StopAttackAndRetreat");
 		SoundSources2D.Instance.PlayBugleSound (SoundClips.Instance.BugleCeaseFiring, 0.25f, 1.0f);
 
 	}

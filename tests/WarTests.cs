@@ -174,6 +174,28 @@ public class WarTests : World
         Assert.Equal(1, PlayerStats.Instance.OrdersCompleted);
         Assert.Empty(WarErrors());
     }
+
+    [Fact]
+    public void AConfederateAttackThatSucceedsIsNotFollowedByARetreat()
+    {
+        UnityEngine.Random.InitState(3);
+        NewCampaign(sector: 2);
+        var csa = ConfederacyStrategyManager.Instance;
+        for (int s = 0; s < 9000 && csa.ObjectivePrimary == null; s++) Engine.Run(0.1f);
+        var target = csa.ObjectivePrimary;
+        Send(SoldierManager.Instance.ConfederateSoldierPrefab, target, 3);
+        PlayerTo(target);
+        Assert.Equal(1, target.GetComponent<StrongpointControl>().Faction);
+        Assert.Null(csa.ObjectivePrimary);
+
+        for (int s = 0; s < 2100 && csa.ObjectivePrimary == null; s++)
+        {
+            Engine.Run(0.1f);
+            Assert.False(csa.InRetreat);
+            Assert.NotEqual("CSA attack failed", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+        }
+        Assert.Empty(WarErrors());
+    }
 }
 
 /// <summary>Orders, reports, the end of a sector, rank, sectors and the map.</summary>
