@@ -53,6 +53,7 @@ public class ArtilleryManager : MonoBehaviour
         // stacking a second timer.
         CancelInvoke("StartBarrage");
         CancelInvoke("StopBarrage");
+        StopCoroutine("MainTimer");
 
         Invoke("StartBarrage", BarrageRequestDelay);
 
