@@ -270,6 +270,7 @@ public class CannonProjectile : MonoBehaviour
                 ExplosionDmgCol.GetComponent<CannonCaseShotDmgCol>().ShotByPlayer = true;
             }
         }
+        ProjectileType = 0;
         // The blast trigger lives for 1 second. The fire effect is switched off by the same timer.
         Invoke("DestroyExplosionDmgCol", 1f);
 
