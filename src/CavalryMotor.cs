@@ -157,14 +157,14 @@ public class CavalryMotor : MonoBehaviour
 			// Sector. Both are 1-based, so sector 1 is index 0.
 			WarManager.Instance.ConfederateSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 			WarManager.Instance.ConfederateForceCount--;
-			WarManager.Instance.ConfederateSectorForces[WarManager.Instance.ActiveSector - 1]--;
+			WarManager.Instance.ConfederateSectorForces[this.Sector - 1]--;
 			WarManager.Instance.ConfederateSectorDeathsCav[WarManager.Instance.ActiveSector - 1]++;
 		}
 		else
 		{
 			WarManager.Instance.UnionSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 			WarManager.Instance.UnionForceCount--;
-			WarManager.Instance.UnionSectorForces[WarManager.Instance.ActiveSector - 1]--;
+			WarManager.Instance.UnionSectorForces[this.Sector - 1]--;
 			WarManager.Instance.UnionSectorDeathsCav[WarManager.Instance.ActiveSector - 1]++;
 		}
 		if (this.FromCavalryAI.CommandedByPlayer)
@@ -221,13 +221,13 @@ public class CavalryMotor : MonoBehaviour
 		{
 			WarManager.Instance.ConfederateSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 			WarManager.Instance.ConfederateForceCount--;
-			WarManager.Instance.ConfederateSectorForces[WarManager.Instance.ActiveSector - 1]--;
+			WarManager.Instance.ConfederateSectorForces[this.Sector - 1]--;
 		}
 		else
 		{
 			WarManager.Instance.UnionSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 			WarManager.Instance.UnionForceCount--;
-			WarManager.Instance.UnionSectorForces[WarManager.Instance.ActiveSector - 1]--;
+			WarManager.Instance.UnionSectorForces[this.Sector - 1]--;
 		}
 		if (this.FromCavalryAI.CommandedByPlayer)
 		{
