@@ -141,6 +141,10 @@ public class DockUI : MonoBehaviour
         // The coal taken from the stock is the amount missing from 100. For example, a ship
         // holding 35 uses 65.
         float CoalToSupply = 100f - IroncladManager.Instance.PlayersIronclad.GetComponent<IroncladControl>().Coal;
+        if (ResManager.Instance.Coal < CoalToSupply)
+        {
+            return;
+        }
 
         IroncladManager.Instance.PlayersIronclad.GetComponent<IroncladControl>().Coal = 100; //Top up
         ResManager.Instance.Coal -= CoalToSupply; //Deduct from total
