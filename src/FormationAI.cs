@@ -84,6 +84,8 @@ public class FormationAI : MonoBehaviour
                 FromFormationCTRL.StartCoroutine("MainTimer");
 
                 FromFormationMotor.enabled = false;
+                CancelInvoke("StartMainTimer");
+                StopCoroutine("MainTimer");
                 this.enabled = false;
                 FormationDetect.SetActive(false);
             }
@@ -237,9 +239,8 @@ public class FormationAI : MonoBehaviour
 
             GetComponent<SoldierMotor>().InFormation = true;
             GetComponent<SoldierMotor>().Opmode = 0;
-            // The motor is taken from the last formation in the manager's list, not from the
-            // Formation argument.
-            GetComponent<SoldierMotor>().FromFormationMotor = FormationManager.Instance.Formations[FormationManager.Instance.Formations.Count - 1].GetComponent<FormationMotor>();
+            // The motor is taken from the Formation argument.
+            GetComponent<SoldierMotor>().FromFormationMotor = Formation.GetComponent<FormationMotor>();
 
             GetComponent<Rigidbody>().drag = 0f;
         }
@@ -251,12 +252,13 @@ public class FormationAI : MonoBehaviour
 
     void StartMainTimer()
     {
+        StopCoroutine("MainTimer");
         StartCoroutine("MainTimer");
     }
 
     /// <summary>
     /// Re-enabling after a range sleep reruns Start, which schedules another MainTimer.
-    /// StartCoroutine does not stop earlier ones.
+    /// StartMainTimer stops any earlier one first.
     /// </summary>
     void OnEnable()
     {
