@@ -105,6 +105,7 @@ public class FormationMotor : MonoBehaviour
     public void Coloumn()
     {
         t = 0;
+        LineLerp = false;
         ColoumnLerp = true;
         Invoke("StopColoumnLerp", 3);
         FormationState = 2;
@@ -126,6 +127,7 @@ public class FormationMotor : MonoBehaviour
             }
         }
         t = 0;
+        LineLerp = false;
         WedgeLerp = true;
         Invoke("StopWedgeLerp", 3);
         FormationState = 3;
