@@ -217,6 +217,7 @@ public class GameMainUI : MonoBehaviour
         OfficerUI.SetActive(false);
         MusketUI.SetActive(false);
         SniperTextUI.SetActive(false);
+        RepeaterTextUI.SetActive(false);
         BinocularsUI.SetActive(false);
         LandMineUI.SetActive(false);
         HammerUI.SetActive(false);
@@ -305,13 +306,15 @@ public class GameMainUI : MonoBehaviour
 
     public void LampButtonClick()
     {
-        // The lamp switch skips the far clip reset, so coming from binoculars (tool 5) leaves the
-        // binocular far clip plane in place.
+        // Coming from binoculars (tool 5), the lamp switch also restores the normal far clip plane
+        // and hides the binoculars overlay.
         if (PlayerTools.Instance.ActiveTool == 4 || PlayerTools.Instance.ActiveTool == 5)
         {
             PlayerMotor.Instance.Head.GetComponentInChildren<Camera>().fieldOfView = 60;
+            CameraManager.Instance.CameraMain.farClipPlane = CameraMainControl.Instance.FarClipPlane;
             PlayerMotor.Instance.Aiming = false;
             PlayerMotor.Instance.AimCorrecting = true;
+            BinocularsUI.SetActive(false);
         }
         PlayerTools.Instance.ActiveTool = 2;
     }
@@ -1144,6 +1147,7 @@ public class GameMainUI : MonoBehaviour
         {
             MusketUI.SetActive(false);
             SniperTextUI.SetActive(false);
+            RepeaterTextUI.SetActive(false);
             PlayerTools.Instance.ActiveTool = 0;
             PlayerTools.Instance.Rifles.SetActive(false);
         }
@@ -1202,6 +1206,7 @@ public class GameMainUI : MonoBehaviour
         {
             MusketUI.SetActive(false);
             SniperTextUI.SetActive(false);
+            RepeaterTextUI.SetActive(false);
             PlayerTools.Instance.ActiveTool = 0;
             PlayerTools.Instance.Rifles.SetActive(false);
         }
