@@ -24,8 +24,8 @@ public class HandGrenadeDmgCol : MonoBehaviour
             {
                 target.GetComponentInParent<Rigidbody>().AddExplosionForce(5000, transform.position, 8, 1);
             }
-            // Assumes HumanStats and SoldierMotor sit on the collider itself.
-            HumanStats TargetStats = target.GetComponent<HumanStats>();
+            // HumanStats and SoldierMotor are looked up on the collider or its parents.
+            HumanStats TargetStats = target.GetComponentInParent<HumanStats>();
             float distToGrenade = (target.transform.position - transform.position).magnitude;
             if (UnionTypeGrenade == false)
             {
@@ -55,9 +55,9 @@ public class HandGrenadeDmgCol : MonoBehaviour
             {
                 // The Dead check keeps a soldier already killed from being killed or counted
                 // again.
-                if (target.gameObject.GetComponent<SoldierMotor>().Dead == false)
+                if (target.gameObject.GetComponentInParent<SoldierMotor>().Dead == false)
                 {
-                    target.gameObject.GetComponent<SoldierMotor>().SoldierDeath();
+                    target.gameObject.GetComponentInParent<SoldierMotor>().SoldierDeath();
                     if (ShotByPlayer)
                     {
                         if (target.tag == "SoldierS")
