@@ -69,11 +69,11 @@ public class IroncladCrew : MonoBehaviour {
         } else if (RefIroncladControl.Faction == 2) {
 
 
-            // The Union branch sets Sailor on the first gunner only after nothing, so this one
-            // stays without the Sailor flag while the second gunner has it.
+            // As in the Confederate branch, both gunners carry the Sailor flag.
             Gunner = Object.Instantiate (SoldierManager.Instance.SailorNorthPrefab, GunnerPositions [0].transform.position, Quaternion.Euler (0f, 0f, 0f));
             Gunner.transform.SetParent (this.gameObject.transform);
             Gunner.GetComponent<SoldierMotor> ().Opmode4 ();
+            Gunner.GetComponent<SoldierMotor> ().Sailor = true;
             Gunner.GetComponent<OfficerAI> ().CannonCrewPos = RefIroncladControl.MortarControl.CrewPosGunner;
             Gunner.GetComponent<SoldierCTRL> ().NavalCrew = true;
             RefIroncladControl.MortarControl.CrewGunner = Gunner;
