@@ -31,6 +31,7 @@ public class MusketBayonetAttackColNPC : MonoBehaviour
             }
             else if (target.gameObject.GetComponent<CavalryMotor>() != null)
             {
+                FromSoldierMotor = null;
                 FromCavalryMotor = target.gameObject.GetComponent<CavalryMotor>();
                 FromHumanStats = target.gameObject.GetComponent<HumanStats>();
                 FromHumanStats.Health -= 100;
