@@ -80,7 +80,7 @@ public class NavalStrongholdControl : MonoBehaviour {
 			}
 		}
 		else {
-			ConfederateControlFactor = ConfederateShipsNear.Count / UnionShipsNear.Count;
+			ConfederateControlFactor = (float)ConfederateShipsNear.Count / UnionShipsNear.Count;
 		}
 
 		// Below 0.5, faction 2 shows the Union flag and faction 1 turns neutral. Above 0.5,
