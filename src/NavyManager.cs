@@ -231,7 +231,7 @@ public class NavyManager : MonoBehaviour
 		MortarSchooner = Instantiate(GunboatCSNPrefab, DockNearestCSN.GetComponent<DockControl>().ShipSpawnPos.transform.position, Quaternion.Euler(0, DockNearestCSN.GetComponent<DockControl>().ShipSpawnPos.transform.eulerAngles.y, 0)) as GameObject;
 		// MortarSchooner is spawned with gunboat model for now!!
 		
-		GunboatsCSN++;
+		MortarSchoonersCSN++;
 		LastSpawnedShipCSN = MortarSchooner;
 	}
 	
@@ -277,7 +277,7 @@ public class NavyManager : MonoBehaviour
 		MortarSchooner = Instantiate(GunboatUnionPrefab, DockNearestUnion.GetComponent<DockControl>().ShipSpawnPos.transform.position, Quaternion.Euler(0, DockNearestUnion.GetComponent<DockControl>().ShipSpawnPos.transform.eulerAngles.y, 0)) as GameObject;
 		// MortarSchooner is spawned with gunboat model for now!!
 		
-		GunboatsUnion ++;
+		MortarSchoonersUnion ++;
 		LastSpawnedShipUnion = MortarSchooner;
 	}
 	
