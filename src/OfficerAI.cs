@@ -265,9 +265,8 @@ public class OfficerAI : MonoBehaviour {
 
 	void CavalryCallCheck()
 	{
-		// Any pending stop is cancelled before re-checking, so a call that stays valid is renewed
-		// rather than ended early.
-		CancelInvoke ("CavalryCallStop");
+		// A pending stop is cancelled only when the call is renewed, so a call that stays valid
+		// is extended rather than ended early.
 		if (FromSoldierMotor.FlagBearerNear || FromSoldierMotor.FlagBearer) {
 			// A cavalry call needs a flag bearer present and at least 8 known targets. The officer
 			// then marks itself as the secondary objective for 60 to 120 seconds.
@@ -277,6 +276,7 @@ public class OfficerAI : MonoBehaviour {
 				} else {
 					UnionStrategyManager.Instance.ObjectiveSecondary = this.gameObject;
 				}
+				CancelInvoke ("CavalryCallStop");
 				Invoke ("CavalryCallStop",(float)Random.Range (60, 121));
 			}
 		}
@@ -302,7 +302,7 @@ public class OfficerAI : MonoBehaviour {
 
 	void TargetAnalysis()
 	{
-		TargetDistance = 1000.0f;
+		TargetDistance = 1000.0f * 1000.0f;
 		TargetsToRemove.Clear ();
 		for (int i = 0; i <= Targets.Count-1; i++)
 		{
@@ -315,18 +315,16 @@ public class OfficerAI : MonoBehaviour {
 						TargetsToRemove.Add (Targets [i]);
 					}
 				} else {
-					distance = 1000.0f;
+					distance = 1000.0f * 1000.0f;
 					TargetsToRemove.Add (Targets [i]);
 				}
 			} else {
-				distance = 1000.0f;
+				distance = 1000.0f * 1000.0f;
 				TargetsToRemove.Add (Targets [i]);
 			}
-			// Distances here are squared while TargetDistance starts as a plain 1000, so the first
-			// pass compares against 1,000,000. Dead or missing entries get distance 1000, which
-			// still wins that first comparison, so TargetMain can briefly point at an entry queued
-			// for removal.
-			if (TargetDistance*TargetDistance > distance)
+			// Distances here are squared and TargetDistance starts at 1,000,000 (1000 squared).
+			// Dead and missing entries get that same distance, so they are never chosen.
+			if (Targets[i] != null && TargetDistance > distance)
 			{
 				TargetDistance = distance;
 				TargetMain = Targets[i];
@@ -334,8 +332,11 @@ public class OfficerAI : MonoBehaviour {
 					// The upper bound of the int overload of Random.Range is exclusive, so the
 					// last entry of Targets is never picked here, and with one target this always
 					// yields index 0.
-					TargetMain = Targets [Random.Range (0, Targets.Count - 1)];
-					TargetDistance = (TargetMain.transform.position - transform.position).sqrMagnitude;
+					GameObject RandomTarget = Targets [Random.Range (0, Targets.Count - 1)];
+					if (RandomTarget != null) {
+						TargetMain = RandomTarget;
+						TargetDistance = (TargetMain.transform.position - transform.position).sqrMagnitude;
+					}
 				}
 				// The line-of-sight check and the attack run inside the loop, so several closer
 				// targets found in one pass can each trigger an attack.
@@ -352,7 +353,7 @@ public class OfficerAI : MonoBehaviour {
 			Targets.Remove (TargetsToRemove [j]);
 		}
 		if (TargetMain != null) {
-			if ((TargetMain.transform.position - transform.position).sqrMagnitude > 3600.0f) {
+			if (TargetsToRemove.Contains (TargetMain) || (TargetMain.transform.position - transform.position).sqrMagnitude > 3600.0f) {
 				TargetMain = null;
 			}
 		}
@@ -589,6 +590,7 @@ public class OfficerAI : MonoBehaviour {
 			// The timer is not started if the soldier was disabled or this component was turned
 			// off during the random delay.
 			if ((!FromSoldierCTRL.Disabled) && isActiveAndEnabled == true) {
+				StopCoroutine ("MainTimer");
 				StartCoroutine ("MainTimer");
 			}
 		}
