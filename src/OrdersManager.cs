@@ -138,6 +138,7 @@ public class OrdersManager : MonoBehaviour
         OrderType = 0;
         OrderTimeCounter = 0;
         TransferStronghold = null;
+        CancelInvoke("CancelNavyOrder");
         // The stronghold reference is kept when its OrderMarker is missing, so a later call still
         // sees it.
         if(OrderMarkedStronghold != null && OrderMarkedStronghold.GetComponent<StrongpointControl>().OrderMarker != null)
@@ -544,8 +545,7 @@ public class OrdersManager : MonoBehaviour
         // cleared but not used.
         FromOrdersUI.OrderMainText.text = IntroText + TargetName + NavalAttackOrderTextRiskMax;
         GameMainUI.Instance.OrdersUI.SetActive(true);
-        // Resets whatever order is standing 300 seconds later, even if a newer order was issued by
-        // then.
+        // Resets the order 300 seconds later unless it has been reset before then.
         Invoke("CancelNavyOrder", 300);
     }
 
