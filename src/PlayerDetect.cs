@@ -175,10 +175,13 @@ public class PlayerDetect : MonoBehaviour
 		{
 			// Leaving a worker that is not the selected one keeps the panel open for the selected
 			// one.
-			if (GameMainUI.Instance.SlaveUI.activeSelf && SlaveManager.Instance.ActiveSlave == target.gameObject)
+			if (GameMainUI.Instance.SlaveUI.activeSelf && (SlaveManager.Instance.ActiveSlave == target.gameObject || SlaveManager.Instance.ActiveSlave == null || SlaveManager.Instance.ActiveSlave.tag != "Slave"))
 			{
 				GameMainUI.Instance.SlaveUI.SetActive(value: false);
-				SlaveManager.Instance.ActiveSlave = null;
+				if (SlaveManager.Instance.ActiveSlave == target.gameObject)
+				{
+					SlaveManager.Instance.ActiveSlave = null;
+				}
 			}
 		}
 		else if (target.gameObject.tag == "Cannon")

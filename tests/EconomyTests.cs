@@ -115,6 +115,20 @@ public class EconomyTests : World
     }
 
     [Fact]
+    public void AWorkerFollowingPastTheOverseerLeavesNoPanelOpenWhenThePlayerGoes()
+    {
+        NewCampaign();
+        MoveTo(40, 39);
+        Engine.Call("GameMainUI", "FollowButtonClick");
+        MoveTo(40, 27);
+        Engine.Run(12f);
+        MoveTo(20, 10);
+        Engine.Run(12f);
+        Assert.False(GameMainUI.Instance.SlaveUI.activeSelf);
+        Assert.Empty(EconomyErrors());
+    }
+
+    [Fact]
     public void AFieldWorkedByWorkersIsPloughedGrowsAndYieldsItsCrop()
     {
         NewCampaign();
