@@ -113,7 +113,8 @@ public class PlayerDetectCommand : MonoBehaviour {
 			if(target.gameObject.tag == "SoldierS") {
 				SoldierManager.Instance.SoldiersNear.Remove(target.gameObject);
 				// The soldier panel closes only once no soldiers remain near or following.
-				if(GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0){
+				if(GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0
+				   && SoldierManager.Instance.CavalryFollowing.Count <= 0 && SoldierManager.Instance.CavalryNear.Count <= 0){
 					GameMainUI.Instance.SoldierUI.SetActive(false);
 					GameMainUI.Instance.FormationUI.SetActive(false);
 				}
@@ -147,7 +148,8 @@ public class PlayerDetectCommand : MonoBehaviour {
 		else {
 			if(target.gameObject.tag == "SoldierN") {
 				SoldierManager.Instance.SoldiersNear.Remove(target.gameObject);
-				if(GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0){
+				if(GameMainUI.Instance.SoldierUI.activeSelf && SoldierManager.Instance.SoldiersFollowing.Count <= 0 && SoldierManager.Instance.SoldiersNear.Count <= 0
+				&& SoldierManager.Instance.CavalryFollowing.Count <= 0 && SoldierManager.Instance.CavalryNear.Count <= 0){
 					GameMainUI.Instance.SoldierUI.SetActive(false);
 					GameMainUI.Instance.FormationUI.SetActive(false);
 				}
