@@ -598,7 +598,7 @@ public class PlayerMotor : MonoBehaviour
                                             // to get over small obstacles.
                                             if (v > 0.85f && Speed < 0.01f)
                                             {
-                                                PlayerRigidbody.AddForce(transform.up * Random.Range(10000f, 12500f));
+                                                PlayerRigidbody.AddForce(transform.up * Random.Range(10000f, 12500f) * Mathf.Min(1f, Time.deltaTime / Time.fixedDeltaTime));
                                             }
                                         }
                                         else

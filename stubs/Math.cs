@@ -191,6 +191,7 @@ namespace UnityEngine
             foreach (int v in values) if (v < m) m = v;
             return m;
         }
+        public static float Min(float a, float b) => a < b ? a : b;
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 
