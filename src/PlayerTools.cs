@@ -77,8 +77,12 @@ public class PlayerTools : MonoBehaviour
         PlayerTools.Instance.WhitworthRifle.SetActive(false);
         PlayerTools.Instance.Saber.SetActive(false);
         PlayerTools.Instance.RevolverLeMat.SetActive(false);
+        PlayerTools.Instance.HenryRepeater.SetActive(false);
+        PlayerTools.Instance.SpencerRepeater.SetActive(false);
+        PlayerTools.Instance.RevolverColt.SetActive(false);
         GameMainUI.Instance.MusketUI.SetActive(false);
         GameMainUI.Instance.SniperTextUI.SetActive(false);
+        GameMainUI.Instance.RepeaterTextUI.SetActive(false);
         GameMainUI.Instance.OfficerUI.SetActive(false);
         GameMainUI.Instance.CannonUI.SetActive(false);
 
