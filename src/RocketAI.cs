@@ -113,6 +113,7 @@ public class RocketAI : MonoBehaviour
     {
         TargetDistance = 1000f;
         TargetsToRemove.Clear();
+        TargetMain = null;
 
         if (UnityEngine.Random.value < 0.5f)
         {
@@ -218,8 +219,12 @@ public class RocketAI : MonoBehaviour
             Targets.Remove(TargetsToRemove[i]);
         }
 
-        if (TargetMain != null)
+        if (TargetMain != null && !TargetsToRemove.Contains(TargetMain))
         {
+            TargetSoldierMotor = TargetMain.GetComponent<SoldierMotor>();
+            TargetCavalryMotor = TargetMain.GetComponent<CavalryMotor>();
+            TargetCannonControl = TargetMain.GetComponent<CannonControl>();
+            TargetGun42PounderControl = TargetMain.GetComponent<Gun42PounderControl>();
             if (TargetSoldierMotor != null && TargetSoldierMotor.Dead == false)
             {
                 // Targets within 5 units are not fired on.
@@ -237,7 +242,7 @@ public class RocketAI : MonoBehaviour
                     FromRocketControl.Aim();
                 }
             }
-            else if (TargetCannonControl != null || TargetGun42PounderControl != null)
+            else if (TargetCannonControl != null || TargetGun42PounderControl != null || TargetMain.tag == "Player")
             {
                 if (TargetDistance > 5)
                 {
@@ -253,6 +258,7 @@ public class RocketAI : MonoBehaviour
         }
         else
         {
+            TargetMain = null;
             StopAttack();
         }
     }
@@ -275,7 +281,7 @@ public class RocketAI : MonoBehaviour
             {
                 Targets.Remove(TargetMain);
                 // A dead target is dropped and analysis retried a second later.
-                Invoke("TargetAnalysis", 1f);
+                Invoke("TargetAnalysisLogic", 1f);
             }
         }
         else
