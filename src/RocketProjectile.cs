@@ -327,9 +327,9 @@ public class RocketProjectile : MonoBehaviour
         {
             FuseTime -= Time.deltaTime;
 
-            // Thrust is applied every rendered frame without deltaTime, so the total push depends
-            // on frame rate.
-            ProjectileRigidbody.AddForce(ProjectileRigidbody.transform.forward * RocketForce);
+            // Thrust is applied as an impulse scaled by deltaTime, so the total push does not
+            // depend on frame rate.
+            ProjectileRigidbody.AddForce(ProjectileRigidbody.transform.forward * RocketForce * Time.deltaTime, ForceMode.Impulse);
 
             // About 20% of frames pick a new random spin. Between picks the last spin is held,
             // which gives a jittery but continuous wobble.
@@ -358,7 +358,7 @@ public class RocketProjectile : MonoBehaviour
         {
             FuseTime -= Time.deltaTime;
 
-            ProjectileRigidbody.AddForce(ProjectileRigidbody.transform.forward * RocketForce);
+            ProjectileRigidbody.AddForce(ProjectileRigidbody.transform.forward * RocketForce * Time.deltaTime, ForceMode.Impulse);
 
             if (Random.value > 0.8f)
             {

@@ -16,6 +16,8 @@ namespace UnityEngine
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
 
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
@@ -26,6 +28,8 @@ namespace UnityEngine
         internal bool sleeping;
 
         public void AddForce(Vector3 f) { force += f; sleeping = false; }
+        /// <summary>An impulse is a force that acts for one fixed step.</summary>
+        public void AddForce(Vector3 f, ForceMode mode) => AddForce(mode == ForceMode.Impulse ? f / Time.fixedDeltaTime : f);
         public void AddRelativeTorque(Vector3 t) { torque += transform.rotation * t; sleeping = false; }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) =>
             AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f);
