@@ -372,11 +372,11 @@ public class SkillManager : MonoBehaviour
         {
             NewRank = 6;
         }
-        else if (Xp >= 9600 && Xp < 19200)
+        else if (Xp >= 4800 && Xp < 19200)
         {
             NewRank = 7;
         }
-        else if (Xp >= 19200 && Xp < 38400)
+        else if (Xp >= 19200)
         {
             NewRank = 8;
         }
@@ -384,6 +384,7 @@ public class SkillManager : MonoBehaviour
         // Rank Up Notification + Update Stats + Change rank name
         if (NewRank != 0 && Rank != NewRank)
         {
+            int previousRank = Rank;
             Rank = NewRank;
             if (Rank > GameManager.Instance.TopRank)
             {
@@ -400,17 +401,16 @@ public class SkillManager : MonoBehaviour
             // weapon message, at 13 s.
             Invoke("NewRankNameDelayed", 4);
 
-            // These checks need an exact rank. Jumping past rank 2 in a single check skips the
-            // officer weapon unlock.
-            if(Rank == 2)
+            // Each unlock runs when its rank is reached or passed.
+            if(previousRank < 2 && Rank >= 2)
             {
                 UnlockOfficerWeapons();
             }
-            else if(Rank == 5)
+            if(previousRank < 5 && Rank >= 5)
             {
                 UnlockRepeater();
             }
-            else if(Rank == 6)
+            if(previousRank < 6 && Rank >= 6)
             {
                 UnlockSniper();
             }

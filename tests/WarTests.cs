@@ -322,6 +322,23 @@ public class WarCampaignTests : World
     }
 
     [Fact]
+    public void APromotionPastARankStillUnlocksItsWeaponsAndSector()
+    {
+        NewCampaign(sector: 2);
+        var skills = SkillManager.Instance;
+        skills.Xp = 260;
+        skills.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal(3, skills.Rank);
+        Assert.True(GameMainUI.Instance.OfficerWeaponsButton.interactable);
+        skills.Xp = 4790;
+        skills.HighRankOfficerMusketSkillGainDelayed();
+        Assert.Equal(7, skills.Rank);
+        Assert.True(GameMainUI.Instance.RepeaterButton.interactable && GameMainUI.Instance.SniperButton.interactable);
+        Engine.Run(14f);
+        Assert.True(GameManager.Instance.UnlockedSectors[3]);
+    }
+
+    [Fact]
     public void EnteringASectorMakesItActiveAndTheMapNamesIt()
     {
         NewCampaign();
