@@ -371,7 +371,7 @@ public class SoldierAI : MonoBehaviour
 
         // TargetDistance is reset each pass and then holds the squared distance of the chosen
         // target. It is compared against squared ranges in AttackTarget.
-        TargetDistance = 1000;
+        TargetDistance = 1000f * 1000f;
 
         TargetsToRemove.Clear();
 
@@ -411,20 +411,20 @@ public class SoldierAI : MonoBehaviour
                 }
                 else
                 {
-                    // 1000 is a filler distance for unusable entries. It is still compared as a
-                    // squared distance in the closest-target check below.
-                    distance = 1000;
+                    // Unusable entries get the filler distance of the reset, so they are never
+                    // the closest target.
+                    distance = 1000f * 1000f;
                     TargetsToRemove.Add(Targets[i]);
                 }
             }
             else
             {
-                distance = 1000;
+                distance = 1000f * 1000f;
                 TargetsToRemove.Add(Targets[i]);
             }
 
             // Determining closest target
-            if (TargetDistance * TargetDistance > distance)
+            if (TargetDistance > distance)
             {
                 TargetDistance = distance;
                 TargetMain = Targets[i];
@@ -438,7 +438,7 @@ public class SoldierAI : MonoBehaviour
                 // Line of sight is tested, and an attack started, each time a closer candidate is
                 // found. One pass can therefore call AttackTarget several times.
                 RaycastTargetLineOfSight();
-                if (LineOfSight == true)
+                if (LineOfSight == true && TargetMain != null)
                 {
                     AttackTarget();
                 }
@@ -450,10 +450,11 @@ public class SoldierAI : MonoBehaviour
             Targets.Remove(TargetsToRemove[i]);
         }
 
-        // A target kept from an earlier pass is dropped if it has moved beyond MaxTargetDistance.
+        // A target kept from an earlier pass is dropped if it has moved beyond MaxTargetDistance
+        // or was removed in this pass.
         if (TargetMain != null)
         {
-            if ((TargetMain.transform.position - transform.position).sqrMagnitude > MaxTargetDistance * MaxTargetDistance)
+            if (TargetsToRemove.Contains(TargetMain) || (TargetMain.transform.position - transform.position).sqrMagnitude > MaxTargetDistance * MaxTargetDistance)
             {
                 TargetMain = null;
             }
@@ -964,7 +965,7 @@ public class SoldierAI : MonoBehaviour
             transform.rotation = Formation.transform.rotation;
             GetComponent<SoldierMotor>().InFormation = true;
             GetComponent<SoldierMotor>().Opmode0();
-            GetComponent<SoldierMotor>().FromFormationMotor = FormationManager.Instance.Formations[FormationManager.Instance.Formations.Count - 1].GetComponent<FormationMotor>();
+            GetComponent<SoldierMotor>().FromFormationMotor = Formation.GetComponent<FormationMotor>();
             GetComponent<Rigidbody>().drag = 0f;
         }
     }
@@ -983,6 +984,7 @@ public class SoldierAI : MonoBehaviour
     {
         // Random delays stagger timer start-up and detection phase across soldiers spawned in the
         // same frame.
+        CancelInvoke("StartMainTimer");
         Invoke("StartMainTimer", Random.Range(0, 0.5f));
         // The phase is drawn from 0 to 180 before artillerists switch to a 300-frame period.
         FixedFrameCount = Random.Range(0, FramesBeforeTargetDetect + 1);
