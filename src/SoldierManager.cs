@@ -256,7 +256,7 @@ public class SoldierManager : MonoBehaviour
         // Riders follow the same rule as infantry, apart from the sailor test.
         for (int i = 0; i <= CavalryNear.Count - 1; i++)
         {
-            if (!CavalryFollowing.Contains(CavalryNear[i]) && CavalryNear[i].GetComponent<CavalryMotor>() != null)
+            if (CavalryNear[i] != null && !CavalryFollowing.Contains(CavalryNear[i]) && CavalryNear[i].GetComponent<CavalryMotor>() != null)
             {
                 RefCavalryMotor = CavalryNear[i].GetComponent<CavalryMotor>();
 
@@ -319,7 +319,7 @@ public class SoldierManager : MonoBehaviour
 
         for (int i = 0; i <= CavalryFollowing.Count - 1; i++)
         {
-            if (CavalryFollowing[i].GetComponent<CavalryMotor>() != null)
+            if (CavalryFollowing[i] != null && CavalryFollowing[i].GetComponent<CavalryMotor>() != null)
             {
                 RefCavalryMotor = CavalryFollowing[i].GetComponent<CavalryMotor>();
 
