@@ -300,6 +300,10 @@ public class SoldierMotor : MonoBehaviour
                     {
                         Opmode4();
                     }
+                    else if (OpmodeBeforePanic == 5)
+                    {
+                        Opmode1();
+                    }
 
                     // hide out display panic
                     if ((!Officer))
@@ -1401,6 +1405,7 @@ public class SoldierMotor : MonoBehaviour
     void UpdateOpmode10()
     {
         RelativePos = new Vector3(FromSoldierAI.RetreatPostion.x, transform.position.y, FromSoldierAI.RetreatPostion.z) - transform.position; // I opted to eliminate Y-axis, soldiers had been annoyingly pushing players into air a lot
+        RelativePosMagnitudeSqr = RelativePos.sqrMagnitude;
         // Skips turning when the soldier is exactly at the retreat point, because LookRotation
         // cannot use a zero vector.
         if (RelativePos != new Vector3(0f, 0f, 0f)) // just in case it equals to null, Quaternion will not rotate.
@@ -1413,6 +1418,7 @@ public class SoldierMotor : MonoBehaviour
     void UpdateOpmode10Officer()
     {
         RelativePos = new Vector3(FromOfficerAI.RetreatPostion.x, transform.position.y, FromOfficerAI.RetreatPostion.z) - transform.position; // I opted to eliminate Y-axis, soldiers had been annoyingly pushing players into air a lot
+        RelativePosMagnitudeSqr = RelativePos.sqrMagnitude;
         if (RelativePos != new Vector3(0f, 0f, 0f)) // just in case it equals to null, Quaternion will not rotate.
         {
             Quaternion ToRotation = Quaternion.LookRotation(RelativePos);
@@ -1441,6 +1447,7 @@ public class SoldierMotor : MonoBehaviour
         LastDryPosition = transform.position;
 
         // IEnumerators,  start only on my init
+        StopCoroutine("IdleSpeedTimer");
         StartCoroutine("IdleSpeedTimer");
 
         MusketLoaded = true;

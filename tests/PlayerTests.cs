@@ -304,6 +304,7 @@ public class PlayerTests : World
     [Fact]
     public void J10_SniperScopesAndAKillPast150mIsSharpshooting()
     {
+        UnityEngine.Random.InitState(2);
         Battlefield();
         Engine.SetAxis("Horizontal", 1f); // about to the far south-west corner of the land
         Engine.Run(1.9f);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -216,10 +218,13 @@ public class TroopTests : World
     [Fact]
     public void AFormationFindsAnEnemyAndItsSoldiersShootHimDown()
     {
-        UnityEngine.Random.InitState(8);
+        UnityEngine.Random.InitState(2);
         Campaign();
         var soldiers = Units(SoldierManager.Instance.ConfederateSoldierPrefab).Take(6).Select((s, i) => Put(s, 1.5f * i - 4, -3).GetComponent<SoldierAI>()).ToList();
         Engine.Run(0.5f);
+        int Loops(MonoBehaviour script, string name) => ((IEnumerable)typeof(MonoBehaviour).GetField("routines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script))
+            .Cast<object>().Count(r => (string)r.GetType().GetField("name").GetValue(r) == name);
+        Assert.All(soldiers, s => Assert.Equal((1, 1), (Loops(s, "MainTimer"), Loops(s.GetComponent<SoldierMotor>(), "IdleSpeedTimer"))));
         Engine.Call("GameMainUI", "Formation");
         Engine.Run(0.5f);
         var formation = Assert.Single(FormationManager.Instance.Formations).GetComponent<FormationAI>();
