@@ -123,9 +123,9 @@ public class StrongpointControl : MonoBehaviour
                 }
             } else
             {
-                // Both sides are present here, so the ratio of Confederate to Union soldiers
+                // Both sides are present here, so the Confederate share of all nearby soldiers
                 // decides the owner.
-                ConfederateControlFactor = ConfederateSoldiersNear.Count / UnionSoldiersNear.Count;
+                ConfederateControlFactor = (float)ConfederateSoldiersNear.Count / (ConfederateSoldiersNear.Count + UnionSoldiersNear.Count);
             }
         }
 
@@ -622,7 +622,7 @@ public class StrongpointControl : MonoBehaviour
                     // Opmode 1 is paired with a DefendPosition, while FortStandGround sets 0 and
                     // gives no position.
                     ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().Opmode = 1;
-                    ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().DefendPosition = DefensePositions[Random.Range(0, DefensePositions.Count - 1)].transform.position;
+                    ConfederateSoldiersNear[i].GetComponent<SoldierMotor>().DefendPosition = DefensePositions[Random.Range(0, DefensePositions.Count)].transform.position;
                 }
             }
             else
@@ -632,7 +632,7 @@ public class StrongpointControl : MonoBehaviour
                     if (UnionSoldiersNear[i].tag == "Player") continue;
                     UnionSoldiersNear[i].GetComponent<SoldierMotor>().Defending = true;
                     UnionSoldiersNear[i].GetComponent<SoldierMotor>().Opmode = 1;
-                    UnionSoldiersNear[i].GetComponent<SoldierMotor>().DefendPosition = DefensePositions[Random.Range(0, DefensePositions.Count - 1)].transform.position;
+                    UnionSoldiersNear[i].GetComponent<SoldierMotor>().DefendPosition = DefensePositions[Random.Range(0, DefensePositions.Count)].transform.position;
                 }
             }
         }
