@@ -490,9 +490,10 @@ public class TerrainAutoGenDetail : MonoBehaviour
         int[,] detailLayerCotton = terrain.terrainData.GetDetailLayer(0, 0, terrain.terrainData.detailWidth, terrain.terrainData.detailWidth, 1);
         int[,] detailLayerYams = terrain.terrainData.GetDetailLayer(0, 0, terrain.terrainData.detailWidth, terrain.terrainData.detailWidth, 2);
 
-        // Heights are indexed with detail coordinates, so this lines up only where the heightmap
-        // and detail grids match in resolution.
+        // Heights are sampled by scaling detail coordinates onto the heightmap grid.
         float[,] heights = terrain.terrainData.GetHeights(0, 0, terrain.terrainData.heightmapWidth, terrain.terrainData.heightmapHeight);
+        float heightRatioX = ((float)(terrain.terrainData.heightmapHeight - 1)) / ((float)(terrain.terrainData.detailWidth));
+        float heightRatioY = ((float)(terrain.terrainData.heightmapWidth - 1)) / ((float)(terrain.terrainData.detailHeight));
 
         bool allowPadddyPlacement;
         // Loops stop one short of the edge, so the last row and column are never sown.
@@ -504,12 +505,14 @@ public class TerrainAutoGenDetail : MonoBehaviour
 
                 float texture1ValueSplat = splatMaps[Mathf.RoundToInt(modSplattamapRatio * x), Mathf.RoundToInt(modSplattamapRatio * y), 1];
                 float texture2ValueSplat = splatMaps[Mathf.RoundToInt(modSplattamapRatio * x), Mathf.RoundToInt(modSplattamapRatio * y), 2];
+                int hx = Mathf.RoundToInt(heightRatioX * x);
+                int hy = Mathf.RoundToInt(heightRatioY * y);
 
                 // A cell qualifies when its shifted height is inside the bounds, splat layer 1 is
                 // at most 0.2, splat layer 2 at most 0.1, no detail exists on layers 0 to 2 and
                 // the random roll passes; x and y must be at least 1 because neighbours at x-1 and
                 // y-1 are written.
-                if (((heights[x, y] * terrain.terrainData.heightmapScale.y) - 30f >= MinDetailHeight) && ((heights[x, y] * terrain.terrainData.heightmapScale.y) - 30f <= MaxDetailHeight) && (texture1ValueSplat <= 0.2f) && (texture2ValueSplat <= 0.1f) && (detailLayerOne[x, y] <= 0) && (detailLayerCotton[x, y] <= 0) && (detailLayerYams[x, y] <= 0) && (Random.value < GrassFrequency) && (x >= 1) && (y >= 1))
+                if (((heights[hx, hy] * terrain.terrainData.heightmapScale.y) - 30f >= MinDetailHeight) && ((heights[hx, hy] * terrain.terrainData.heightmapScale.y) - 30f <= MaxDetailHeight) && (texture1ValueSplat <= 0.2f) && (texture2ValueSplat <= 0.1f) && (detailLayerOne[x, y] <= 0) && (detailLayerCotton[x, y] <= 0) && (detailLayerYams[x, y] <= 0) && (Random.value < GrassFrequency) && (x >= 1) && (y >= 1))
                 {
                     // When the diagonal neighbour already has grass, this cell grows denser (0.5
                     // to 4 times GrassFactor), which builds clumps along the diagonal.
