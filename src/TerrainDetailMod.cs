@@ -51,8 +51,8 @@ public class TerrainDetailMod : MonoBehaviour
             {
                 for (int x = TerrainCoordPosX - 2; x <= TerrainCoordPosX + 2; x++)
                 {
-                    // Indexed [x, y] here, while the Field methods below index [y, x].
-                    detailLayer[x, y] = 0;
+                    // Indexed [y, x], as are the Field methods below.
+                    detailLayer[y, x] = 0;
                 }
             }
 
