@@ -50,8 +50,8 @@ public class TerrainTextureMod : MonoBehaviour
     }
 
     /// <summary>
-    /// Rewrites a 5x5 block of alphamap cells centred on the dig index; cells within 2 of an edge
-    /// index outside the array.
+    /// Rewrites a 5x5 block of alphamap cells centred on the dig index; cells that fall outside
+    /// the array are skipped.
     /// </summary>
     public void DigTextureChange(Terrain terrain)
     {
@@ -61,6 +61,8 @@ public class TerrainTextureMod : MonoBehaviour
         {
             for (int x = DigPosX - OffSet - 2; x <= DigPosX - OffSet + 2; x++)
             {
+                if (x < 0 || y < 0 || x >= alphafetch.GetLength(0) || y >= alphafetch.GetLength(1))
+                    continue;
                 float a = alphafetch[x, y, 0];
                 float b = alphafetch[x, y, 1];
 
@@ -82,8 +84,8 @@ public class TerrainTextureMod : MonoBehaviour
     }
 
     /// <summary>
-    /// Same blend as DigTextureChange over a 13x13 block; cells within 6 of an edge index outside
-    /// the array.
+    /// Same blend as DigTextureChange over a 13x13 block; cells that fall outside the array are
+    /// skipped.
     /// </summary>
     public void FieldTextureChange(Terrain terrain)
     {
@@ -93,6 +95,8 @@ public class TerrainTextureMod : MonoBehaviour
         {
             for (int x = DigPosX - OffSet - 6; x <= DigPosX - OffSet + 6; x++)
             {
+                if (x < 0 || y < 0 || x >= alphafetch.GetLength(0) || y >= alphafetch.GetLength(1))
+                    continue;
                 float a = alphafetch[x, y, 0];
                 float b = alphafetch[x, y, 1];
 
