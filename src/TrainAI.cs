@@ -111,16 +111,9 @@ public class TrainAI : MonoBehaviour
         // The check compares squared distances to avoid a square root.
         if ((transform.position - StartPosition).sqrMagnitude > (RangeAllowedFromStartPos * RangeAllowedFromStartPos))
         {
-            if (RefTrainEngine.ReversePower == false)
-            {
-                RefTrainEngine.ReversePower = true;
-            }
-            else
-            {
-                RefTrainEngine.ReversePower = false;
-            }
-            // Flips direction once, then suspends checks for 40 s so the flip is not undone by the
-            // next check. Afterwards SpeedControlAI is set to 0.
+            RefTrainEngine.ReversePower = Vector3.Dot(StartPosition - transform.position, transform.forward) < 0f;
+            // Points the power back toward the start, then suspends checks for 40 s so the turn is
+            // not undone by the next check. Afterwards SpeedControlAI is set to 0.
             ReturningToStartPosition = true;
             Invoke("StopReturningToStartPosition", 40);
         }
