@@ -143,9 +143,9 @@ public class TrainEngine : MonoBehaviour
 
 	public void TrainCollision(GameObject targettrain)
 	{
-		// Above speed 1 both trains are destroyed; at or below it this engine just halts and flips
-		// its power to drive away from the obstacle.
-		if (SpeedCurrent > 1f)
+		// Above speed 1 in either direction both trains are destroyed; at or below it this engine
+		// just halts and flips its power to drive away from the obstacle.
+		if (Mathf.Abs(SpeedCurrent) > 1f)
 		{
 			if (targettrain.transform.parent.GetComponent<TrainEngine>() != null)
 			{
