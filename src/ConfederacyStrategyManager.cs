@@ -181,12 +181,13 @@ public class ConfederacyStrategyManager : MonoBehaviour
 
 	void ArmyCounterAttack ()
 	{
-		// Goes ahead only while a plan exists and no attack is running. The counter-attack targets
+		// Goes ahead only while no plan is pending and no attack is running. The counter-attack targets
 		// StrongholdLost, not the planned stronghold.
-		if (ObjectivePlanned && ObjectivePrimary == null)
+		if (ObjectivePlanned == null && ObjectivePrimary == null)
 		{
 			Debug.Log("Army Counter Attack: " + StrongholdLost.name);
 
+			ObjectivePlanned = StrongholdLost;
 			ObjectivePrimary = StrongholdLost;
 
 			if (!GameManager.Instance.UnionFaction)

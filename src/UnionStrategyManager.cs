@@ -240,12 +240,13 @@ public class UnionStrategyManager : MonoBehaviour {
 
 	void ArmyCounterAttack()
 	{
-		// The counter-attack starts only while a plan is still pending and no battle is running.
+		// The counter-attack starts only while no plan is pending and no battle is running.
 		// StrongholdLost must already be assigned by the caller, or reading its name throws.
-		if((bool)ObjectivePlanned && ObjectivePrimary==null)	//set counter attack TARGET - the stronghold that was lost
+		if(ObjectivePlanned==null && ObjectivePrimary==null)	//set counter attack TARGET - the stronghold that was lost
 		{
 			Debug.Log("Army Counter Attack: "+StrongholdLost.name);
 
+			ObjectivePlanned=StrongholdLost;
 			ObjectivePrimary=StrongholdLost;
 			//------------------------- Send or issue battle plan ------------------------------------------//
 			if(GameManager.Instance.UnionFaction)

@@ -188,12 +188,15 @@ public class WarTests : World
         Assert.Equal(1, target.GetComponent<StrongpointControl>().Faction);
         Assert.Null(csa.ObjectivePrimary);
 
+        bool counterAttack = false;
         for (int s = 0; s < 2100 && csa.ObjectivePrimary == null; s++)
         {
             Engine.Run(0.1f);
             Assert.False(csa.InRetreat);
             Assert.NotEqual("CSA attack failed", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+            counterAttack |= UnionStrategyManager.Instance.ObjectivePrimary == target;
         }
+        Assert.True(counterAttack, "the Union counter-attacks the fort it lost");
         Assert.Empty(WarErrors());
     }
 }
