@@ -112,6 +112,7 @@ public class CannonAI : MonoBehaviour
 	{
 		TargetDistance = 1000f;
 		TargetsToRemove.Clear();
+		TargetMain = null;
 		// Half of the scans take a random target instead of the nearest one.
 		if (UnityEngine.Random.value < 0.5f)
 		{
@@ -214,8 +215,12 @@ public class CannonAI : MonoBehaviour
 		{
 			Targets.Remove(TargetsToRemove[j]);
 		}
-		if (TargetMain != null)
+		if (TargetMain != null && !TargetsToRemove.Contains(TargetMain))
 		{
+			TargetSoldierMotor = TargetMain.GetComponent<SoldierMotor>();
+			TargetCavalryMotor = TargetMain.GetComponent<CavalryMotor>();
+			TargetCannonControl = TargetMain.GetComponent<CannonControl>();
+			TargetGun42PounderControl = TargetMain.GetComponent<Gun42PounderControl>();
 			if (TargetSoldierMotor != null && !TargetSoldierMotor.Dead)
 			{
 				// Targets within 5 units are not fired on.
@@ -233,7 +238,7 @@ public class CannonAI : MonoBehaviour
 					FromCannonControl.Aim();
 				}
 			}
-			else if (TargetCannonControl != null || TargetGun42PounderControl != null)
+			else if (TargetCannonControl != null || TargetGun42PounderControl != null || TargetMain.tag == "Player")
 			{
 				if (TargetDistance > 5f)
 				{
@@ -266,7 +271,7 @@ public class CannonAI : MonoBehaviour
 			{
 				Targets.Remove(TargetMain);
 				// Retry after a second with the dead target dropped from the list.
-				Invoke("TargetAnalysis", 1f);
+				Invoke("TargetAnalysisLogic", 1f);
 			}
 		}
 		else
