@@ -134,6 +134,7 @@ public class Gun42PounderAI : MonoBehaviour
 		// nearest.
 		TargetDistance = 1000f;
 		TargetsToRemove.Clear();
+		TargetMain = null;
 		for (int i = 0; i <= Targets.Count - 1; i++)
 		{
 			TargetCannonControl = null;
@@ -199,8 +200,11 @@ public class Gun42PounderAI : MonoBehaviour
 		{
 			Targets.Remove(TargetsToRemove[j]);
 		}
-		if (TargetMain != null)
+		if (TargetMain != null && !TargetsToRemove.Contains(TargetMain))
 		{
+			TargetCannonControl = TargetMain.GetComponent<CannonControl>();
+			TargetGun42PounderControl = TargetMain.GetComponent<Gun42PounderControl>();
+			TargetIroncladControl = TargetMain.GetComponent<IroncladControl>();
 			if (TargetMain.GetComponent<SoldierMotor>() != null && !TargetMain.GetComponent<SoldierMotor>().Dead)
 			{
 				// Targets within 5 units are not fired on.
@@ -210,7 +214,7 @@ public class Gun42PounderAI : MonoBehaviour
 					FromGun42PounderControl.Aim();
 				}
 			}
-			else if (TargetCannonControl != null || TargetGun42PounderControl != null)
+			else if (TargetCannonControl != null || TargetGun42PounderControl != null || TargetMain.tag == "Player")
 			{
 				if (TargetDistance > 5f)
 				{
@@ -251,7 +255,7 @@ public class Gun42PounderAI : MonoBehaviour
 			else
 			{
 				Targets.Remove(TargetMain);
-				Invoke("TargetAnalysis", 1f);
+				Invoke("TargetAnalysisLogic", 1f);
 			}
 		}
 		else
