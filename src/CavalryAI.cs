@@ -293,12 +293,12 @@ public class CavalryAI : MonoBehaviour
 
 
     /// <summary>
-    /// TargetDistance holds a squared distance once set but starts at 1000 and is compared after
-    /// squaring, so the first live or invalid entry always qualifies.
+    /// TargetDistance holds a squared distance and starts at 1,000,000 (1000 squared), so the first
+    /// live entry always qualifies.
     /// </summary>
     void TargetAnalysis()
     {
-        TargetDistance = 1000f;
+        TargetDistance = 1000f * 1000f;
         TargetsToRemove.Clear();
         for (int i = 0; i <= Targets.Count - 1; i++)
         {
@@ -318,18 +318,18 @@ public class CavalryAI : MonoBehaviour
                 }
                 else
                 {
-                    // Dead or destroyed entries get a dummy distance of 1000 and are always queued
-                    // for removal.
-                    distance = 1000f;
+                    // Dead or destroyed entries get the dummy distance of the reset, so they are
+                    // never chosen, and are always queued for removal.
+                    distance = 1000f * 1000f;
                     TargetsToRemove.Add(Targets[i]);
                 }
             }
             else
             {
-                distance = 1000f;
+                distance = 1000f * 1000f;
                 TargetsToRemove.Add(Targets[i]);
             }
-            if (TargetDistance * TargetDistance > distance)
+            if (Targets[i] != null && TargetDistance > distance)
             {
                 TargetDistance = distance;
                 TargetMain = Targets[i];
