@@ -996,13 +996,12 @@ public class SoldierMotor : MonoBehaviour
             // war manager - counter soldier count
             if (FromSoldierAI.Faction == 1)
             {
-                // Deaths are counted against ActiveSector, while Start added the unit to its own
-                // Sector. A soldier dying outside the active sector therefore lowers another
-                // sector's force total.
+                // Deaths are counted against ActiveSector, while the force total is lowered in the
+                // unit's own Sector, where Start added it.
                 WarManager.Instance.ConfederateSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 
                 WarManager.Instance.ConfederateForceCount--;
-                WarManager.Instance.ConfederateSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.ConfederateSectorForces[Sector - 1]--;
 
                 // Artillerists and artillery officers count as artillery losses; everyone else
                 // counts as infantry.
@@ -1020,7 +1019,7 @@ public class SoldierMotor : MonoBehaviour
                 WarManager.Instance.UnionSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 
                 WarManager.Instance.UnionForceCount--;
-                WarManager.Instance.UnionSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.UnionSectorForces[Sector - 1]--;
 
                 if ((!Artillerist) && (!ArtilleryOfficer))
                 {
@@ -1072,7 +1071,7 @@ public class SoldierMotor : MonoBehaviour
                 WarManager.Instance.ConfederateSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 
                 WarManager.Instance.ConfederateForceCount--;
-                WarManager.Instance.ConfederateSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.ConfederateSectorForces[Sector - 1]--;
                 if ((!Artillerist) && (!ArtilleryOfficer))
                 {
                     WarManager.Instance.ConfederateSectorDeathsInf[WarManager.Instance.ActiveSector - 1]++;
@@ -1087,7 +1086,7 @@ public class SoldierMotor : MonoBehaviour
                 WarManager.Instance.UnionSectorDeaths[WarManager.Instance.ActiveSector - 1]++;
 
                 WarManager.Instance.UnionForceCount--;
-                WarManager.Instance.UnionSectorForces[WarManager.Instance.ActiveSector - 1]--;
+                WarManager.Instance.UnionSectorForces[Sector - 1]--;
                 if ((!Artillerist) && (!ArtilleryOfficer))
                 {
                     WarManager.Instance.UnionSectorDeathsInf[WarManager.Instance.ActiveSector - 1]++;
