@@ -60,11 +60,13 @@ public class TerrainHeightMod : MonoBehaviour
 
     /// <summary>
     /// Lowers a 3x3 block: the centre by 1.5x the depth, edges by 1x and corners by 0.85x, each
-    /// scaled by charge time; DigPosX and DigPosY must be at least 1 and below the last index.
+    /// scaled by charge time; a dig whose block would leave the heightmap is skipped.
     /// </summary>
     public void Dig(float pickaxechargetime)
     {
         float[,] heights = FromTerrainModManager.TerrainMain.terrainData.GetHeights(0, 0, FromTerrainModManager.TerrainMain.terrainData.heightmapWidth, FromTerrainModManager.TerrainMain.terrainData.heightmapHeight);
+        if (DigPosX < 1 || DigPosY < 1 || DigPosX >= heights.GetLength(0) - 1 || DigPosY >= heights.GetLength(1) - 1)
+            return;
 
         heights[DigPosX, DigPosY] = heights[DigPosX, DigPosY] - (DigDepthFactor * 1.5f * pickaxechargetime);
         heights[DigPosX + 1, DigPosY] = heights[DigPosX + 1, DigPosY] - (DigDepthFactor * pickaxechargetime);
