@@ -36,8 +36,7 @@ public class TerrainDetailMod : MonoBehaviour
     }
 
     /// <summary>
-    /// Zeroes a 5x5 block around the converted point; cells outside the detail grid throw
-    /// IndexOutOfRangeException.
+    /// Zeroes a 5x5 block around the converted point; cells outside the detail grid are skipped.
     /// </summary>
     public void FieldClearGrassAllSecttions(int layer)
     {
@@ -51,6 +50,8 @@ public class TerrainDetailMod : MonoBehaviour
             {
                 for (int x = TerrainCoordPosX - 2; x <= TerrainCoordPosX + 2; x++)
                 {
+                    if (x < 0 || y < 0 || y >= detailLayer.GetLength(0) || x >= detailLayer.GetLength(1))
+                        continue;
                     // Indexed [y, x], as are the Field methods below.
                     detailLayer[y, x] = 0;
                 }
@@ -72,6 +73,8 @@ public class TerrainDetailMod : MonoBehaviour
         {
             for (int x = TerrainCoordPosX - 6; x <= TerrainCoordPosX + 6; x++)
             {
+                if (x < 0 || y < 0 || y >= detailLayer.GetLength(0) || x >= detailLayer.GetLength(1))
+                    continue;
                 detailLayer[y, x] = detailLayer[y, x] + 16;
             }
         }
@@ -87,6 +90,8 @@ public class TerrainDetailMod : MonoBehaviour
         {
             for (int x = TerrainCoordPosX - 6; x <= TerrainCoordPosX + 6; x++)
             {
+                if (x < 0 || y < 0 || y >= detailLayer.GetLength(0) || x >= detailLayer.GetLength(1))
+                    continue;
                 detailLayer[y, x] = detailLayer[y, x] + 16;
             }
         }
@@ -102,6 +107,8 @@ public class TerrainDetailMod : MonoBehaviour
         {
             for (int x = TerrainCoordPosX - 6; x <= TerrainCoordPosX + 6; x++)
             {
+                if (x < 0 || y < 0 || y >= detailLayer.GetLength(0) || x >= detailLayer.GetLength(1))
+                    continue;
                 if (detailLayer[y, x] >= 1)
                 {
                     // Subtracts 2 from any cell of 1 or more, so a cell of 1 becomes -1.
@@ -121,6 +128,8 @@ public class TerrainDetailMod : MonoBehaviour
         {
             for (int x = TerrainCoordPosX - 6; x <= TerrainCoordPosX + 6; x++)
             {
+                if (x < 0 || y < 0 || y >= detailLayer.GetLength(0) || x >= detailLayer.GetLength(1))
+                    continue;
                 if (detailLayer[y, x] >= 1)
                 {
                     detailLayer[y, x] = 0;
