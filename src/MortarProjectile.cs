@@ -38,13 +38,13 @@ public class MortarProjectile : MonoBehaviour
             if (TargetPosSet)
             {
                 Invoke("Sleep", 2f);
-                // Despite the name this is the squared horizontal distance from launch point to
-                // target, with the y of TargetPos left as is.
-                var heightdif = (new Vector3(transform.position.x, 0f, transform.position.z) - TargetPos).sqrMagnitude;
-                var heightdifsqr = Mathf.Sqrt(heightdif);
+                // The squared horizontal distance from launch point to target, with the y of
+                // TargetPos left as is.
+                var horizontalDistanceSqr = (new Vector3(transform.position.x, 0f, transform.position.z) - TargetPos).sqrMagnitude;
+                var horizontalDistance = Mathf.Sqrt(horizontalDistanceSqr);
                 // Flight delay grows with range: a target 500 units away gives 500 * 0.04 + 8 = 28
                 // seconds before reappearing.
-                var delay = heightdifsqr * 0.04f + 8f;
+                var delay = horizontalDistance * 0.04f + 8f;
                 Invoke("ActivateOverTargetArea", delay);
             }
         }
