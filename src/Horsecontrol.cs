@@ -75,14 +75,14 @@ using System.Collections;
 					QuickTextUI.Instance.SetText("Horse Control+");
 					// Attitude falls as skill rises, e.g. a start of 1.0 with skill 100 gives 1.0
 					// - 0.15 = 0.85; large skill values can push it to zero or below.
-					HorseAttitude = HorseStartAttitude - (0.0015f * (float) SkillManager.Instance.HorseControl);
+					HorseAttitude = HorseStartAttitude - (0.0015f * SkillManager.Instance.HorseControl);
 				}
 			else if (PlayerMotor.v > 0.1f && Random.value < (SkillManager.Instance.SkillGainFraction * 0.125f)) {
 					SkillManager.Instance.RidingSpeed += SkillManager.Instance.SkillGain;
 					QuickTextUI.Instance.SetText("Riding Speed+");
 					// Speed rises with skill, e.g. a start of 1.0 with skill 50 gives 1.0 + 0.1 =
 					// 1.1.
-					HorseSpeed = HorseStartSpeed + (0.002f * (float) SkillManager.Instance.RidingSpeed);
+					HorseSpeed = HorseStartSpeed + (0.002f * SkillManager.Instance.RidingSpeed);
 				}
 			}
 		}

@@ -1235,7 +1235,7 @@ public class IroncladControl : MonoBehaviour
 		else
 		{
 			CannonsFrontStartReloadLongAI();
-			for (int j = 1; j <= Mathf.RoundToInt((float)Marines * 0.5f); j++)
+			for (int j = 1; j <= Mathf.RoundToInt(Marines * 0.5f); j++)
 			{
 				Marine = Object.Instantiate(SoldierManager.Instance.UnionSoldierPrefab, base.transform.position + base.transform.forward * 34f + new Vector3(Random.Range(-6f, 6f), 4f, Random.Range(-3f, 3f)), Quaternion.Euler(0f, 0f, 0f));
 				if (Marine.GetComponent<SoldierMotor>() != null)
