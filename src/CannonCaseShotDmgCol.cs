@@ -17,20 +17,20 @@ public class CannonCaseShotDmgCol : MonoBehaviour
 		if (target.tag == "SoldierS")
 		{
 			FromSoldierMotor = target.GetComponent<SoldierMotor>();
-			HumanStats component = target.GetComponent<HumanStats>();
-			float magnitude = (target.transform.position - base.transform.position).magnitude;
+			HumanStats targetStats = target.GetComponent<HumanStats>();
+			float distance = (target.transform.position - base.transform.position).magnitude;
 			if (!Gun42PounderType)
 			{
 				// The damage falls off with distance, clamped between 1 and BlastRadius; for
 				// example 250 / 5 = 50 health at 5 units, with 250 as the most at point blank. The
 				// 42-pounder does six times as much.
-				component.Health -= 250f / Mathf.Clamp(magnitude, 1f, BlastRadius);
+				targetStats.Health -= 250f / Mathf.Clamp(distance, 1f, BlastRadius);
 			}
 			else
 			{
-				component.Health -= 1500f / Mathf.Clamp(magnitude, 1f, BlastRadius);
+				targetStats.Health -= 1500f / Mathf.Clamp(distance, 1f, BlastRadius);
 			}
-			if (component.Health > 0f)
+			if (targetStats.Health > 0f)
 			{
 				QuickTextUI.Instance.SetText("Confederate Soldier Wounded!");
 			}
@@ -50,17 +50,17 @@ public class CannonCaseShotDmgCol : MonoBehaviour
 		else if (target.tag == "SoldierN")
 		{
 			FromSoldierMotor = target.GetComponent<SoldierMotor>();
-			HumanStats component2 = target.GetComponent<HumanStats>();
-			float magnitude2 = (target.transform.position - base.transform.position).magnitude;
+			HumanStats targetStats = target.GetComponent<HumanStats>();
+			float distance = (target.transform.position - base.transform.position).magnitude;
 			if (!Gun42PounderType)
 			{
-				component2.Health -= 250f / Mathf.Clamp(magnitude2, 1f, BlastRadius);
+				targetStats.Health -= 250f / Mathf.Clamp(distance, 1f, BlastRadius);
 			}
 			else
 			{
-				component2.Health -= 1500f / Mathf.Clamp(magnitude2, 1f, BlastRadius);
+				targetStats.Health -= 1500f / Mathf.Clamp(distance, 1f, BlastRadius);
 			}
-			if (component2.Health > 0f)
+			if (targetStats.Health > 0f)
 			{
 				QuickTextUI.Instance.SetText("Union Soldier Wounded!");
 			}
