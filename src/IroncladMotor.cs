@@ -87,11 +87,11 @@ public class IroncladMotor : MonoBehaviour {
 
 		if(RefIroncladAI.EnemySoldiersNear.Count>0){
 
-			float target1angle = Vector3.Angle(-transform.forward, new Vector3(transform.position.x,0f,transform.position.z)-new Vector3(RefIroncladAI.EnemySoldiersNear[0].transform.position.x,0f,RefIroncladAI.EnemySoldiersNear[0].transform.position.z));
-			float target2angle = Vector3.Angle(transform.right, new Vector3(transform.position.x,0f,transform.position.z)-new Vector3(RefIroncladAI.EnemySoldiersNear[0].transform.position.x,0f,RefIroncladAI.EnemySoldiersNear[0].transform.position.z));
-			float target3angle = Vector3.Angle(-transform.right, new Vector3(transform.position.x,0f,transform.position.z)-new Vector3(RefIroncladAI.EnemySoldiersNear[0].transform.position.x,0f,RefIroncladAI.EnemySoldiersNear[0].transform.position.z));
+			float frontAngle = Vector3.Angle(-transform.forward, new Vector3(transform.position.x,0f,transform.position.z)-new Vector3(RefIroncladAI.EnemySoldiersNear[0].transform.position.x,0f,RefIroncladAI.EnemySoldiersNear[0].transform.position.z));
+			float leftAngle = Vector3.Angle(transform.right, new Vector3(transform.position.x,0f,transform.position.z)-new Vector3(RefIroncladAI.EnemySoldiersNear[0].transform.position.x,0f,RefIroncladAI.EnemySoldiersNear[0].transform.position.z));
+			float rightAngle = Vector3.Angle(-transform.right, new Vector3(transform.position.x,0f,transform.position.z)-new Vector3(RefIroncladAI.EnemySoldiersNear[0].transform.position.x,0f,RefIroncladAI.EnemySoldiersNear[0].transform.position.z));
 			
-			if(target1angle<6f){	
+			if(frontAngle<6f){	
 				if(RefIroncladControl.CannonsFrontReady){
 					// Elevation is 0.75, minus target height times 0.02 (capped at 0.5), minus
 					// distance over about 300 (capped at 1), clamped to 0..1. For a target at
@@ -116,7 +116,7 @@ public class IroncladMotor : MonoBehaviour {
 					RefIroncladControl.CannonsFrontStartReloadAI();	
 				}
 				
-			}else if(target2angle<6f){
+			}else if(leftAngle<6f){
 				if(RefIroncladControl.CannonsLeftReady){
 					float CannonBestElevation = Mathf.Clamp(0.75f-Mathf.Clamp(RefIroncladAI.EnemySoldiersNear[0].transform.position.y*0.02f,0f,0.5f)-Mathf.Clamp(Mathf.Sqrt(RefIroncladAI.TargetMainDistanceSqr)/(300f+Random.Range(-25f,25f)),0f,1f),0f,1f);
 					for(int ci=0;ci<=RefIroncladControl.CannonsLeft.Count-1;ci++){
@@ -134,7 +134,7 @@ public class IroncladMotor : MonoBehaviour {
 					RefIroncladControl.CannonsLeftReady=false;
 					RefIroncladControl.CannonsLeftStartReloadAI();	
 				}
-			}else if(target3angle<6f){
+			}else if(rightAngle<6f){
 				if(RefIroncladControl.CannonsRightReady){
 					float CannonBestElevation = Mathf.Clamp(0.75f-Mathf.Clamp(RefIroncladAI.EnemySoldiersNear[0].transform.position.y*0.02f,0f,0.5f)-Mathf.Clamp(Mathf.Sqrt(RefIroncladAI.TargetMainDistanceSqr)/(300f+Random.Range(-25f,25f)),0f,1f),0f,1f);		
 					for(int ci=0;ci<=RefIroncladControl.CannonsRight.Count-1;ci++){
@@ -490,10 +490,10 @@ public class IroncladMotor : MonoBehaviour {
 						float angle = targetdirectionsign * Vector3.Angle(transform.forward, targetdifference);
 
 						// These angles use the ship-minus-target vector, so alignment with right
-						// means the target is off the left side. That is why target1angle triggers
+						// means the target is off the left side. That is why leftAngle triggers
 						// the left battery.
-						float target1angle = Vector3.Angle(transform.right, transform.position-RefIroncladAI.TargetMain.transform.position);
-						float target2angle = Vector3.Angle(-transform.right, transform.position-RefIroncladAI.TargetMain.transform.position);
+						float leftAngle = Vector3.Angle(transform.right, transform.position-RefIroncladAI.TargetMain.transform.position);
+						float rightAngle = Vector3.Angle(-transform.right, transform.position-RefIroncladAI.TargetMain.transform.position);
 
 						//Guided running at enemy
 						if(RefIroncladControl.ShipType==3){
@@ -540,7 +540,7 @@ public class IroncladMotor : MonoBehaviour {
 								RefIroncladControl.CannonsFrontStartReloadAI();		
 							}
 							
-						}else if(target1angle<3f){//Target directly left							
+						}else if(leftAngle<3f){//Target directly left							
 							if(RefIroncladControl.CannonsLeftReady){
 								
 								float CannonBestElevation = 1f-Mathf.Clamp(Mathf.Sqrt(RefIroncladAI.TargetMainDistanceSqr)/(800f+Random.Range(-100f,100f)),0f,1f);
@@ -568,7 +568,7 @@ public class IroncladMotor : MonoBehaviour {
 								AimRotateRight=false;
 							}
 							
-						}else if(target2angle<3f){//Target directly right				
+						}else if(rightAngle<3f){//Target directly right				
 													
 							if(RefIroncladControl.CannonsRightReady){
 								float CannonBestElevation = 1f-Mathf.Clamp(Mathf.Sqrt(RefIroncladAI.TargetMainDistanceSqr)/(800f+Random.Range(-100f,100f)),0f,1f);		
