@@ -131,8 +131,7 @@ public class RevolverToolControl : MonoBehaviour
 	public void RevolverNotReady()
 	{
 		PlayerMotor.Instance.ReloadingRevolver = true;
-		float time = 1f;
-		Invoke("RevolverReady", time);
+		Invoke("RevolverReady", 1f);
 	}
 
 	private void RevolverReady()

@@ -107,9 +107,7 @@ public class TerrainModManager : MonoBehaviour
     /// </summary>
     public float GetTerrainHeight(Vector3 position)
     {
-        float height = FromTerrainHeightMod.TerrainHeight(position.x, position.z);
-
-        return height;
+        return FromTerrainHeightMod.TerrainHeight(position.x, position.z);
     }
     public void DynamiteExplosionDig(Vector3 positiontomod, Terrain terrain, float dynamitepower)
     {
