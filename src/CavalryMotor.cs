@@ -368,9 +368,8 @@ public class CavalryMotor : MonoBehaviour
 			// resumes.
 			if (this.DistanceToPlayerSqr > 4f)
 			{
-				Vector3 v2 = new Vector3(this.LastDryPosition.x, this.FromHorseControl.transform.position.y, this.LastDryPosition.z) - this.FromHorseControl.transform.position;
-				Quaternion rotation2 = Quaternion.LookRotation(v2);
-				this.FromHorseControl.transform.rotation = rotation2;
+				Vector3 toDryLand = new Vector3(this.LastDryPosition.x, this.FromHorseControl.transform.position.y, this.LastDryPosition.z) - this.FromHorseControl.transform.position;
+				this.FromHorseControl.transform.rotation = Quaternion.LookRotation(toDryLand);
 			}
 			else
 			{

@@ -150,16 +150,16 @@ public class SoldierAI : MonoBehaviour
         {
             if (!FromSoldierMotor.SoldierLOD1MeshRend.isVisible)
             {
-                float Target1Distance = (this.transform.position - PlayerMotor.Instance.transform.position).magnitude;
-                if (Target1Distance > DisableRange)
+                float distanceToPlayer = (this.transform.position - PlayerMotor.Instance.transform.position).magnitude;
+                if (distanceToPlayer > DisableRange)
                 {
                     DisableSoldierImplement();
                 }
             }
             else
             {
-                float Target1DistanceVisible = (this.transform.position - PlayerMotor.Instance.transform.position).magnitude;
-                if (Target1DistanceVisible > DisableRangeVisible)
+                float distanceToPlayer = (this.transform.position - PlayerMotor.Instance.transform.position).magnitude;
+                if (distanceToPlayer > DisableRangeVisible)
                 {
                     DisableSoldierImplement();
                 }
