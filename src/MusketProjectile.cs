@@ -108,8 +108,6 @@ public class MusketProjectile : MonoBehaviour
                         }
                     }
 
-                    // MusketSkillGain runs here in addition to the range branch above, so a
-                    // short-range ordinary kill calls it twice.
                     if(FromSoldierMotor.HighRankOfficer)
                     {
                         SkillManager.Instance.HighRankOfficerMusketSkillGainDelayed();
@@ -117,7 +115,6 @@ public class MusketProjectile : MonoBehaviour
                     }
                     else
                     {
-                        SkillManager.Instance.MusketSkillGain();
                         QuickTextUI.Instance.SetText("Confederate Soldier Killed!");
                     }
                     

@@ -257,6 +257,21 @@ public class PlayerTests : World
     }
 
     [Fact]
+    public void J10_AUnionMusketKillOfAConfederateGainsTheMusketsXpOnce()
+    {
+        Battlefield(union: true);
+        GameObject enemy = Soldier("SoldierS", OnPath(10f));
+        Hud.GunButtonClick();
+        Engine.Frame();
+        float xp = SkillManager.Instance.Xp;
+        FireWithSpace();
+        Engine.Run(1.2f);
+        Assert.True(Dead(enemy));
+        Assert.Equal(1, PlayerStats.Instance.Kills);
+        Assert.Equal(xp + 10, SkillManager.Instance.Xp);
+    }
+
+    [Fact]
     public void J10_RepeaterCountsItsRoundsAndAFriendlyKillCounts()
     {
         Battlefield();
