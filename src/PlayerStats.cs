@@ -130,10 +130,10 @@ public class PlayerStats : MonoBehaviour
                 // Revive is possible only on land. A nearby doctor guarantees it. Each other
                 // nearby soldier adds an independent 20% chance; for example, 3 soldiers give
                 // about 49%.
+                PlayerRevive = false;
                 if (PlayerMotor.Instance.Sailing == false && PlayerMotor.Instance.Swimming == false)
                 {
 
-                    PlayerRevive = false;
                     for (int i = 0; i <= SoldierManager.Instance.SoldiersNear.Count - 1; i = i + 1)
                     {
                         if (SoldierManager.Instance.SoldiersNear[i].GetComponent<SoldierMotor>().Doctor == true)

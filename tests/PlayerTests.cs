@@ -623,6 +623,7 @@ public class PlayerTests : World
     [Fact]
     public void J15_HisMenNearbyMayPatchTheFallenPlayerUpWhereHeLies()
     {
+        UnityEngine.Random.InitState(1);
         Battlefield();
         Vector3 hospital = HospitalManager.Instance.ConfederateFieldHospitals1[0].transform.position, fell = Player.transform.position;
         for (int i = 0; i < 3; i++) Soldier("SoldierS", Ahead(3f, 1.5f * i - 1.5f));
@@ -637,6 +638,17 @@ public class PlayerTests : World
         Assert.Equal(new Vector3(wakes.x, 0, wakes.z), new Vector3(Player.transform.position.x, 0, Player.transform.position.z));
         Engine.Run(3.1f);
         Assert.Equal(PlayerStats.Instance.PlayerRevive ? "...You're patched up and given morphine by your men." : "...You're discharged from the fieldhospital.", QuickTextUI.Instance.QuickHeadlineTextDisplay.text);
+
+        // Patched up once (this seed's draw), he falls again swimming in the river: no man can help him there.
+        Assert.True(PlayerStats.Instance.PlayerRevive);
+        Engine.Run(1f);
+        Player.transform.position = new Vector3(fell.x, -2f, -120f);
+        Assert.True(RunUntil(() => PlayerMotor.Instance.Swimming, 1f));
+        Hud.RespawnPlayer();
+        Engine.Run(5.1f);
+        Assert.Equal(2, PlayerStats.Instance.Deaths);
+        Assert.False(PlayerStats.Instance.PlayerRevive);
+        Assert.Equal(new Vector3(hospital.x, 0, hospital.z), new Vector3(Player.transform.position.x, 0, Player.transform.position.z));
         AssertNoErrorsIn(typeof(PlayerStats), typeof(HospitalManager), typeof(GameMainUI));
     }
 
