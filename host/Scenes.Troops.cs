@@ -45,10 +45,10 @@ public static partial class Scenes
         formations.FormationSPrefab = formations.FormationSPrefab ?? Engine.Prefab(Formation("FormationS", 1));
         formations.FormationNPrefab = formations.FormationNPrefab ?? Engine.Prefab(Formation("FormationN", 2));
 
-        // The soldier and formation panels of the HUD, closed until troops come near.
+        // The soldier, formation and guns' panels of the HUD, closed until troops or a gun come near.
         var hud = Engine.Find<GameMainUI>();
         foreach (string panel in new[] { "SoldierUI", "FormationUI", "FormationCommandUI", "FormationButton", "FormationCreateButton", "FormationLineButton",
-                     "FormationColumnButton", "FlagBearerUI", "CavalryCallButton", "CannonUI" })
+                     "FormationColumnButton", "FlagBearerUI", "CavalryCallButton", "CannonUI", "MortarUI", "RocketUI", "GatlingGunUI" })
         {
             FieldInfo f = typeof(GameMainUI).GetField(panel);
             if (f.GetValue(hud) as GameObject == null) f.SetValue(hud, Closed(hud.transform, panel));

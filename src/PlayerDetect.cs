@@ -33,8 +33,8 @@ public class PlayerDetect : MonoBehaviour
 		else if (target.gameObject.tag == "Cannon")
 		{
 			// The first artillery piece entered keeps the single ActiveCannon slot until it is
-			// left. Overlapping guns do not steal the selection, though the panel for the new tag
-			// still opens.
+			// left. Overlapping guns do not steal the selection, and only the selected piece opens
+			// its panel.
 			if (ArtilleryManager.Instance.ActiveCannon == null)
 			{
 				ArtilleryManager.Instance.ActiveCannon = target.gameObject;
@@ -49,7 +49,7 @@ public class PlayerDetect : MonoBehaviour
 					ArtilleryManager.Instance.CannonType = 1;
 				}
 			}
-			if (!GameMainUI.Instance.CannonUI.activeSelf)
+			if (!GameMainUI.Instance.CannonUI.activeSelf && ArtilleryManager.Instance.ActiveCannon == target.gameObject)
 			{
 				// Both branches open the same panel, so TrainGun makes no difference here.
 				if (target.gameObject.GetComponent<Gun42PounderControl>() != null && !target.gameObject.GetComponent<Gun42PounderControl>().TrainGun)
@@ -74,7 +74,7 @@ public class PlayerDetect : MonoBehaviour
 					ArtilleryManager.Instance.CannonType = 2;
 				}
 			}
-			if (!GameMainUI.Instance.MortarUI.activeSelf)
+			if (!GameMainUI.Instance.MortarUI.activeSelf && ArtilleryManager.Instance.ActiveCannon == target.gameObject)
 			{
 				GameMainUI.Instance.MortarUI.SetActive(value: true);
 			}
@@ -89,7 +89,7 @@ public class PlayerDetect : MonoBehaviour
 					ArtilleryManager.Instance.CannonType = 4;
 				}
 			}
-			if (!GameMainUI.Instance.RocketUI.activeSelf)
+			if (!GameMainUI.Instance.RocketUI.activeSelf && ArtilleryManager.Instance.ActiveCannon == target.gameObject)
 			{
 				GameMainUI.Instance.RocketUI.SetActive(value: true);
 			}
@@ -104,7 +104,7 @@ public class PlayerDetect : MonoBehaviour
 					ArtilleryManager.Instance.CannonType = 3;
 				}
 			}
-			if (!GameMainUI.Instance.GatlingGunUI.activeSelf)
+			if (!GameMainUI.Instance.GatlingGunUI.activeSelf && ArtilleryManager.Instance.ActiveCannon == target.gameObject)
 			{
 				GameMainUI.Instance.GatlingGunUI.SetActive(value: true);
 			}

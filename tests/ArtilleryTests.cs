@@ -285,6 +285,22 @@ public class ArtilleryTests : World
         Battlefield();
         GameObject mortar = Engine.Find("Mortar");
         var control = mortar.GetComponent<MortarControl>();
+        // With the field gun wheeled beside it, the gun he reached first stays his: the mortar's panel does not open, and none stays open when he goes.
+        GameObject gun = Engine.Find("FieldGun");
+        Vector3 park = gun.transform.position;
+        gun.transform.position = mortar.transform.position + new Vector3(5, 0, 0);
+        WalkTo(gun);
+        PlayerMotor.Instance.transform.position = mortar.transform.position + new Vector3(2.5f, 1, 0);
+        Engine.Frame();
+        Assert.Same(gun, ArtilleryManager.Instance.ActiveCannon);
+        Assert.True(GameMainUI.Instance.CannonUI.activeSelf);
+        Assert.False(GameMainUI.Instance.MortarUI.activeSelf);
+        PlayerMotor.Instance.transform.position = mortar.transform.position + new Vector3(0, 1, -30);
+        Engine.Frame();
+        Assert.Null(ArtilleryManager.Instance.ActiveCannon);
+        Assert.False(GameMainUI.Instance.CannonUI.activeSelf || GameMainUI.Instance.MortarUI.activeSelf);
+        gun.transform.position = park;
+
         WalkTo(mortar);
         Assert.Equal(2, ArtilleryManager.Instance.CannonType);
         Assert.True(GameMainUI.Instance.MortarUI.activeSelf);
