@@ -519,6 +519,7 @@ public class ConfederacyStrategyManager : MonoBehaviour
 		InRetreat = true;
 
 		AttackDuration = 0;
+		RetreatDuration = 0;
 		StopCoroutine ("AttackTimer");
 		StartCoroutine ("RetreatTimer");
 

@@ -609,6 +609,7 @@ public class UnionStrategyManager : MonoBehaviour {
 		ObjectivePlanned=null;
 		InRetreat=true;
 		AttackDuration=0f;
+		RetreatDuration=0f;
 		// When called from inside AttackTimer, this stops that coroutine right after the current
 		// step.
 		StopCoroutine("AttackTimer");
@@ -650,8 +651,8 @@ public class UnionStrategyManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// RetreatDuration is never reset here, so a later run of this timer can end after its first
-	/// second.
+	/// StopAttackAndRetreat sets RetreatDuration back to 0, so each retreat lasts at least 180
+	/// seconds.
 	/// </summary>
 	IEnumerator RetreatTimer()
 	{

@@ -176,6 +176,26 @@ public class WarTests : World
     }
 
     [Fact]
+    public void ASecondRetreatLastsItsThreeMinutesAsTheFirstDid()
+    {
+        UnityEngine.Random.InitState(3);
+        NewCampaign();
+        var csa = ConfederacyStrategyManager.Instance;
+        var usa = UnionStrategyManager.Instance;
+        for (int retreat = 0; retreat < 2; retreat++)
+        {
+            for (int s = 0; s < 600 && (csa.InRetreat || usa.InRetreat); s++) Engine.Run(1f);
+            Assert.False(csa.InRetreat || usa.InRetreat);
+            // Each side's attack fails, as its timer ends it.
+            Engine.Call("ConfederacyStrategyManager", "StopAttackAndRetreat");
+            Engine.Call("UnionStrategyManager", "StopAttackAndRetreat");
+            Engine.Run(85f);
+            Assert.True(csa.InRetreat && usa.InRetreat);
+        }
+        Assert.Empty(WarErrors());
+    }
+
+    [Fact]
     public void AConfederateAttackThatSucceedsIsNotFollowedByARetreat()
     {
         UnityEngine.Random.InitState(3);
