@@ -43,9 +43,7 @@ public class GameManager : MonoBehaviour {
 
 		DontDestroyOnLoad (gameObject);
 
-		// This toggles the fullscreen state rather than setting it, so the result depends on the
-		// state at startup.
-		Screen.fullScreen = !Screen.fullScreen;
+		Screen.fullScreen = true;
 
 		if (PlayerPrefs.GetInt("InvertedControls") == 1) {
 			InvertedControls = true;

@@ -11,6 +11,7 @@ public class StartTests : World
         PlayerPrefs.SetInt("TotalKills", 7);
         PlayerPrefs.Save();
         PlayerPrefs.Path = PrefsFile;
+        Screen.fullScreen = true; // the display as the last run left it: the start sets the mode, it does not flip it
 
         StartGame();
 
@@ -20,6 +21,7 @@ public class StartTests : World
         Assert.True(GameManager.Instance.InvertedControls);
         Assert.Equal(10, GameManager.Instance.SensitivityAim);
         Assert.Equal(4, QualitySettings.GetQualityLevel());
+        Assert.True(Screen.fullScreen);
         Assert.Equal(7, GameManager.Instance.TotalKills);
         Assert.Equal("V" + Application.version, StartMenuControl.Instance.VersionText.text);
         Assert.True(StartMenuControl.Instance.MainMenu.activeInHierarchy);
