@@ -54,8 +54,8 @@ public class CavalryAI : MonoBehaviour
 
     void Start()
     {
-        // Started by name so it can be stopped by name; a coroutine started this way keeps running
-        // only while this component stays enabled.
+        // Started by name so it can be stopped by name; DisableSoldierImplement stops it and
+        // CavalryCTRL starts it again when the rider wakes.
         StartCoroutine("MainTimer");
         FromCavalryMotor.HumanAnimator.SetBool("Riding", true);
     }
@@ -177,10 +177,11 @@ public class CavalryAI : MonoBehaviour
 
     /// <summary>
     /// Hands control to CavalryCTRL first, whose own timer re-enables the rider when the player
-    /// comes near; disabling this component last also stops MainTimer here.
+    /// comes near; MainTimer is stopped here, as disabling this component does not stop it.
     /// </summary>
     void DisableSoldierImplement()
     {
+        StopCoroutine("MainTimer");
         FromCavalryCTRL.Disabled = true;
         FromCavalryCTRL.StartCoroutine("MainTimer");
         FromCavalryMotor.enabled = false;

@@ -46,6 +46,7 @@ public class CavalryCTRL : MonoBehaviour
         {
             FromCavalryAI.enabled = true;
             FromCavalryAI.SoldierDetect.SetActive(true);
+            FromCavalryAI.StartCoroutine("MainTimer");
         }
         FromCavalryMotor.enabled = true;
         FromCavalryMotor.HumanAnimator.enabled = true;

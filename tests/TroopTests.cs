@@ -54,6 +54,10 @@ public class TroopTests : World
         return unit;
     }
 
+    /// <summary>How many coroutines of that name the script runs.</summary>
+    static int Loops(MonoBehaviour script, string name) => ((IEnumerable)typeof(MonoBehaviour).GetField("routines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script))
+        .Cast<object>().Count(r => (string)r.GetType().GetField("name").GetValue(r) == name);
+
     /// <summary>The player, put at (x, z) from his start.</summary>
     void MovePlayer(float x, float z)
     {
@@ -222,8 +226,6 @@ public class TroopTests : World
         Campaign();
         var soldiers = Units(SoldierManager.Instance.ConfederateSoldierPrefab).Take(6).Select((s, i) => Put(s, 1.5f * i - 4, -3).GetComponent<SoldierAI>()).ToList();
         Engine.Run(0.5f);
-        int Loops(MonoBehaviour script, string name) => ((IEnumerable)typeof(MonoBehaviour).GetField("routines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script))
-            .Cast<object>().Count(r => (string)r.GetType().GetField("name").GetValue(r) == name);
         Assert.All(soldiers, s => Assert.Equal((1, 1), (Loops(s, "MainTimer"), Loops(s.GetComponent<SoldierMotor>(), "IdleSpeedTimer"))));
         Engine.Call("GameMainUI", "Formation");
         Engine.Run(0.5f);
@@ -329,10 +331,14 @@ public class TroopTests : World
         var soldier = Units(SoldierManager.Instance.ConfederateSoldierPrefab, 3)[0].GetComponent<SoldierMotor>();
         var ctrl = soldier.GetComponent<SoldierCTRL>();
         Assert.False(ctrl.Disabled);
+        // A rider of the sector beside him: asleep, his own timer stops too, and starts once more when he wakes.
+        var rider = Put(Units(SoldierManager.Instance.CavalrySouthPrefab, 3)[0], soldier.transform.position.x - O.x + 3, soldier.transform.position.z - O.z).GetComponentInChildren<CavalryAI>();
 
         MovePlayer(soldier.transform.position.x - O.x - 450, soldier.transform.position.z - O.z);
         Engine.Run(8f);
         Assert.True(ctrl.Disabled);
+        Assert.True(rider.FromCavalryCTRL.Disabled);
+        Assert.Equal(0, Loops(rider, "MainTimer"));
         Assert.False(soldier.enabled || soldier.FromSoldierAI.enabled || soldier.HumanAnimator.enabled || soldier.GetComponent<CapsuleCollider>().enabled);
         Assert.False(soldier.SoldierMesh.activeSelf || soldier.Armature.activeSelf || soldier.FromSoldierAI.SoldierDetect.activeSelf);
 
@@ -342,6 +348,8 @@ public class TroopTests : World
         Assert.True(soldier.enabled && soldier.FromSoldierAI.enabled && soldier.HumanAnimator.enabled && soldier.GetComponent<CapsuleCollider>().enabled);
         Assert.True(soldier.SoldierMesh.activeSelf && soldier.Armature.activeSelf && soldier.HumanRigidBody.useGravity);
         Assert.True(soldier.NearPlayer);
+        Assert.False(rider.FromCavalryCTRL.Disabled);
+        Assert.Equal(1, Loops(rider, "MainTimer"));
         Assert.Empty(TroopErrors());
     }
 
