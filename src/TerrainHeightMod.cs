@@ -24,6 +24,10 @@ public class TerrainHeightMod : MonoBehaviour
     public static Vector3 TerrainPositionTranslated;
     private int Offset = 1;
     private float DepthAtDig;
+    /// <summary>
+    /// The terrain of the last conversion, which Dig then lowers.
+    /// </summary>
+    private Terrain Terrain;
 
 
     /// <summary>
@@ -34,6 +38,7 @@ public class TerrainHeightMod : MonoBehaviour
     {
         if (terrain == null)
         {
+            Terrain = FromTerrainModManager.TerrainMain;
             TerrainPositionTranslated.x = (position.x - FromTerrainModManager.TerrainMain.transform.position.x) / FromTerrainModManager.TerrainMain.terrainData.size.x;
             TerrainPositionTranslated.z = (position.z - FromTerrainModManager.TerrainMain.transform.position.z) / FromTerrainModManager.TerrainMain.terrainData.size.z;
 
@@ -44,6 +49,7 @@ public class TerrainHeightMod : MonoBehaviour
         }
         else
         {
+            Terrain = terrain;
             TerrainPositionTranslated.x = (position.x - terrain.transform.position.x) / terrain.terrainData.size.x;
             TerrainPositionTranslated.z = (position.z - terrain.transform.position.z) / terrain.terrainData.size.z;
 
@@ -64,7 +70,7 @@ public class TerrainHeightMod : MonoBehaviour
     /// </summary>
     public void Dig(float pickaxechargetime)
     {
-        float[,] heights = FromTerrainModManager.TerrainMain.terrainData.GetHeights(0, 0, FromTerrainModManager.TerrainMain.terrainData.heightmapWidth, FromTerrainModManager.TerrainMain.terrainData.heightmapHeight);
+        float[,] heights = Terrain.terrainData.GetHeights(0, 0, Terrain.terrainData.heightmapWidth, Terrain.terrainData.heightmapHeight);
         if (DigPosX < 1 || DigPosY < 1 || DigPosX >= heights.GetLength(0) - 1 || DigPosY >= heights.GetLength(1) - 1)
             return;
 
@@ -78,7 +84,7 @@ public class TerrainHeightMod : MonoBehaviour
         heights[DigPosX + 1, DigPosY - 1] = heights[DigPosX + 1, DigPosY - 1] - (DigDepthFactor * 0.85f * pickaxechargetime);
         heights[DigPosX - 1, DigPosY] = heights[DigPosX - 1, DigPosY] - (DigDepthFactor * pickaxechargetime);
 
-        FromTerrainModManager.TerrainMain.terrainData.SetHeights(0, 0, heights);
+        Terrain.terrainData.SetHeights(0, 0, heights);
     }
 
     void Start()
