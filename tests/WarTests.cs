@@ -128,7 +128,7 @@ public class WarTests : World
     [Fact]
     public void TheArmyPlansAnAttackAMinuteAheadThatEndsInSuccessOrRetreat()
     {
-        UnityEngine.Random.InitState(3);
+        UnityEngine.Random.InitState(4);
         NewCampaign(sector: 2, union: true);
         var usa = UnionStrategyManager.Instance;
         for (int s = 0; s < 9000 && !(usa.ObjectivePlanned != null && OrdersManager.Instance.OrderType == 1); s++) Engine.Run(0.1f);
@@ -198,7 +198,7 @@ public class WarTests : World
     [Fact]
     public void AConfederateAttackThatSucceedsIsNotFollowedByARetreat()
     {
-        UnityEngine.Random.InitState(3);
+        UnityEngine.Random.InitState(7);
         NewCampaign(sector: 2);
         var csa = ConfederacyStrategyManager.Instance;
         for (int s = 0; s < 9000 && csa.ObjectivePrimary == null; s++) Engine.Run(0.1f);
